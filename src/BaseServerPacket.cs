@@ -1,0 +1,40 @@
+using LitJson;
+using UnityEngine;
+
+/// <summary>
+/// Base for every server reply. Each subclass hides GetStaticID and CreateMe with its own opcode
+/// and concrete type.
+/// </summary>
+public abstract class BaseServerPacket
+{
+    public abstract int GetOpcode();
+
+    protected BaseServerPacket() { }
+    /// <summary>
+    /// Serializes the argument to a JSON string with LitJson.
+    /// </summary>
+    public static string InvokeMethod<T>(T a_params)
+    {
+        JsonData wrapper = new JsonData();
+        string str = JsonMapper.ToJson(a_params);
+        return str; 
+    }
+    public static T CreateObject<T>(string str)
+    {
+        T temp = JsonMapper.ToObject<T>(str);
+        return temp;
+    }
+    /// <summary>
+    /// The base opcode is 0. Subclasses return their own opcode.
+    /// </summary>
+    public static int GetStaticID()
+    {
+        return 0;
+    }
+    public static BaseServerPacket CreateMe(LitJson.JsonData json)
+    {
+        BaseServerPacket temp = null;
+        temp = JsonMapper.ToObject<BaseServerPacket>(json.ToJson());
+        return temp;
+    }
+}

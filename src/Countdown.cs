@@ -1,0 +1,28 @@
+using UnityEngine;
+using System.Collections;
+
+public class Countdown : MonoBehaviour {
+
+    void OnEnable()
+    {
+        int timer = 3;
+
+        // Three ticks one second apart, then play starts by setting GameState to 0.
+        StartCoroutine(waitForOneSecond(timer));
+    }
+
+    public IEnumerator waitForOneSecond(int time)
+    {
+        while (time > 0)
+        {
+            // The beep runs on SoundController, so it still plays after this panel deactivates.
+            StartCoroutine(SoundController.Sound.CountDown());
+            time--;
+            yield return new WaitForSeconds(1);
+        }
+        MFGameController.controller.GameState = 0;
+
+        this.gameObject.SetActive(false);
+        MusicController.Music.BG_FightPlay(1);
+    }
+}

@@ -1,0 +1,47 @@
+using UnityEngine;
+using System.Collections;
+
+public class GameController : BaseController
+{
+
+	
+	private void Start()
+	{
+		DontDestroyOnLoad (gameObject);
+		this.SetWebConnection ("");
+
+		PLayerInfo.GetInstance().CheckUpdate.SetActive(true);
+	} 
+
+
+
+	public override void SetWebConnection(string url = "")
+	{
+		if (this.iConnection == null)
+		{
+			this.iConnection = base.gameObject.AddComponent<GameConnection>();
+		}
+		this.iConnection.InitWebConnection(GamePacketsFactory.CreateF(), NetworkSetting.mServerUrl);
+	}
+
+	public override void GetHttpConnection(int requestId, BaseRequestPacket a_params, CompleteFunction rCompletFunc, ErrorFunction rErrorFunc = null)
+	{
+		this.iConnection.GetHttpRequest(requestId, a_params, rCompletFunc, rErrorFunc);
+	}
+
+	public override IEnumerator SetWebSocketConnecction(string ip, int port)
+	{
+		yield return base.StartCoroutine(this.iConnection.InitSocketConnection(GamePacketsFactory.CreateF(), ip, port));
+	}
+
+	public override void GetSocketConnection(int requestId, BaseRequestPacket a_params, bool iswait, CompleteFunction rCompletFunc, ErrorFunction rErrorFunc = null)
+	{
+		this.iConnection.GetSocketRequest(requestId, a_params, iswait, rCompletFunc, rErrorFunc);
+	}
+
+	public override void GetSocketConnection(int requestId, string a_paramstr, CompleteFunction rCompletFunc, ErrorFunction rErrorFunc = null)
+	{
+		this.iConnection.GetSocketRequest(requestId, a_paramstr, rCompletFunc, rErrorFunc);
+	}
+	
+}

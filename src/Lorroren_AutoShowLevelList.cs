@@ -1,0 +1,50 @@
+using UnityEngine;
+using System.Collections;
+using UnityEngine.UI;
+
+public class Lorroren_AutoShowLevelList : MonoBehaviour
+{
+    public DataLoader myData;
+
+    void OnEnable()
+    {
+        HorizontalLayoutGroup VideoType = gameObject.GetComponent<HorizontalLayoutGroup>();
+    }
+    IEnumerator Start()
+    {
+        yield return new WaitForSeconds(0.1f);
+        int currentMaxID = FindOpenLevel();
+        GetComponent<Lorroren_SlidePanel>().ChangePage(currentMaxID - 1);
+    }
+
+    int FindOpenLevel()
+    {
+        int showId = 0;
+
+        for (int i = 0; i < myData.LevelObjList.Count; i++)
+        {
+            if (myData.LevelObjList[i].GetComponent<LevelObj>().level.Open == 1)
+            {
+                showId = i + 1;
+            }
+            else
+            {
+                return i;
+            }
+        }
+        if (showId == 0)
+        {
+            showId = PLayerInfo.GetInstance().currentLevelID;
+            int currentPre10 = showId % 10;
+            if (currentPre10 == 0)
+            {
+                showId = 10;
+            }
+            else
+            {
+                return currentPre10;
+            }
+        }
+        return showId;
+    }
+}

@@ -1,0 +1,6 @@
+public class Prompt1
+{
+    public int ID;
+    public int count;
+
+}

@@ -1,0 +1,8 @@
+public class VisitorRequestPacket : BaseRequestPacket
+{
+	public string rid;
+
+	public VisitorRequestPacket () : base ()
+	{
+	}
+}
