@@ -24,7 +24,7 @@ public class GameController : BaseController
 		this.iConnection.InitWebConnection(GamePacketsFactory.CreateF(), NetworkSetting.mServerUrl);
 	}
 
-	public override void GetHttpConnection(int requestId, BaseRequestPacket a_params, CompleteFunction rCompletFunc, ErrorFunction rErrorFunc = null)
+	public override void GetHttpConnection(int requestId, BaseRequestPacket a_params, BaseConnection.CompleteFunction rCompletFunc, BaseConnection.ErrorFunction rErrorFunc = null)
 	{
 		this.iConnection.GetHttpRequest(requestId, a_params, rCompletFunc, rErrorFunc);
 	}
@@ -34,12 +34,12 @@ public class GameController : BaseController
 		yield return base.StartCoroutine(this.iConnection.InitSocketConnection(GamePacketsFactory.CreateF(), ip, port));
 	}
 
-	public override void GetSocketConnection(int requestId, BaseRequestPacket a_params, bool iswait, CompleteFunction rCompletFunc, ErrorFunction rErrorFunc = null)
+	public override void GetSocketConnection(int requestId, BaseRequestPacket a_params, bool iswait, BaseConnection.CompleteFunction rCompletFunc, BaseConnection.ErrorFunction rErrorFunc = null)
 	{
 		this.iConnection.GetSocketRequest(requestId, a_params, iswait, rCompletFunc, rErrorFunc);
 	}
 
-	public override void GetSocketConnection(int requestId, string a_paramstr, CompleteFunction rCompletFunc, ErrorFunction rErrorFunc = null)
+	public override void GetSocketConnection(int requestId, string a_paramstr, BaseConnection.CompleteFunction rCompletFunc, BaseConnection.ErrorFunction rErrorFunc = null)
 	{
 		this.iConnection.GetSocketRequest(requestId, a_paramstr, rCompletFunc, rErrorFunc);
 	}

@@ -96,7 +96,7 @@ public class LoadWaiting : MonoBehaviour
         Lorroren_GameDataStatisticalAnalysis._Instince.Login(PlayerData.GetInstance().player.ID);
         if (PLayerInfo.GetInstance().netstage == NETSTATE.NOTINTERNET)
         {
-            GameObject obj = PLayerInfo.GetInstance().InitTips("请检查网络连接后重试！");
+            GameObject obj = PLayerInfo.GetInstance().InitTips("请检查网络连接后重试！", PLayerInfo.GetInstance().Panel.transform);
         }
         else {
             NetLoading();

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using GCEditor;
 
 /// <summary>
 /// Scene-wide sound player reached through the static Sound; one instance is kept for the whole

@@ -4,7 +4,7 @@ using System.Collections;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using DG.Tweening;
-using Umeng.GA;
+using Umeng;
 
 public class WinUI : MonoBehaviour {
 	public GameObject[] Stargold;//星星

@@ -6,9 +6,7 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using System;
-using MFHotFixFramework;
 using RenriRen;
-using UI;
 using LitJson;
 
 
