@@ -8,6 +8,10 @@ public abstract class BaseConnection : MonoBehaviour {
     /// </summary>
     public delegate void CompleteFunction(BaseServerPacket  packet);
     public delegate void ErrorFunction(int errorID);
+    public class ActionID
+    {
+        public const int CGAME_WINGAME = 21;
+    }
     public abstract void GetHttpRequest(int requestId, BaseRequestPacket a_params, BaseConnection.CompleteFunction completFunc, BaseConnection.ErrorFunction errorFunc);
     public abstract void GetSocketRequest(int requestId, BaseRequestPacket a_params, bool iswait, BaseConnection.CompleteFunction comletFunc, BaseConnection.ErrorFunction errorFunc);
     /// <summary>

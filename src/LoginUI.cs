@@ -60,6 +60,17 @@ public class LoginUI : MonoBehaviour
     //加载玩家数据
     void LoadPlayerData(string mrid)
     {
+        LoadPlayerDataRequestPacket packet = new LoadPlayerDataRequestPacket();
+        packet.data = new LoadPlayerDataRequestPacket.Data(mrid);
+        BaseController.GetInstance().GetSocketConnection(10, packet, true,
+            delegate(BaseServerPacket serverPacket)
+            {
+                EnterGameRequestPacket enter = new EnterGameRequestPacket();
+                enter.data = new EnterGameRequestPacket.Data();
+                BaseController.GetInstance().GetSocketConnection(12, enter, true,
+                    delegate(BaseServerPacket enterPacket) { OldEnterGame(enterPacket as EnterGameResponsePacket); },
+                    ErrorOldEnterGame);
+            }, LoadPlayerDataError);
     }
     //获取玩家数据，进入游戏
     public void OldEnterGame(EnterGameResponsePacket egrp)

@@ -23,6 +23,15 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
     public static string TalkingDataKey = "YOUR_TALKINGDATA_APP_ID";
 
     public int currentDailyLevel = 0;
+    /// <summary>
+    /// Update_DataStatisical's indexes: 1 需要更新 2 取消更新 3 更新成功.
+    /// </summary>
+    public class M_CheckUpdateState
+    {
+        public const int CheckUpdateSuccess = 1;
+        public const int NoUpDateQuitGame = 2;
+        public const int NoUpDateGoHome = 3;
+    }
 
     /// <summary>
     /// PlaceIndex indexes this array. With one entry, any PlaceIndex other than 0 throws in Init.
@@ -671,7 +680,7 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
     /// </summary>
     IEnumerator SendGameDataToLog(GaemDataProtocol data)
     {
-        WWW w = new WWW("http://203.0.113.10:7000/game/detail", Encoding.UTF8.GetBytes(JsonMapper.ToJson(data)));
+        WWW w = new WWW("http://" + IP + ":7000/game/detail", Encoding.UTF8.GetBytes(JsonMapper.ToJson(data)));
         yield return 0;
     }
     #endregion
