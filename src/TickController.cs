@@ -36,7 +36,7 @@ public class TickController : MonoBehaviour
     }
     public void GameTick()
     {
-        // While isWait is set, both sending ticks and the timeout check are paused.
+        // While isWait is set no tick is sent; the timeout check in FixedUpdate still runs.
         if (!isWait) {
             GameConnectionTickRequestPacket tick = new GameConnectionTickRequestPacket();
             tick.data = new GameConnectionTickRequestPacket.Data();
@@ -45,7 +45,6 @@ public class TickController : MonoBehaviour
     }
     public void FixedUpdate()
     {
-        if (!isWait)
         {
             if (isConnecct)
             {

@@ -4,7 +4,7 @@ using System.Collections;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using DG.Tweening;
-using Umeng;
+using static Umeng.GA;
 
 public class WinUI : MonoBehaviour {
 	public GameObject[] Stargold;//星星
@@ -628,5 +628,26 @@ public class WinUI : MonoBehaviour {
 	}
 	//下一关
 	public void NextStep() { 
+		// An open next level starts; the first level of a locked stage asks for the stage's
+		// fragments (OpenTips) or says where they drop (NoOpenTips); otherwise back to the map.
+		int next = PLayerInfo.GetInstance().currentLevelID + 1;
+		StageTemplateData nextStage;
+		Level nextLevel;
+		if (PlayerData.GetInstance().levelList.TryGetValue(next.ToString(), out nextLevel) && nextLevel.Open == 1)
+		{
+			MFGameController.StartGame(next);
+		}
+		else if (next % 10 == 1 && LocalStaticData.StageTemplateDataArray.TryGetValue(PLayerInfo.GetInstance().currentStageID + 1, out nextStage) && nextStage.IsOpen.Split(',').Length == 2)
+		{
+			string[] cost = nextStage.IsOpen.Split(',');
+			bool enough = PlayerData.GetInstance().promptList[cost[0]].Num >= Convert.ToInt32(cost[1]);
+			OpenTips.GetComponent<OpenTips>().proID = Convert.ToInt32(cost[0]);
+			NoOpenTips.GetComponent<NoOpenTips>().proID = Convert.ToInt32(cost[0]);
+			(enough ? OpenTips : NoOpenTips).SetActive(true);
+		}
+		else
+		{
+			MFGameController.controller.Back();
+		}
 	}
 }
