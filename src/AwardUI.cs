@@ -27,6 +27,10 @@ public class AwardUI : MonoBehaviour {
                 wname = pt.PromptName;
                 break;
             case 14:
+                PromptTemplateData dt = LocalStaticData.PromptTemplateDataArray[awardID];
+                icon.sprite = Resources.Load("Textrues/UI/自然/Icon/" + awardID, typeof(Sprite)) as Sprite;
+                num.text = "* " + count.ToString();
+                wname = dt.PromptName;
                 break;
         }
         // Turning the parent off and on re-runs its OnDisable/OnEnable handlers so it picks up the

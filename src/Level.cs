@@ -1,10 +1,12 @@
 using System;
+using SQLite;
 /// <summary>
 /// Kept in PlayerData.levelList under its ID as a string.
 /// </summary>
 [Serializable]
 public class Level
 {
+    [PrimaryKey]
     public int ID { get; set; }//关卡ID
     public int Open { get; set; }//是否开启（0未开启 1开启）
     public int Stars { get; set; }//获得星级

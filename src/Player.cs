@@ -1,3 +1,5 @@
+using SQLite;
+
 /// <summary>
 /// 可以序列化的玩家类，数据同步用
 /// </summary>
@@ -6,6 +8,7 @@ public class Player
     /// <summary>
     /// ID is replaced with the device identifier when the save is first created.
     /// </summary>
+    [PrimaryKey]
     public string ID { get; set; }//用户ID
     public int Energy { get; set; }//用户能量
     public int Gold { get; set; }//用户金币

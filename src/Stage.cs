@@ -1,4 +1,5 @@
 using System;
+using SQLite;
 
 /// <summary>
 /// Kept in PlayerData.stageList under its ID as a string.
@@ -6,6 +7,7 @@ using System;
 [Serializable]
 public class Stage
 {
+    [PrimaryKey]
     public int ID { get; set; }//关卡大类ID
     public int Open { get; set; }//章节是否开启（0未开启 1开启）
     public int Stars { get; set; }//章节获得的星星数目

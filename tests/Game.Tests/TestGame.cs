@@ -1,0 +1,55 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using Xunit;
+
+// The engine is static: one game at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Runs the game as the start joins it, against the stand-in server on loopback, in a fresh
+/// data folder. Game time runs at the start's fixed frame step; the server's replies take real
+/// time, so the waits give the network a moment between frames.
+/// </summary>
+public sealed class TestGame : IDisposable
+{
+    public readonly GameServer.ServerHost Server;
+    public readonly string Data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+    public TestGame(GameServer.ServerHost server = null, string data = null)
+    {
+        Server = server ?? GameServer.ServerHost.Start(0);
+        Data = data ?? Data;
+        GameHost.Reset();
+        GameHost.Boot(Data, Server.Url);
+        GameHost.Run(0.5f);
+    }
+
+    /// <summary>Runs frames until the condition holds; fails after a while of real time.</summary>
+    public void RunUntil(Func<bool> done, string what, double seconds = 20)
+    {
+        var clock = Stopwatch.StartNew();
+        while (!done())
+        {
+            Assert.True(clock.Elapsed.TotalSeconds < seconds, "timed out waiting for " + what + "\n" + GameHost.Show());
+            GameHost.Run(GameHost.Step);
+            Thread.Sleep(2);
+        }
+    }
+
+    public void Until(string screenHas, double seconds = 20) => RunUntil(() => GameHost.Show().Contains(screenHas), screenHas, seconds);
+
+    /// <summary>Logs in as a guest from the first screen and waits for the home screen.</summary>
+    public void LoginAsGuest()
+    {
+        GameHost.Click("GuestLogin");
+        Until("scene HomeScene");
+    }
+
+    public void Dispose()
+    {
+        GameHost.Reset();
+        Server.Dispose();
+    }
+}
