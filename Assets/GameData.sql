@@ -107,9 +107,9 @@ FROM (SELECT 12000000 + Rank * 100000 + (S - 1) * 10 + N AS ID, 11000000 + Rank 
 JOIN RankSetting R ON R.Rank = L.Rank
 JOIN Slot ON Slot.N = L.N;
 
--- The tutorial levels (CyanLevelEditor.Calculate, TopUI): the fewest colours.
-UPDATE LevelTemplateData SET JsonName = 'C2' WHERE ID IN (12100001, 12100015);
-UPDATE LevelTemplateData SET JsonName = 'C3', WinType = 0, WinCondition = '0' WHERE ID = 12100002;
+-- The tutorial levels 12100001, 12100002 and 12100015 (CyanLevelEditor.Calculate, TopUI) clear
+-- two or three colour pairs.
+UPDATE LevelTemplateData SET JsonName = 'C2', WinType = 0, WinCondition = '0' WHERE ID = 12100015;
 
 -- Daily levels: Daily draws 0-10000 and takes the first of its rank whose Weight reaches the draw,
 -- so Weight rises to 10000 within a rank. In daily mode WinType 1 clears every cube.

@@ -9,7 +9,6 @@ public class MusicController : MonoBehaviour {
     public static MusicController Music;
     public AudioClip[] MusicClips;
     public AudioSource audiosource;
-    private int playing = -1;
 
     private void Awake ()
     {
@@ -33,9 +32,8 @@ public class MusicController : MonoBehaviour {
     // A clip already playing is left running, so the menu music does not restart on each scene.
     private void Play (int index)
     {
-        if (playing == index)
+        if (audiosource.isPlaying && audiosource.clip == MusicClips [index])
             return;
-        playing = index;
         audiosource.clip = MusicClips [index];
         audiosource.Play ();
     }
@@ -54,7 +52,6 @@ public class MusicController : MonoBehaviour {
 
     public void BG_FightStop ()
     {
-        playing = -1;
         audiosource.Stop ();
     }
 

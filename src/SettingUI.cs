@@ -99,9 +99,9 @@ public class SettingUI : MonoBehaviour {
     /// </summary>
     public void LoadSetting()
     {
-        // Speed is always reset to 0.2 here and is not read from SPEEDSLIDER; this gives
-        // guanxingSpeed 10 and a label of 10.
-        SpeedValue = 0.2f;
+        // Speed comes from SPEEDSLIDER, 0.2 before the first save; 0.2 gives guanxingSpeed 10
+        // and a label of 10.
+        SpeedValue = PlayerPrefs.GetFloat("SPEEDSLIDER", 0.2f);
         SpeedSlider.value = SpeedValue;
         PLayerInfo.GetInstance().guanxingSpeed = SpeedValue*50;
         SpeedValueText.text = Convert.ToInt32(SpeedValue * 50).ToString();

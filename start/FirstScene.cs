@@ -124,6 +124,21 @@ static partial class Scenes
             root.SetActive(true);
     }
 
+    /// <summary>The tutorial, kept by HelpInfo: its start panel, the mask prefab that each step
+    /// copies under the scene's canvas, and the "done" mark.</summary>
+    static GameObject BuildHelp()
+    {
+        var g = Ui("HelpInfo", null, false);
+        var h = Add<HelpInfo>(g);
+        h.Panel = Ui("HelpPanel", g.transform, false);
+        Txt(h.Panel.transform, "HelpPanelText", "新手引导");
+        h.Success = Ui("HelpSuccess", g.transform, false);
+        Txt(h.Success.transform, "HelpSuccessText", "完成");
+        h.Mask = Ui("HelpMask", Ui("HelpPrefabs", g.transform, false).transform);
+        Txt(h.Mask.transform, "HelpMaskText");
+        return g;
+    }
+
     /// <summary>A TipsUI box already in the scene (not a prefab), closed by its own button.</summary>
     static GameObject Tip(Transform parent, string name)
     {

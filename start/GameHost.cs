@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -40,6 +41,9 @@ public static class GameHost
             next = DateTime.UtcNow.AddSeconds(Step) > next.AddSeconds(Step * 2) ? DateTime.UtcNow.AddSeconds(Step) : next.AddSeconds(Step);
         }
         Host.Frame(Step);
+        // TEMP: Host.cs:216 reloads a pending scene while inFrame is still set, deferring it forever.
+        var pending = typeof(Host).Assembly.GetType("UnityEngine.World").GetField("pendingScene", BindingFlags.Static | BindingFlags.NonPublic);
+        if (pending.GetValue(null) is string scene) { pending.SetValue(null, null); SceneManager.LoadScene(scene); }
     }
 
     public static void Run(float seconds)
@@ -173,17 +177,24 @@ public static class GameHost
     }
 
     /// <summary>A fresh app start for the next Boot in this process: the engine's state, then the
-    /// game's statics (each type's fields to default, then its static constructor again).</summary>
+    /// game's and plug-ins' statics: every static field to its default, then every static
+    /// constructor run again (called through a small dynamic method, since reflection runs a
+    /// type initializer only once).</summary>
     public static void Reset()
     {
         Host.Reset();
-        foreach (var asm in new[] { typeof(PLayerInfo).Assembly, typeof(DG.Tweening.DOTween).Assembly })
-            foreach (var t in asm.GetTypes())
-            {
-                if (t.ContainsGenericParameters) continue;
-                foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-                t.TypeInitializer?.Invoke(null, null);
-            }
+        var types = new[] { typeof(PLayerInfo).Assembly, typeof(DG.Tweening.DOTween).Assembly }
+            .SelectMany(a => a.GetTypes()).Where(t => !t.ContainsGenericParameters).ToList();
+        foreach (var t in types)
+            foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+        foreach (var t in types.Where(t => t.TypeInitializer != null))
+        {
+            var m = new DynamicMethod("reinit", null, System.Type.EmptyTypes, t.Module, true);
+            var il = m.GetILGenerator();
+            il.Emit(OpCodes.Call, t.TypeInitializer);
+            il.Emit(OpCodes.Ret);
+            m.Invoke(null, null);
+        }
     }
 }

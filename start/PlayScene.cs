@@ -86,6 +86,8 @@ static partial class Scenes
         parts.DefaultGround = ground;
         parts.ObjectContainer = Go("Object Container", editorGo.transform).transform;
         Get<CyanCameraSetting>(editor, "CameraSetting").cameraGuanxing = spin;
+        var messages = Get<CyanMessage>(editor, "Messages");
+        foreach (var f in typeof(CyanMessage).GetFields()) f.SetValue(messages, System.Activator.CreateInstance(f.FieldType));
         var cubes = new GameObject[8];
         for (int i = 0; i < 8; i++) cubes[i] = CubePrefab(Colours[i], i == 6 ? 8 : 1);
         var ice = CubePrefab("ice", 0);
@@ -98,7 +100,8 @@ static partial class Scenes
         ctrl.colliderObj = Prefab("HelpCollider");
         Add<Image>(ctrl.colliderObj);
         Add<Button>(ctrl.colliderObj);
-        Add<BoxCollider>(ctrl.colliderObj);
+        // The screen-wide blocker of the tutorial's steps; the console's taps are not held back by it.
+        Add<BoxCollider>(ctrl.colliderObj).center = new Vector3(0, 0, -1000);
         Add<TimerUpdate>(ctrlGo);
 
         var canvas = Ui("PlayCanvas", null, false);

@@ -40,11 +40,12 @@ public sealed class TestGame : IDisposable
 
     public void Until(string screenHas, double seconds = 20) => RunUntil(() => GameHost.Show().Contains(screenHas), screenHas, seconds);
 
-    /// <summary>Logs in as a guest from the first screen and waits for the home screen.</summary>
+    /// <summary>Logs in as a guest from the first screen and waits for the screen after the
+    /// loading bar: the home screen, or for a new player the tutorial's stage map.</summary>
     public void LoginAsGuest()
     {
         GameHost.Click("GuestLogin");
-        Until("scene HomeScene");
+        RunUntil(() => GameHost.Scene != "Start", "the screen after login");
     }
 
     public void Dispose()
