@@ -67,11 +67,13 @@ public class MFGameController : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows or hides the player's bar (currencies, bag, settings), which play hides.
+    /// Hides the player's bar (currencies, bag, settings, daily button) for play, or shows it
+    /// again brought up to date.
     /// </summary>
     public void ShowPlayInfo(bool show)
     {
         PLayerInfo.GetInstance().Panel.SetActive(show);
+        if (show) PLayerInfo.GetInstance().freshen();
     }
 
     /// <summary>

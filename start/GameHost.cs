@@ -36,9 +36,9 @@ public static class GameHost
     {
         if (RealTime)
         {
-            var wait = next - DateTime.UtcNow;
-            if (wait > TimeSpan.Zero) Thread.Sleep(wait);
-            next = DateTime.UtcNow.AddSeconds(Step) > next.AddSeconds(Step * 2) ? DateTime.UtcNow.AddSeconds(Step) : next.AddSeconds(Step);
+            var now = DateTime.UtcNow;
+            if (next > now) Thread.Sleep(next - now); else next = now;  // behind: no catching up
+            next = next.AddSeconds(Step);
         }
         Host.Frame(Step);
         // TEMP: Host.cs:216 reloads a pending scene while inFrame is still set, deferring it forever.
@@ -83,9 +83,12 @@ public static class GameHost
         Frame();
     }
 
+    /// <summary>Fills an input field, or sets a slider to the number typed.</summary>
     public static void Type(string name, string text)
     {
-        Named(name, o => o.GetComponent<InputField>() != null, "input field").GetComponent<InputField>().text = text;
+        var g = Named(name, o => o.GetComponent<InputField>() != null || o.GetComponent<Slider>() != null, "input field or slider");
+        if (g.GetComponent<InputField>() != null) g.GetComponent<InputField>().text = text;
+        else g.GetComponent<Slider>().value = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
         Frame();
     }
 
@@ -131,8 +134,9 @@ public static class GameHost
 
     public static string Scene => Scenes.Current;
 
-    /// <summary>The screen as text: scene, then every active text, button, toggle and input field
-    /// (and in play the cubes) by GameObject name, numbered #k where a name repeats.</summary>
+    /// <summary>The screen as text: scene, then every active text, button, toggle, slider and input
+    /// field (and in play the cubes and the dealt colour) by GameObject name, numbered #k where a
+    /// name repeats.</summary>
     public static string Show()
     {
         var sb = new StringBuilder("scene " + Scene + "\n");
@@ -146,6 +150,7 @@ public static class GameHost
             if (input != null) line = "input  {0} \"" + input.text + "\"";
             else if (g.GetComponent<Toggle>() != null) line = "toggle {0} " + (g.GetComponent<Toggle>().isOn ? "on" : "off");
             else if (g.GetComponent<Button>() != null) line = "button {0}";
+            else if (g.GetComponent<Slider>() != null) line = "slider {0} " + g.GetComponent<Slider>().value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
             else if (text != null && !IsInputChild(g)) line = "text   {0} " + Flat(text.text);
             var lo = g.GetComponent<LevelObj>();
             if (lo != null && lo.level != null) tag = " level " + lo.level.ID + (lo.level.Open == 1 ? " open stars " + lo.level.Stars + " score " + lo.level.Sorce : " locked");

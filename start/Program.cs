@@ -11,7 +11,7 @@ using System.Threading;
 static class Program
 {
     const string Usage = "usage: Start [--data DIR] [--server URL] [--with-server]\n" +
-        "commands: show | click NAME | type NAME TEXT | tap X Y | drag X1 Y1 X2 Y2 | pinch X Y FROM TO | wait SECONDS | quit";
+        "commands: show | click NAME | type NAME TEXT (or a slider's value) | tap X Y | drag X1 Y1 X2 Y2 | pinch X Y FROM TO | wait SECONDS | quit";
 
     static int Main(string[] args)
     {

@@ -16,7 +16,6 @@ public class MenuTests
     /// <summary>A guest login to the home screen; a player in the tutorial goes back from its map.</summary>
     static void Home(TestGame game)
     {
-        System.Console.WriteLine("player " + (PlayerData.GetInstance().player == null) + " analytics " + (Lorroren_GameDataStatisticalAnalysis._Instince == null));
         GameHost.Click("GuestLogin");
         game.RunUntil(() => GameHost.Scene == "HomeScene" || GameHost.Show().Contains("button LevelBack"), "login");
         if (GameHost.Scene == "MapScene")
@@ -38,6 +37,7 @@ public class MenuTests
     static void Send(TestGame game, int id, BaseRequestPacket packet)
     {
         bool answered = false;
+        game.RunUntil(() => !TickController.isWait, "the connection to be free");   // a busy one drops requests
         BaseController.GetInstance().GetSocketConnection(id, packet, true, p => answered = true, e => answered = true);
         game.RunUntil(() => answered, "reply to " + id);
     }
@@ -148,6 +148,27 @@ public class MenuTests
     }
 
     [Fact]
+    public void TheCarouselOnTheThirdOfFourStagesShowsOnlyTheRanksStages()
+    {
+        using var game = new TestGame();
+        Home(game);
+        // The save once stage 3 is unlocked.
+        PLayerInfo.GetInstance().MaxStageID[0] = 11100003;
+        PlayerData.GetInstance().stageList["11100003"].Open = 1;
+        PlayerData.GetInstance().levelList["12100021"].Open = 1;
+        GameHost.Click("Easy");
+        game.Until("button LevelBack");
+        GameHost.Run(0.5f);
+        GameHost.Click("StageRight");
+        GameHost.Run(1);
+        var view = EnhancelScrollView_Level.GetInstance();
+        Assert.Equal(4, view.scrollViewItems.Count(c => c.gameObject.activeSelf));   // slot 5 would be stage 5
+        Assert.Equal(11100003, view.arrSortItems[2].GetComponent<LevelStageObj>().stage.ID);
+        Assert.Contains("level 12100021 open", GameHost.Show());
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
     public void TheBagUnlocksAStageWhenTheFragmentsSuffice()
     {
         using var game = new TestGame();
@@ -224,10 +245,11 @@ public class MenuTests
 
         GameHost.Click("SettingButton");
         var s = PLayerInfo.GetInstance().Setting.GetComponent<SettingUI>();
-        Assert.False(s.MusicToggle.isOn);
+        Assert.True(s.MusicToggle.isOn);            // a first start's defaults
         GameHost.Click("MusicToggle");
-        Assert.False(music.mute);
+        Assert.True(music.mute);
         s.MusicSlider.value = 0.6f;
+        Assert.Equal(0.6f, music.volume, 3);
         s.SpeedSlider.value = 0.4f;
         Assert.Contains("text   SpeedValue 20", GameHost.Show());
         Assert.Equal(21f, PLayerInfo.GetInstance().guanxingSpeed);
@@ -235,24 +257,26 @@ public class MenuTests
         GameHost.Click("Green");
         GameHost.Click("ColorBlindOK");
         GameHost.Click("SaveSetting");
+        Assert.DoesNotContain("SaveSetting", GameHost.Show());
 
         // Cancel goes back to what was saved.
         GameHost.Click("SettingButton");
         GameHost.Click("MusicToggle");
-        s.SoundSlider.value = 0.9f;
-        Assert.True(music.mute);
+        s.SoundSlider.value = 0.3f;
+        Assert.False(music.mute);
         GameHost.Click("CancelSetting");
-        Assert.True(s.MusicToggle.isOn);
-        Assert.Equal(0f, s.SoundSlider.value);
+        Assert.False(s.MusicToggle.isOn);
+        Assert.True(music.mute);
+        Assert.Equal(1f, s.SoundSlider.value);
 
         Restart(game);
         music = MusicController.Music.audiosource;
-        Assert.False(music.mute);
+        Assert.True(music.mute);
         Assert.Equal(0.6f, music.volume, 3);
         Home(game);
         GameHost.Click("SettingButton");
         s = PLayerInfo.GetInstance().Setting.GetComponent<SettingUI>();
-        Assert.True(s.MusicToggle.isOn);
+        Assert.False(s.MusicToggle.isOn);
         Assert.Equal(0.6f, s.MusicSlider.value, 3);
         Assert.Equal(0.4f, s.SpeedSlider.value, 3);
         Assert.Contains("text   SpeedValue 20", GameHost.Show());

@@ -1,41 +1,354 @@
-using System;
+using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
+using SQLite;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
-using RenriRen.CyanLevelEditor;
 
+/// <summary>
+/// Playing levels through the play scene as the start builds it: cubes are dropped with the
+/// pointer taps a player gives, at the screen points `show` prints. Rank 1 levels: link 3, 180 s,
+/// stars at 120 / 60 / 20 s left; 12100001 holds a red and a yellow pair.
+/// </summary>
 public class PlayTests
 {
-    readonly ITestOutputHelper log;
-    public PlayTests(ITestOutputHelper log) { this.log = log; }
+    static readonly Regex CubeLine = new Regex(@"^cube\s+\S+ (\S+) cell (\S+) at (\d+) (\d+)$", RegexOptions.Multiline);
 
-    static object F(object o, string f) => o.GetType().GetField(f, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+    /// <summary>The visible cubes on screen (colour, cell, x, y), of one colour or all.</summary>
+    static Match[] Cubes(string colour = null) =>
+        CubeLine.Matches(GameHost.Show()).Where(m => colour == null || m.Groups[1].Value == colour).ToArray();
+
+    static string Cells(string colour) => string.Join(" ", GameHost.Show().Split('\n')
+        .Where(l => l.StartsWith("cube") && l.Contains(" " + colour + " cell ")).Select(l => l.Split(" cell ")[1].Split(' ')[0]).OrderBy(c => c));
+
+    static string Dealt() => Regex.Match(GameHost.Show(), @"^dealt  (\S+)", RegexOptions.Multiline).Groups[1].Value;
+
+    static string Text(string name) => Regex.Match(GameHost.Show(), "^text   " + Regex.Escape(name) + " (.*)$", RegexOptions.Multiline).Groups[1].Value;
+
+    static int TimeLeft => int.Parse(Text("TimeLeft"));
+
+    static readonly string[] Colours = { "red", "yellow", "blue", "green", "purple", "orange", "clamp", "wanneng" };
+
+    /// <summary>Taps a cube of the colour where the camera sees it: its middle, else the middle of
+    /// a face; returns the tapped cube's cell.</summary>
+    static string Tap(string colour)
+    {
+        Camera cam = Camera.main;
+        foreach (CubeObj c in MFGameController.controller.editorTarget.ObjectContainer.GetComponentsInChildren<CubeObj>())
+        {
+            if (c.cube.PoolIndex != 0 || Colours[c.cube.PrefabIndex] != colour) continue;
+            foreach (Vector3 d in new[] { Vector3.zero, Vector3.up, new Vector3(-1, 0, 0), new Vector3(0, 0, -1), Vector3.right, Vector3.forward })
+            {
+                Vector3 p = cam.WorldToScreenPoint(c.transform.position + d * 0.45f);
+                if (Physics.Raycast(cam.ScreenPointToRay(p), out RaycastHit hit) && hit.collider.gameObject == c.gameObject)
+                {
+                    GameHost.Tap(p.x, p.y);
+                    Vector3 cell = c.cube.CubePosition - Vector3.one * 10;
+                    return (int)cell.x + "," + (int)cell.y + "," + (int)cell.z;
+                }
+            }
+        }
+        throw new Xunit.Sdk.XunitException("no " + colour + " cube in sight\n" + GameHost.Show());
+    }
+
+    /// <summary>A guest whose tutorial is done (step 10) starts a level from the map's popup and
+    /// waits out the countdown.</summary>
+    static void Play(TestGame game, int level, bool countdown = true)
+    {
+        game.LoginAsGuest();
+        game.Until("button StartLevel");
+        HelpInfo.help.step = 10;
+        PLayerInfo.GetInstance().currentLevelID = level;
+        GameHost.Click("StartLevel");
+        game.RunUntil(() => GameHost.Scene == ButtonActionController.PlayScene && Dealt() != "", "the level");
+        if (countdown) Wait(3.5f);
+    }
+
+    /// <summary>Lets game time pass a second at a time, giving the server's replies (the
+    /// heartbeat's among them) a moment of real time.</summary>
+    static void Wait(float seconds)
+    {
+        for (; seconds > 0; seconds -= 1)
+        {
+            GameHost.Run(System.Math.Min(1, seconds));
+            System.Threading.Thread.Sleep(10);
+        }
+    }
+
+    static bool Shown(string name) => GameObject.Find(name) != null;
+
+    /// <summary>Drops the dealt colour until the named object is shown.</summary>
+    static void PlayUntil(TestGame game, string shown)
+    {
+        for (int i = 0; i < 12 && !Shown(shown); i++)
+        {
+            if (Dealt() != "") Tap(Dealt());
+            Wait(2);
+        }
+        game.RunUntil(() => Shown(shown), shown);
+    }
+
+    static T Saved<T>(TestGame game, object id) where T : new()
+    {
+        using (var db = new SQLiteConnection(Path.Combine(game.Data, "GameData.db")))
+            return db.Query<T>("select * from " + typeof(T).Name + " where ID = ?", id).Single();
+    }
+
+    static bool Adjacent(string a, string b)
+    {
+        var p = a.Split(',').Select(int.Parse).ToArray();
+        var q = b.Split(',').Select(int.Parse).ToArray();
+        return p.Zip(q, (x, y) => System.Math.Abs(x - y)).Sum() == 1;
+    }
 
     [Fact]
-    public void Debug1()
+    public void StartingALevelFromItsPopupSpendsEnergyAndBuildsTheLevel()
     {
-        var server = GameServer.ServerHost.Start(0);
-        GameHost.Boot("/tmp/play/dbg" + Guid.NewGuid().ToString("N"), server.Url);
-        GameHost.Run(0.5f);
-        GameHost.Click("GuestLogin");
-        for (int i = 0; i < 300 && !GameHost.Show().Contains("scene MapScene"); i++) { GameHost.Run(0.1f); System.Threading.Thread.Sleep(10); }
+        using var game = new TestGame();
+        Play(game, 12100001, false);
+        Assert.Equal(5, PlayerData.GetInstance().player.Energy);
+        Assert.Equal("0,0,0 1,0,0", Cells("red"));
+        Assert.Equal("0,1,0 1,1,0", Cells("yellow"));
+        Assert.Equal(3, MFGameController.controller.link);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void TheCountdownHoldsTheClockForThreeSeconds()
+    {
+        using var game = new TestGame();
+        Play(game, 12100001, false);
+        Assert.Contains("text   CountdownText", GameHost.Show());
+        Wait(2.5f);
+        Assert.Equal(180, TimeLeft);
+        Wait(3);
+        Assert.DoesNotContain("CountdownText", GameHost.Show());
+        Assert.InRange(TimeLeft, 177, 179);
+    }
+
+    [Fact]
+    public void AColourOfTheLevelIsDealtAndShownAsTheIcon()
+    {
+        using var game = new TestGame();
+        Play(game, 12100001);
+        Assert.Contains(Dealt(), new[] { "red", "yellow" });
+        Assert.Equal("Icon_" + Dealt() + "(Clone)", Icon3DUI.icon3d.transform.GetChild(Icon3DUI.icon3d.transform.childCount - 1).name);
+    }
+
+    [Fact]
+    public void ATapOnAFaceDropsTheDealtColourInTheCellBesideIt()
+    {
+        using var game = new TestGame();
+        Play(game, 12100001);
+        string colour = Dealt(), before = Cells(colour);
+        string tapped = Tap(colour);
+        var cells = Cells(colour).Split(' ');
+        Assert.Equal(3, cells.Length);
+        string added = cells.Except(before.Split(' ')).Single();
+        Assert.True(Adjacent(added, tapped), added + " beside " + tapped);
+    }
+
+    [Fact]
+    public void TouchingCubesOfOneColourMergeIntoOneGroup()
+    {
+        using var game = new TestGame();
+        Play(game, 12100001);
+        string colour = Dealt();
+        int index = MFGameController.controller.cubeIndex;
+        Tap(colour);
+        var groups = CubeSpawner.spawn.CubeList[index].GetComponentsInChildren<CubeParent>();
+        Assert.Single(groups.Where(g => !g.isCanDestroy || g.CubeList.Count > 0).Select(g => g.CubeList.Count).Where(n => n > 0));
+        Assert.Equal(3, groups.Max(g => g.CubeList.Count));
+    }
+
+    [Fact]
+    public void AGroupOfLinkCubesVanishesAndScores()
+    {
+        using var game = new TestGame();
+        Play(game, 12100001);
+        string colour = Dealt();
+        Tap(colour);
+        Wait(1);
+        Assert.Equal("", Cells(colour));
+        // BasicSocre 100 plus 100 for each cube past the link.
+        Assert.Equal("100", Text("Score"));
+    }
+
+    [Fact]
+    public void WinConditionsCountTheClearedCubesAndWinWithCubesLeft()
+    {
+        using var game = new TestGame();
+        Play(game, 12100005);   // C3: red, yellow and blue pairs; win on 2 red and 2 yellow
+        Assert.Equal(" 0/2", Text("ConditionCount1"));
+        PlayUntil(game, "WinStar1");
+        Assert.Equal(" 2/2", Text("ConditionCount1"));
+        Assert.Equal(" 2/2", Text("ConditionCount2"));
+    }
+
+    [Fact]
+    public void AWinGivesStarsFromTheTimeLeftTheServersAwardsAndIsSaved()
+    {
+        using var game = new TestGame();
+        Play(game, 12100001);
+        int gold = PlayerData.GetInstance().player.Gold;
+        PlayUntil(game, "WinStar3");
+        Wait(3);
+        Level level = Saved<Level>(game, 12100001);
+        Assert.Equal(3, level.Stars);
+        Assert.Equal(Text("WinScore"), level.Sorce.ToString());
+        Assert.True(level.Sorce > 1700, "score " + level.Sorce);   // 100 for the red group, 10 a second left
+        // The server pays 10 gold a star and one for each 100 points, and opens the next level.
+        int award = 30 + level.Sorce / 100;
+        Assert.Equal("* " + award, Text("AwardNum1"));
+        Assert.Equal(gold + award, Saved<Player>(game, PlayerData.GetInstance().player.ID).Gold);
+        Assert.Equal(1, Saved<Level>(game, 12100002).Open);
+    }
+
+    [Fact]
+    public void AWinPastTheThreeStarTimeGivesTwoStars()
+    {
+        using var game = new TestGame();
+        Play(game, 12100001);
+        Wait(62);   // 115 s left: below 120 - 1
+        PlayUntil(game, "WinStar2");
+        Wait(2);
+        Assert.False(Shown("WinStar3"));
+        Assert.Equal(2, Saved<Level>(game, 12100001).Stars);
+    }
+
+    [Fact]
+    public void TheLevelIsLostWhenTheTimeIsUpAndAWinAfterwardsDoesNotCount()
+    {
+        using var game = new TestGame();
+        Play(game, 12100001);
+        Wait(170);
+        Assert.DoesNotContain("LoseTips", GameHost.Show());
+        Wait(11);
+        Assert.Contains("text   LoseTips", GameHost.Show());
+        Assert.Equal(0, TimeLeft);
+        Timer.timer.Win();
+        Assert.False(Shown("WinPanel"));
+        Assert.Equal(0, Saved<Level>(game, 12100001).Stars);
+    }
+
+    [Fact]
+    public void PauseStopsTheClockAndResumeCountsDownBackIntoPlay()
+    {
+        using var game = new TestGame();
+        Play(game, 12100001);
+        GameHost.Click("Pause");
+        int left = TimeLeft;
+        Assert.Equal("简单 1-1", Text("PauseLevelName"));
+        Wait(5);
+        Assert.Equal(left, TimeLeft);
+        string tapped = Cells(Dealt());
+        Tap(Dealt());
+        Assert.Equal(tapped, Cells(Dealt()));   // no drop while paused
+        GameHost.Click("Resume");
+        Assert.DoesNotContain("PauseLevelName", GameHost.Show());
+        Wait(2.5f);
+        Assert.Equal(left, TimeLeft);
+        Wait(2);
+        Assert.True(TimeLeft < left);
+    }
+
+    [Fact]
+    public void TheClampJoinsCubesOfAnyColourAndVanishesWithThem()
+    {
+        using var game = new TestGame();
+        Play(game, 12100007);   // C4 with the clamp item
+        GameHost.Click("ClampItem");
+        string colour = Cubes().First().Groups[1].Value;
+        int before = Cubes().Length;
+        Tap(colour);
+        Assert.Single(GameHost.Show().Split('\n').Where(l => l.Contains(" clamp cell ")));
+        Wait(1);
+        Assert.DoesNotContain(" clamp cell ", GameHost.Show());
+        Assert.Equal("", Cells(colour));
+    }
+
+    [Fact]
+    public void AFrozenPropThawsAfterTwoClearsBesideIt()
+    {
+        using var game = new TestGame();
+        Play(game, 12100004);   // F3: an ice block at 0,0,0 between a red, a yellow and a blue pair
+        Frozen ice = CubeSpawner.spawn.PropList[0].GetComponentInChildren<Frozen>();
+        Assert.Equal("0,0,0", Cells("ice"));
+        Tap(Dealt());
+        Wait(1);
+        Assert.Equal(1, ice.times);
+        Assert.Equal("0,0,0", Cells("ice"));
+        Tap(Dealt());
+        Wait(1.2f);
+        Assert.Equal("", Cells("ice"));
+        game.RunUntil(() => Shown("WinStar1"), "the win");
+    }
+
+    [Fact]
+    public void AOneFingerDragSpinsTheClusterAndAPinchZooms()
+    {
+        using var game = new TestGame();
+        Play(game, 12100001);
+        Transform cam = Camera.main.transform;
+        Quaternion turned = cam.rotation;
+        GameHost.Drag(100, 300, 400, 300);   // beside the cluster
+        Assert.True(Quaternion.Angle(turned, cam.rotation) > 5, "turned " + Quaternion.Angle(turned, cam.rotation));
+        Wait(1);
+        var editor = MFGameController.controller.editorTarget;
+        float far = Vector3.Distance(cam.position, editor.ObjectContainer.position);
+        GameHost.Pinch(540, 960, 200, 700);
+        Assert.True(Vector3.Distance(cam.position, editor.ObjectContainer.position) < far - 0.5f);
+    }
+
+    [Fact]
+    public void ANewPlayersTutorialLeadsThroughTheFirstLevelAndRecordsItsStep()
+    {
+        using var game = new TestGame();
+        game.LoginAsGuest();
+        game.Until("text   HelpMaskText 点击开始游戏");
         GameHost.Click("StartLevel");
-        for (int i = 0; i < 300 && !GameHost.Show().Contains("scene GameScene"); i++) { GameHost.Run(0.1f); System.Threading.Thread.Sleep(10); }
-        GameHost.Run(4);
+        game.Until("text   HelpMaskText 这是下一个要放的方块颜色");
+        Assert.Equal(6, MFGameController.controller.GameState);
+        Wait(3.5f);
         GameHost.Click("HelpCollider(Clone)");
-        var ed = MFGameController.controller.editorTarget;
-        log.WriteLine("state " + MFGameController.controller.GameState + " step " + HelpInfo.help.step);
-        Host.PointerDown(0, new Vector2(634, 890));
-        for (int i = 0; i < 4; i++)
+        Assert.Equal(3, HelpInfo.help.step);
+        Assert.Contains("HelpMaskText 在时间进度条清空前", GameHost.Show());
+        GameHost.Click("HelpCollider(Clone)");
+        Assert.DoesNotContain("HelpMaskText", GameHost.Show());
+        PlayUntil(game, "WinStar3");
+        // Request 40 recorded step 3 on the server, whose answer the tutorial now holds.
+        Assert.Equal(3, HelpInfo.help.step);
+        game.Until("* ");
+    }
+
+    [Fact]
+    public void TheDailyLevelIsLostOnTimeThenWonWithTheDailyScreens()
+    {
+        using var game = new TestGame();
+        game.LoginAsGuest();
+        game.Until("button LevelBack");
+        GameHost.Click("LevelBack");
+        GameHost.Click("MapBack");
+        game.Until("scene HomeScene");
+        for (int round = 0; round < 2; round++)
         {
-            if (i == 2) Host.PointerUp(0);
-            GameHost.Frame();
-            log.WriteLine($"frame {i}: click {CyanLevelEditor.ClickMoFang} canPaint {F(ed, "CanPaint")} aim {F(ed, "AimPrefabPos")} motion {F(ed,"MotionDelyTime")} t {Time.time} prefab {ed.CurrentPaintingPrefab != null} mouse {Input.mousePosition} up {Input.GetMouseButtonUp(0)}");
+            GameHost.Click("DailyButton");
+            game.Until("button DailyRank1");
+            GameHost.Click("DailyRank1");
+            game.RunUntil(() => GameHost.Scene == ButtonActionController.PlayScene && Dealt() != "", "the daily level");
+            Assert.Equal(2, PLayerInfo.MODE);
+            Assert.Same(LocalStaticData.DailyTemplateDataArray[PLayerInfo.GetInstance().currentLevelID], MFGameController.controller.currentDailyTemp);
+            Wait(3.5f);
+            if (round == 0)
+            {
+                Wait(121);
+                Assert.Contains("text   DailyLoseTips", GameHost.Show());
+                GameHost.Click("DailyLoseBack");
+                game.Until("scene HomeScene");
+            }
         }
-        log.WriteLine(GameHost.Show());
-        foreach (var e in Host.Errors) log.WriteLine(e.ToString());
+        PlayUntil(game, "DailyStar3");
+        game.Until("text   DailyAwardNum1 * ");
+        Assert.NotEqual(0, PLayerInfo.GetInstance().dailyTime);   // request 23 set the next daily time
     }
 }

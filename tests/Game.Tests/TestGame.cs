@@ -10,7 +10,8 @@ using Xunit;
 /// <summary>
 /// Runs the game as the start joins it, against the stand-in server on loopback, in a fresh
 /// data folder. Game time runs at the start's fixed frame step; the server's replies take real
-/// time, so the waits give the network a moment between frames.
+/// time, so the waits run the game at about three times real time (faster, and the heartbeat's
+/// first tick can overtake the websocket's connection, which holds every later request).
 /// </summary>
 public sealed class TestGame : IDisposable
 {
@@ -34,7 +35,7 @@ public sealed class TestGame : IDisposable
         {
             Assert.True(clock.Elapsed.TotalSeconds < seconds, "timed out waiting for " + what + "\n" + GameHost.Show());
             GameHost.Run(GameHost.Step);
-            Thread.Sleep(2);
+            Thread.Sleep(10);
         }
     }
 
