@@ -43,7 +43,7 @@ public static class GameHost
         Host.Frame(Step);
         // TEMP: Host.cs:216 reloads a pending scene while inFrame is still set, deferring it forever.
         var pending = typeof(Host).Assembly.GetType("UnityEngine.World").GetField("pendingScene", BindingFlags.Static | BindingFlags.NonPublic);
-        if (pending.GetValue(null) is string scene) { pending.SetValue(null, null); SceneManager.LoadScene(scene); }
+        if (pending?.GetValue(null) is string scene) { pending.SetValue(null, null); SceneManager.LoadScene(scene); }
     }
 
     public static void Run(float seconds)

@@ -143,7 +143,7 @@ static partial class Scenes
             var w = Add<WinConditonUI>(conds, "Condition" + (i + 1), false);
             w.numText = Txt(w.transform, "ConditionCount" + (i + 1));
             w.icon = Img(w.transform, "ConditionIcon" + (i + 1));
-            w.yes = Ui("ConditionMet" + (i + 1), w.transform, false);
+            w.yes = Txt(w.transform, "ConditionMet" + (i + 1), "✓", false).gameObject;
             tu.winConditions[i] = w.gameObject;
         }
 
@@ -187,7 +187,7 @@ static partial class Scenes
     }
 
     static GameObject[] Stars(Transform parent, string name) =>
-        new[] { Ui(name + "1", parent, false), Ui(name + "2", parent, false), Ui(name + "3", parent, false) };
+        new[] { Txt(parent, name + "1", "★", false).gameObject, Txt(parent, name + "2", "★", false).gameObject, Txt(parent, name + "3", "★", false).gameObject };
 
     static GameObject[] Awards(Transform parent, string name, int n)
     {

@@ -33,7 +33,7 @@ static class Program
         new Thread(() => { string l; while ((l = Console.ReadLine()) != null) lines.Add(l); lines.CompleteAdding(); }) { IsBackground = true }.Start();
         GameHost.RealTime = true;
         GameHost.Boot(data, server);
-        while (true)
+        while (!UnityEngine.Host.QuitRequested)
         {
             if (!lines.TryTake(out string line)) { if (lines.IsCompleted) return 0; GameHost.Frame(); continue; }
             string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -59,5 +59,6 @@ static class Program
                 Console.WriteLine("? " + (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException ? e.Message : e.ToString()));
             }
         }
+        return 0;
     }
 }

@@ -118,8 +118,6 @@ static partial class Scenes
 
     static InputField Inp(Transform parent, string name) => Add<InputField>(parent, name);
 
-    static GameObject[] Objs(params Component[] cs) => Array.ConvertAll(cs, c => c.gameObject);
-
     static AudioClip[] Clips(string prefix, int n)
     {
         var a = new AudioClip[n];

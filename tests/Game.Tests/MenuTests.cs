@@ -24,6 +24,7 @@ public class MenuTests
             GameHost.Click("MapBack");
         }
         game.Until("scene HomeScene");
+        game.RunUntil(() => !TickController.isWait, "the login's requests");
     }
 
     /// <summary>A new start of the app on the same save and server.</summary>

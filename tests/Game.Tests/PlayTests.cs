@@ -51,6 +51,18 @@ public class PlayTests
         throw new Xunit.Sdk.XunitException("no " + colour + " cube in sight\n" + GameHost.Show());
     }
 
+    /// <summary>Taps the face of the cube at the cell that looks along normal.</summary>
+    static void TapFace(Vector3 cell, Vector3 normal)
+    {
+        Camera cam = Camera.main;
+        Vector3 p = cam.WorldToScreenPoint(cell + normal * 0.45f);
+        Assert.True(Physics.Raycast(cam.ScreenPointToRay(p), out RaycastHit hit) && hit.collider.transform.position == cell, "face in sight");
+        GameHost.Tap(p.x, p.y);
+    }
+
+    static Vector3[] Pair(string colour) => Cells(colour).Split(' ')
+        .Select(c => c.Split(',').Select(float.Parse).ToArray()).Select(v => new Vector3(v[0], v[1], v[2])).ToArray();
+
     /// <summary>A guest whose tutorial is done (step 10) starts a level from the map's popup and
     /// waits out the countdown.</summary>
     static void Play(TestGame game, int level, bool countdown = true)
@@ -64,14 +76,14 @@ public class PlayTests
         if (countdown) Wait(3.5f);
     }
 
-    /// <summary>Lets game time pass a second at a time, giving the server's replies (the
-    /// heartbeat's among them) a moment of real time.</summary>
+    /// <summary>Lets game time pass, giving a request in flight a moment of real time before each
+    /// frame: the game drops a request sent while another (a heartbeat) waits for its reply.</summary>
     static void Wait(float seconds)
     {
-        for (; seconds > 0; seconds -= 1)
+        for (int i = 0; i < seconds / GameHost.Step; i++)
         {
-            GameHost.Run(System.Math.Min(1, seconds));
-            System.Threading.Thread.Sleep(10);
+            if (TickController.isWait) System.Threading.Thread.Sleep(5);
+            GameHost.Frame();
         }
     }
 
@@ -282,6 +294,26 @@ public class PlayTests
         Wait(1.2f);
         Assert.Equal("", Cells("ice"));
         game.RunUntil(() => Shown("WinStar1"), "the win");
+    }
+
+    [Fact]
+    public void AClampTouchingTwoCubesOfOneGroupJoinsTheGroupOnce()
+    {
+        using var game = new TestGame();
+        Play(game, 12300007);   // rank 3, link 4: C4, a 2x2x2 block of four pairs, and the clamp
+        while (Dealt() == "blue") TapFace(Pair("blue")[0], new Vector3(-1, 0, 0));
+        string colour = Dealt();
+        Vector3[] pair = Pair(colour);
+        // An L of three: the pair and a cube beside its second cube; the clamp goes in the corner.
+        Vector3 side = pair[0].y == 1 ? Vector3.up : new Vector3(0, 0, -1);
+        TapFace(pair[1], side);
+        Assert.Equal(3, Cells(colour).Split(' ').Length);
+        GameHost.Click("ClampItem");
+        TapFace(pair[0], side);
+        Assert.Single(CubeSpawner.spawn.CubeList[6].GetComponentsInChildren<CubeParent>(), g => g.CubeList.Count == 4 && g.CubeList.Distinct().Count() == 4);
+        Wait(1);
+        Assert.Equal("", Cells(colour));
+        Assert.Equal("200", Text("Score"));   // BasicSocre 200, no cube past the link
     }
 
     [Fact]

@@ -1,0 +1,136 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The jobs that talk to the game's server: update check, guest login, register, account login,
+/// heartbeat, sign-in and the online reward, through the first scene against the stand-in server.
+/// </summary>
+public class OnlineTests
+{
+    static int Gold => PlayerData.GetInstance().player.Gold;
+
+    /// <summary>Waits for the sign-in calendar that the login fills from requests 12 and 54.</summary>
+    static void UntilCalendar(TestGame game) =>
+        game.RunUntil(() => GameObject.Find("SignIn").GetComponent<Lorroren_SignInController>().isCanSignIn, "the sign-in calendar");
+
+    [Fact]
+    public void AnUpdateShowsItsNoticeAndSizeAndDownloadsThePackage()
+    {
+        var server = GameServer.ServerHost.Start(0);
+        server.Version = "2.0";
+        using var game = new TestGame(server);
+        game.Until("text   UpdateSize ");
+        Assert.Contains("MB", GameHost.Show());
+        GameHost.Click("UpdateButton");
+        game.Until("text   DownloadProgress 准备安装...");
+        Assert.True(new FileInfo(Path.Combine(game.Data, "MagicCubeUpdata.apk")).Length > 0);
+    }
+
+    [Fact]
+    public void WithoutAnUpdateTheCheckGoesAway()
+    {
+        using var game = new TestGame();
+        game.RunUntil(() => !GameHost.Show().Contains("Checking"), "the update check to close");
+        Assert.DoesNotContain("UpdateButton", GameHost.Show());
+    }
+
+    [Fact]
+    public void AGuestIsCreatedOnTheFirstStartAndLoadedOnTheNext()
+    {
+        string id;
+        var server = GameServer.ServerHost.Start(0);
+        using (var first = new TestGame(server))
+        {
+            first.LoginAsGuest();
+            UntilCalendar(first);
+            string screen = GameHost.Show();
+            Assert.Contains("text   Gold 100", screen);
+            Assert.Contains("text   Energy 6/6", screen);
+            id = PlayerData.GetInstance().player.ID;
+            GameHost.Reset();
+            using var second = new TestGame(server, first.Data);
+            second.LoginAsGuest();
+            Assert.Equal(id, PlayerData.GetInstance().player.ID);
+            Assert.Contains("text   Gold 100", GameHost.Show());
+        }
+    }
+
+    [Fact]
+    public void RegisterShowsTheNewRidAndRefusesBadInput()
+    {
+        using var game = new TestGame();
+        GameHost.Click("Register");
+        GameHost.Type("RegisterName", "ab");
+        GameHost.Type("RegisterPassword", "secret1");
+        GameHost.Type("RegisterPassword2", "secret2");
+        GameHost.Click("RegisterOK");
+        Assert.Contains("两次密码输入不一致", GameHost.Show());
+        GameHost.Type("RegisterPassword2", "secret1");
+        GameHost.Click("RegisterOK");
+        game.Until("用户名格式输入错误");
+        GameHost.Type("RegisterName", "player_one");
+        GameHost.Click("RegisterOK");
+        game.Until("注册成功，RID：");
+    }
+
+    [Fact]
+    public void AccountLoginIsRefusedForAnUnknownDeviceAndEntersForAKnownOne()
+    {
+        var server = GameServer.ServerHost.Start(0);
+        using var game = new TestGame(server);
+        GameHost.Click("AccountLogin");
+        GameHost.Click("LoginOK");
+        game.Until("帐号或密码错误");
+        game.LoginAsGuest();
+        GameHost.Reset();
+        using var again = new TestGame(server, game.Data);
+        GameHost.Click("AccountLogin");
+        GameHost.Click("LoginOK");
+        game.RunUntil(() => GameHost.Scene != "Start", "the screen after account login");
+        Assert.Contains("text   Gold 100", GameHost.Show());
+    }
+
+    [Fact]
+    public void AStoppedServerBringsTheLostConnectionTipAfterThirtySeconds()
+    {
+        using var game = new TestGame();
+        game.LoginAsGuest();
+        game.Server.Dispose();
+        GameHost.Run(20);
+        Assert.DoesNotContain("已失去连接", GameHost.Show());
+        GameHost.Run(20);
+        Assert.Contains("已失去连接", GameHost.Show());
+    }
+
+    [Fact]
+    public void SigningInAddsTheDaysGoldOnce()
+    {
+        using var game = new TestGame();
+        game.LoginAsGuest();
+        UntilCalendar(game);
+        int before = Gold;
+        GameHost.Click("SignInButton");
+        GameHost.Click("SignInNow");
+        game.Until("text   SignedTodayText");
+        Assert.Equal(before + 50, Gold);
+        Assert.Contains("text   ItemNum 50", GameHost.Show());
+        GameHost.Click("SignInNow");
+        GameHost.Run(1);
+        Assert.Equal(before + 50, Gold);
+    }
+
+    [Fact]
+    public void TheOnlineRewardPaysAndRestartsItsCountdown()
+    {
+        using var game = new TestGame();
+        game.LoginAsGuest();
+        game.Until("button RewardIcon");
+        int before = Gold;
+        GameHost.Click("RewardIcon");
+        game.RunUntil(() => Gold > before, "the reward");
+        Assert.Equal(before + 50, Gold);
+        Assert.DoesNotContain("button RewardIcon", GameHost.Show());
+        Assert.True(PLayerInfo.GetInstance().rewardTime > 0);
+    }
+}
