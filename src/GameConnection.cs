@@ -182,6 +182,12 @@ public class GameConnection : BaseConnection
 
 				BaseServerPacket packet;
 				result = this.iFactory.GetPacket(iPacketMessageHandlers[requestId], out packet, requestId);
+				// Removed before the callback runs, which may send the same request id again.
+				CompleteFunction complete = iPacketFunctionHandlers[requestId];
+				ErrorFunction error = iErrorFunctionHandlers[requestId];
+				iPacketMessageHandlers.Remove(requestId);
+				iPacketFunctionHandlers.Remove(requestId);
+				iErrorFunctionHandlers.Remove(requestId);
 
 				if (iswait)
 					TickController.isWait = false;
@@ -189,16 +195,13 @@ public class GameConnection : BaseConnection
 				if (result >= 0)
 				{
 					//成功返回
-					iPacketFunctionHandlers[requestId](packet);
+					complete(packet);
 				}
 				else
 				{
-					iErrorFunctionHandlers[requestId](this.GetErrorID());
+					error(this.GetErrorID());
 					//非法数据
 				}
-				iPacketMessageHandlers.Remove(requestId);
-				iPacketFunctionHandlers.Remove(requestId);
-				iErrorFunctionHandlers.Remove(requestId);
 
 				if (!iswait)
 					TickController.isWait = false;

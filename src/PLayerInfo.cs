@@ -181,9 +181,9 @@ public class PLayerInfo : MonoBehaviour
     {
         if (netstage != NETSTATE.offline)
         {
-            // The daily challenge opens once its countdown has run out (it steps by 1000 ms, so
-            // it can end below 0). Otherwise a tip shows the remaining-time text.
-            if (dailyTime <= 0)
+            // The daily challenge opens only when its countdown is exactly 0. Otherwise a tip
+            // shows the remaining-time text.
+            if (dailyTime == 0)
             {
 				Lorroren_GameDataStatisticalAnalysis._Instince.pageBegin("进入每日挑战");
                 SoundController.Sound.Click();

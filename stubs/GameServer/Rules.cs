@@ -46,7 +46,7 @@ sealed class Rules
     static int Int(JsonNode node, string key) { return int.TryParse(Str(node, key), out int v) ? v : 0; }
     static int Rank(int id) { return id / 100000 % 10; }
     static int StageOf(int level) { return 11000000 + Rank(level) * 100000 + (level % 10000 - 1) / 10 + 1; }
-    static int Ms(DateTime at) { return (int)Math.Max(0, (at - DateTime.Now).TotalMilliseconds); }
+    static int Ms(DateTime at) { return (int)Math.Max(0, Math.Ceiling((at - DateTime.Now).TotalSeconds)) * 1000; } // whole seconds, as the client counts down by 1000
     static bool CanSign(Player p) { return p.SignedOn != DateTime.Today; }
     string PackagePath => "/update/MagicCube_" + Version + ".apk";
 

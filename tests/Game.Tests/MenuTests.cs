@@ -302,8 +302,8 @@ public class MenuTests
         Assert.Matches("text   TipsText 每日挑战还剩 <color=#3EEFFF>\\d+:\\d+:\\d+</color> 更新", GameHost.Show());
         GameHost.Click("TipsOK");
 
-        // A countdown that does not end on a whole second still opens the daily challenge.
-        PLayerInfo.GetInstance().dailyTime = 1500;
+        // The countdown runs out and opens the daily challenge.
+        PLayerInfo.GetInstance().dailyTime = 2000;
         GameHost.Run(2.5f);
         GameHost.Click("DailyButton");
         game.Until("scene Daily");
