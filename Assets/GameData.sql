@@ -4,9 +4,9 @@
 --
 -- Ids (the kind is id / 1000000):
 --   10000001 gold, 10000002 diamond, 10000003 energy   currencies (id % 10000: 1 gold, 3 energy)
---   11R0000S  stage S (1-4) of rank R (1 easy, 2 normal, 3 hard)
---   12R000LL  level LL (1-40) of rank R; stage S holds LL = 10(S-1)+1 .. 10S
---   13R0000S  fragment that opens stage 11R0000S (S 2-4), 3 of them
+--   11R0000S  stage S (1-6) of rank R (1 easy, 2 normal, 3 hard)
+--   12R000LL  level LL (1-60) of rank R; stage S holds LL = 10(S-1)+1 .. 10S
+--   13R0000S  fragment that opens stage 11R0000S (S 2-6), 3 of them
 --   1400000N  drop items (items taken into a level)
 --   15R000NN  daily challenge levels of rank R
 -- A new save has stage 11100001 and level 12100001 open; the game server opens the rest.
@@ -43,47 +43,9 @@ INSERT INTO CurrencyTemplateData VALUES
     (10000002, '钻石', 'zuanshi', 0),
     (10000003, '体力', 'tili', 600000);
 
--- Production: the levels that drop the fragment ("0": none). Type 1: normal.
-INSERT INTO PromptTemplateData VALUES
-    (13100002, '森林碎片', '集齐3个开启简单第2章', '13100002', '12100003,12100006,12100009', 1),
-    (13100003, '湖泊碎片', '集齐3个开启简单第3章', '13100003', '12100013,12100016,12100019', 1),
-    (13100004, '雪山碎片', '集齐3个开启简单第4章', '13100004', '12100023,12100026,12100029', 1),
-    (13200002, '森林碎片', '集齐3个开启普通第2章', '13200002', '12200003,12200006,12200009', 1),
-    (13200003, '湖泊碎片', '集齐3个开启普通第3章', '13200003', '12200013,12200016,12200019', 1),
-    (13200004, '雪山碎片', '集齐3个开启普通第4章', '13200004', '12200023,12200026,12200029', 1),
-    (13300002, '森林碎片', '集齐3个开启困难第2章', '13300002', '12300003,12300006,12300009', 1),
-    (13300003, '湖泊碎片', '集齐3个开启困难第3章', '13300003', '12300013,12300016,12300019', 1),
-    (13300004, '雪山碎片', '集齐3个开启困难第4章', '13300004', '12300023,12300026,12300029', 1),
-    (14000001, '夹子', '放下后与任何颜色相连', '14000001', '0', 1);
-
--- IsOpen: "fragmentId,count" for the stages that open with fragments, "0" for the others (the
--- first stage of a rank opens when the rank before it is finished). Limit: levels that open
--- without the previous stage.
-INSERT INTO StageTemplateData VALUES
-    (11100001, '简单 草原', 0, 1, '0', 12100001, 10),
-    (11100002, '简单 森林', 0, 1, '13100002,3', 12100011, 10),
-    (11100003, '简单 湖泊', 0, 1, '13100003,3', 12100021, 10),
-    (11100004, '简单 雪山', 0, 1, '13100004,3', 12100031, 10),
-    (11200001, '普通 草原', 0, 2, '0', 12200001, 10),
-    (11200002, '普通 森林', 0, 2, '13200002,3', 12200011, 10),
-    (11200003, '普通 湖泊', 0, 2, '13200003,3', 12200021, 10),
-    (11200004, '普通 雪山', 0, 2, '13200004,3', 12200031, 10),
-    (11300001, '困难 草原', 0, 3, '0', 12300001, 10),
-    (11300002, '困难 森林', 0, 3, '13300002,3', 12300011, 10),
-    (11300003, '困难 湖泊', 0, 3, '13300003,3', 12300021, 10),
-    (11300004, '困难 雪山', 0, 3, '13300004,3', 12300031, 10);
-
--- Levels: every stage has the same ten slots, and each rank its link size, clock and score.
--- Level files are Assets/Resources/Levels/<JsonName>.json: C<n> holds n colour pairs, F<n> n colour
--- pairs around frozen props. WinType 0 clears every cube; 1 meets WinCondition
--- ("colour,cubes:colour,cubes"). UseItem: the drop items taken in ("0": none). The 3rd, 6th and
--- 9th level of stages 1-3 drop a fragment of the next stage (Debris, Debris_Num "min,max,chance").
--- Star times are seconds left on the clock: 3 stars above ThreeStarTime - 1, 2 above TwoStarTime - 1.
-CREATE TEMP TABLE Slot (N integer, JsonName varchar, WinType integer, WinCondition varchar, UseItem varchar);
-INSERT INTO Slot VALUES
-    (1, 'C2', 0, '0', '0'), (2, 'C3', 0, '0', '0'), (3, 'C4', 0, '0', '0'), (4, 'F3', 0, '0', '0'),
-    (5, 'C3', 1, '0,2:1,2', '0'), (6, 'C6', 0, '0', '0'), (7, 'C4', 0, '0', '14000001'),
-    (8, 'F4', 0, '0', '0'), (9, 'C6', 1, '2,2:3,2:4,2', '0'), (10, 'F4', 0, '0', '14000001');
+-- Place names stage S of every rank; RankSetting gives each rank its name, link size, clock and score.
+CREATE TEMP TABLE Place (S integer, Name varchar);
+INSERT INTO Place VALUES (1, '草原'), (2, '森林'), (3, '湖泊'), (4, '雪山'), (5, '沙漠'), (6, '火山');
 CREATE TEMP TABLE RankSetting (Rank integer, Name varchar, Link integer, BasicSocre integer, AllTime integer,
     OneStarTime integer, TwoStarTime integer, ThreeStarTime integer, Angle integer);
 INSERT INTO RankSetting VALUES
@@ -91,19 +53,48 @@ INSERT INTO RankSetting VALUES
     (2, '普通', 3, 150, 150, 15, 50, 100, 25),
     (3, '困难', 4, 200, 150, 15, 50, 90, 30);
 
+-- Production: the levels that drop the fragment ("0": none). Type 1: normal.
+INSERT INTO PromptTemplateData
+SELECT ID, Place || '碎片', '集齐3个开启' || Rank || '第' || S || '章', ID, (L + 3) || ',' || (L + 6) || ',' || (L + 9), 1
+FROM (SELECT 13000000 + R.Rank * 100000 + P.S AS ID, 12000000 + R.Rank * 100000 + (P.S - 2) * 10 AS L,
+             P.Name AS Place, R.Name AS Rank, P.S FROM RankSetting R, Place P WHERE P.S > 1);
+INSERT INTO PromptTemplateData VALUES (14000001, '夹子', '放下后与任何颜色相连', '14000001', '0', 1);
+
+-- IsOpen: "fragmentId,count" for the stages that open with fragments, "0" for the others (the
+-- first stage of a rank opens when level 40 of the rank before it is won). Limit: levels that open
+-- without the previous stage.
+INSERT INTO StageTemplateData
+SELECT 11000000 + R.Rank * 100000 + P.S, R.Name || ' ' || P.Name, 0, R.Rank,
+    CASE WHEN P.S = 1 THEN '0' ELSE (13000000 + R.Rank * 100000 + P.S) || ',3' END,
+    12000000 + R.Rank * 100000 + (P.S - 1) * 10 + 1, 10
+FROM RankSetting R, Place P;
+
+-- Levels: every stage has the same ten slots, and each rank its link size, clock and score.
+-- Level files are Assets/Resources/Levels/<JsonName>.json: C<n> holds n colour pairs, F<n> n colour
+-- pairs around frozen props. WinType 0 clears every cube; 1 meets WinCondition
+-- ("colour,cubes:colour,cubes"). UseItem: the drop items taken in ("0": none). The 3rd, 6th and
+-- 9th level of stages 1-5 drop a fragment of the next stage (Debris, Debris_Num "min,max,chance").
+-- Star times are seconds left on the clock: 3 stars above ThreeStarTime - 1, 2 above TwoStarTime - 1.
+CREATE TEMP TABLE Slot (N integer, JsonName varchar, WinType integer, WinCondition varchar, UseItem varchar);
+INSERT INTO Slot VALUES
+    (1, 'C2', 0, '0', '0'), (2, 'C3', 0, '0', '0'), (3, 'C4', 0, '0', '0'), (4, 'F3', 0, '0', '0'),
+    (5, 'C3', 1, '0,2:1,2', '0'), (6, 'C6', 0, '0', '0'), (7, 'C4', 0, '0', '14000001'),
+    (8, 'F4', 0, '0', '0'), (9, 'C6', 1, '2,2:3,2:4,2', '0'), (10, 'F4', 0, '0', '14000001');
+
 INSERT INTO LevelTemplateData
 SELECT L.ID, L.StageID, R.Name || ' ' || L.S || '-' || Slot.N, Slot.JsonName,
-    -- IsLock: what a win unlocks: the next level, after a stage's last the next stage.
-    CASE WHEN Slot.N < 10 THEN L.ID + 1 WHEN L.S < 4 THEN L.StageID + 1
-         WHEN L.Rank < 3 THEN 11000001 + (L.Rank + 1) * 100000 ELSE 0 END,
+    -- IsLock: what a win unlocks: the next level, after a stage's last the next stage, after
+    -- level 40 the next rank's first stage.
+    CASE WHEN Slot.N < 10 THEN L.ID + 1 WHEN L.S = 4 AND L.Rank < 3 THEN 11000001 + (L.Rank + 1) * 100000
+         WHEN L.S < 6 THEN L.StageID + 1 ELSE 0 END,
     0, R.BasicSocre, 0, L.Rank, 1, '10000001', '10,20,30', '5,10,15',
-    CASE WHEN Slot.N IN (3, 6, 9) AND L.S < 4 THEN 13000000 + L.Rank * 100000 + L.S + 1 ELSE '0' END,
-    CASE WHEN Slot.N IN (3, 6, 9) AND L.S < 4 THEN '1,1,10000' ELSE '0' END,
+    CASE WHEN Slot.N IN (3, 6, 9) AND L.S < 6 THEN 13000000 + L.Rank * 100000 + L.S + 1 ELSE '0' END,
+    CASE WHEN Slot.N IN (3, 6, 9) AND L.S < 6 THEN '1,1,10000' ELSE '0' END,
     '0', '0', 'Levels/', R.AllTime, R.OneStarTime, R.TwoStarTime, R.ThreeStarTime, R.Link, R.Angle, 60, 1,
     Slot.WinType, Slot.WinCondition, '0', '0', Slot.UseItem, '1'
 FROM (SELECT 12000000 + Rank * 100000 + (S - 1) * 10 + N AS ID, 11000000 + Rank * 100000 + S AS StageID,
              Rank, S, N
-      FROM RankSetting, (SELECT 1 AS S UNION ALL SELECT 2 UNION ALL SELECT 3 UNION ALL SELECT 4), Slot) L
+      FROM RankSetting, Place, Slot) L
 JOIN RankSetting R ON R.Rank = L.Rank
 JOIN Slot ON Slot.N = L.N;
 

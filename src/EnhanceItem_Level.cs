@@ -28,7 +28,7 @@ public class EnhanceItem_Level : MonoBehaviour
 
         sObj = this.gameObject.GetComponent<LevelStageObj>();
 
-        if (this.UIindex >= 0 && this.UIindex < ButtonActionController.Click.myStageData[PLayerInfo.GetInstance().CurrentGameRank - 1].Count)
+        if (this.UIindex >= 0 && this.UIindex <= 5)
         {
             // CurrentGameRank is one-based, so rank 1 reads row 0.
             this.StageID = ButtonActionController.Click.myStageData[PLayerInfo.GetInstance().CurrentGameRank - 1][this.UIindex].ID;
@@ -59,9 +59,9 @@ public class EnhanceItem_Level : MonoBehaviour
 
     public void SetStageData(int stageid)
     {
-        // stageid is used as a slot index into the rank's stages. Values outside them hide the
+        // stageid is used as a slot index into the rank's six stages. Values outside 0..5 hide the
         // object.
-        if (stageid >= 0 && stageid < ButtonActionController.Click.myStageData[PLayerInfo.GetInstance().CurrentGameRank - 1].Count)
+        if (stageid >= 0 && stageid < 6)
         {
             this.gameObject.SetActive(true);
             sObj.Init(ButtonActionController.Click.myStageData[PLayerInfo.GetInstance().CurrentGameRank - 1][stageid]);

@@ -41,9 +41,6 @@ public static class GameHost
             next = next.AddSeconds(Step);
         }
         Host.Frame(Step);
-        // TEMP: Host.cs:216 reloads a pending scene while inFrame is still set, deferring it forever.
-        var pending = typeof(Host).Assembly.GetType("UnityEngine.World").GetField("pendingScene", BindingFlags.Static | BindingFlags.NonPublic);
-        if (pending?.GetValue(null) is string scene) { pending.SetValue(null, null); SceneManager.LoadScene(scene); }
     }
 
     public static void Run(float seconds)
@@ -69,8 +66,8 @@ public static class GameHost
     {
         int k = 1, h = name.LastIndexOf('#');
         if (h > 0 && int.TryParse(name.Substring(h + 1), out k)) name = name.Substring(0, h); else k = 1;
-        var found = Live().Where(g => g.name == name).Skip(k - 1).FirstOrDefault();
-        if (found == null || !kind(found)) throw new ArgumentException("no active " + what + " named " + name);
+        var found = Live().Where(g => g.name == name && kind(g)).Skip(k - 1).FirstOrDefault();
+        if (found == null) throw new ArgumentException("no active " + what + " named " + name);
         return found;
     }
 

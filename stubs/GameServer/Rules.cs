@@ -1,7 +1,7 @@
 // Stand-in for the game's server, rules side: accounts and players in memory, and every reply
 // computed from the request and that state, as {"error":N,"data":{...}} (error 0 is success).
-// Ids: stage 11R0000S, level 12R000LL (stage S holds levels LL = 10(S-1)+1 .. 10S), fragment
-// 13R0000S opens stage 11R0000S, gold 10000001.
+// Ids: stage 11R0000S (S 1..6), level 12R000LL (stage S holds levels LL = 10(S-1)+1 .. 10S),
+// fragment 13R0000S opens stage 11R0000S, gold 10000001.
 using System.Text;
 using System.Text.Encodings.Web;
 using System.Text.Json;
@@ -12,7 +12,7 @@ namespace GameServer;
 
 sealed class Rules
 {
-    const int Gold = 10000001, StagesPerRank = 4, FragmentCost = 3, SignDays = 7, RewardWait = 600000;
+    const int Gold = 10000001, StagesPerRank = 6, RankOpensAt = 40, FragmentCost = 3, SignDays = 7, RewardWait = 600000;
     static readonly string[] Channels = { "1" };
     static readonly JsonSerializerOptions Plain = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
@@ -207,7 +207,8 @@ sealed class Rules
 
     // A win records the best result and pays gold from stars and score; the 3rd, 6th and 9th
     // level of a stage also drop a fragment of the next stage. It opens the stage's next level,
-    // or after the rank's last level the next rank's first stage.
+    // or after level 40 (as WinUI does itself) the next rank's first stage; later stages open
+    // only with fragments.
     string Win(Player p, JsonNode d)
     {
         int id = Int(d, "id"), star = Int(d, "star"), score = Int(d, "score"), n = id % 10000, rank = Rank(id);
@@ -225,7 +226,7 @@ sealed class Rules
         if (n % 10 % 3 == 0 && n % 10 != 0 && stage % 10000 < StagesPerRank) Give(p, drops, stage + 1 + 2000000, 1);
         JsonObject level = new JsonObject();
         if (n % 10 != 0) Open(p, level, stage, id + 1);
-        else if (n == StagesPerRank * 10 && rank < 3) Open(p, level, 11000001 + (rank + 1) * 100000, 12000001 + (rank + 1) * 100000);
+        else if (n == RankOpensAt && rank < 3) Open(p, level, 11000001 + (rank + 1) * 100000, 12000001 + (rank + 1) * 100000);
         return Reply(0, new JsonObject { ["drops"] = drops, ["level"] = level });
     }
 
@@ -259,7 +260,7 @@ sealed class Rules
         return Reply(0, new JsonObject { ["list"] = list });
     }
 
-    // Stages 2..4 of a rank open for FragmentCost of their own fragment: error 16 when short,
+    // Stages 2..6 of a rank open for FragmentCost of their own fragment: error 16 when short,
     // 15 for a stage that does not exist, opens otherwise, or is open already.
     string OpenStage(Player p, int stage)
     {

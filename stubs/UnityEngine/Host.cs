@@ -213,7 +213,7 @@ namespace UnityEngine
         {
             foreach (var d in doomed.ToArray())
                 if (d.at <= Time.time) { doomed.Remove(d); DestroyNow(d.obj); }
-            if (pendingScene != null) { var s = pendingScene; pendingScene = null; LoadScene(s); }
+            if (pendingScene != null) { var s = pendingScene; pendingScene = null; inFrame = false; LoadScene(s); }
         }
 
         internal static void LoadScene(string name)

@@ -119,11 +119,11 @@ namespace UnityEngine
             Collect(this, includeInactive, list);
             return list.ToArray();
         }
+        // The object called on is searched even when inactive; below it, inactive ones only on request.
         static void Collect<T>(GameObject g, bool inactive, List<T> list)
         {
-            if (!inactive && !g.activeInHierarchy) return;
             list.AddRange(g.components.OfType<T>());
-            foreach (var ch in g.transform.children.ToArray()) Collect(ch.gameObject, inactive, list);
+            foreach (var ch in g.transform.children.ToArray()) if (inactive || ch.gameObject.activeSelf) Collect(ch.gameObject, inactive, list);
         }
         public T GetComponentInParent<T>()
         {

@@ -16,7 +16,7 @@ namespace UnityEngine
         {
             get
             {
-                var all = World.roots.ToArray().SelectMany(r => r.GetComponentsInChildren<Camera>()).Where(c => c.isEnabled).ToList();
+                var all = World.roots.ToArray().Where(r => r.activeSelf).SelectMany(r => r.GetComponentsInChildren<Camera>()).Where(c => c.isEnabled).ToList();
                 return all.FirstOrDefault(c => c.tag == "MainCamera") ?? all.FirstOrDefault();
             }
         }
@@ -119,7 +119,7 @@ namespace UnityEngine
         internal static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
         static IEnumerable<BoxCollider> Active() =>
-            World.roots.ToArray().SelectMany(r => r.GetComponentsInChildren<BoxCollider>()).Where(c => c.isEnabled);
+            World.roots.ToArray().Where(r => r.activeSelf).SelectMany(r => r.GetComponentsInChildren<BoxCollider>()).Where(c => c.isEnabled);
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity,
             int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
@@ -130,23 +130,23 @@ namespace UnityEngine
             foreach (var box in Active())
             {
                 if ((layerMask & (1 << box.gameObject.layer)) == 0 || box.isTrigger && queryTriggerInteraction == QueryTriggerInteraction.Ignore) continue;
-                if (HitBox(box, ray, out float t, out Vector3 n) && t <= best)
+                if (HitBox(box, ray, out float t, out Vector3 n, out Vector3 p) && t <= best)
                 {
                     best = t; found = true;
-                    hitInfo = new RaycastHit { collider = box, distance = t, point = ray.GetPoint(t), normal = (box.transform.rotation * n).normalized };
+                    hitInfo = new RaycastHit { collider = box, distance = t, point = p, normal = (box.transform.rotation * n).normalized };
                 }
             }
             return found;
         }
 
         // Slab test in the box's local space; the mapping is affine, so t stays a world distance.
-        static bool HitBox(BoxCollider box, Ray ray, out float hitT, out Vector3 normal)
+        static bool HitBox(BoxCollider box, Ray ray, out float hitT, out Vector3 normal, out Vector3 point)
         {
             var tf = box.transform;
             Vector3 o = tf.InverseTransformPoint(ray.origin), d = tf.InverseTransformPoint(ray.origin + ray.direction) - o;
             Vector3 lo = box.center - box.size * 0.5f, hi = box.center + box.size * 0.5f;
             float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
-            normal = Vector3.zero; hitT = 0;
+            normal = Vector3.zero; hitT = 0; point = Vector3.zero;
             Vector3 enterN = Vector3.zero;
             for (int a = 0; a < 3; a++)
             {
@@ -161,6 +161,10 @@ namespace UnityEngine
             if (tmax < 0) return false;
             hitT = MathF.Max(tmin, 0);
             normal = enterN;
+            // The hit point lies exactly on the entered face, so snapping beside it is not thrown by rounding.
+            point = o + d * hitT;
+            for (int a = 0; a < 3; a++) if (enterN[a] != 0) point[a] = enterN[a] > 0 ? hi[a] : lo[a];
+            point = tf.TransformPoint(point);
             return true;
         }
 
@@ -168,7 +172,7 @@ namespace UnityEngine
         // a trigger (one of the two carries a Rigidbody, as Unity requires).
         internal static void Step(float dt)
         {
-            foreach (var rb in World.roots.ToArray().SelectMany(r => r.GetComponentsInChildren<Rigidbody>())) rb.Step(dt);
+            foreach (var rb in World.roots.ToArray().Where(r => r.activeSelf).SelectMany(r => r.GetComponentsInChildren<Rigidbody>())) rb.Step(dt);
             var boxes = Active().ToList();
             var now = new HashSet<(Collider, Collider)>();
             foreach (var a in boxes.Where(b => b.isTrigger))

@@ -24,17 +24,17 @@ public class DataTests
         Assert.Equal(6, saved.Energy);
         Assert.Equal("11100001,0,0", saved.MaxStageID);
 
-        Assert.Equal(120, LocalStaticData.LevelTemplateDataArray.Count);
-        Assert.Equal(12, LocalStaticData.StageTemplateDataArray.Count);
+        Assert.Equal(180, LocalStaticData.LevelTemplateDataArray.Count);
+        Assert.Equal(18, LocalStaticData.StageTemplateDataArray.Count);
         Assert.Equal(6, LocalStaticData.DailyTemplateDataArray.Count);
-        Assert.Equal(10, LocalStaticData.PromptTemplateDataArray.Count);
+        Assert.Equal(16, LocalStaticData.PromptTemplateDataArray.Count);
         Assert.Equal(3, LocalStaticData.CurrencyTemplateDataArray.Count);
 
         // The save holds a row for each template row; fragments (13xxxxxx) and drop items apart.
         PlayerData pd = PlayerData.GetInstance();
         Assert.Equal(LocalStaticData.LevelTemplateDataArray.Keys.OrderBy(k => k), pd.levelList.Keys.Select(int.Parse).OrderBy(k => k));
         Assert.Equal(LocalStaticData.StageTemplateDataArray.Keys.OrderBy(k => k), pd.stageList.Keys.Select(int.Parse).OrderBy(k => k));
-        Assert.Equal(9, pd.promptList.Count);
+        Assert.Equal(15, pd.promptList.Count);
         Assert.Equal("14000001", Assert.Single(pd.dropitemList).Key);
         Assert.Equal(new[] { "12100001" }, pd.levelList.Where(l => l.Value.Open == 1).Select(l => l.Key));
 
@@ -79,7 +79,7 @@ public class DataTests
             Assert.Equal(1, pd.levelList["12100002"].Open);
             Assert.Equal(0, pd.levelList["12100003"].Open);
             Assert.Single(SavedPlayers(data));
-            Assert.Equal(120, LocalStaticData.LevelTemplateDataArray.Count);
+            Assert.Equal(180, LocalStaticData.LevelTemplateDataArray.Count);
         }
     }
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using SQLite;
@@ -35,12 +36,14 @@ public class MenuTests
         GameHost.Run(0.5f);
     }
 
-    static void Send(TestGame game, int id, BaseRequestPacket packet)
+    static BaseServerPacket Send(TestGame game, int id, BaseRequestPacket packet)
     {
         bool answered = false;
+        BaseServerPacket reply = null;
         game.RunUntil(() => !TickController.isWait, "the connection to be free");   // a busy one drops requests
-        BaseController.GetInstance().GetSocketConnection(id, packet, true, p => answered = true, e => answered = true);
+        BaseController.GetInstance().GetSocketConnection(id, packet, true, p => { answered = true; reply = p; }, e => answered = true);
         game.RunUntil(() => answered, "reply to " + id);
+        return reply;
     }
 
     /// <summary>The server records a win of each level: it opens the next and drops fragments on the 3rd, 6th, 9th.</summary>
@@ -149,7 +152,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void TheCarouselOnTheThirdOfFourStagesShowsOnlyTheRanksStages()
+    public void TheCarouselOnTheThirdOfSixStagesShowsTheRanksStagesAroundIt()
     {
         using var game = new TestGame();
         Home(game);
@@ -163,10 +166,23 @@ public class MenuTests
         GameHost.Click("StageRight");
         GameHost.Run(1);
         var view = EnhancelScrollView_Level.GetInstance();
-        Assert.Equal(4, view.scrollViewItems.Count(c => c.gameObject.activeSelf));   // slot 5 would be stage 5
-        Assert.Equal(11100003, view.arrSortItems[2].GetComponent<LevelStageObj>().stage.ID);
+        Assert.Equal(5, view.scrollViewItems.Count(c => c.gameObject.activeSelf));
+        Assert.Equal(new[] { 11100001, 11100002, 11100003, 11100004, 11100005 }, view.arrSortItems.Select(c => c.GetComponent<LevelStageObj>().stage.ID));
         Assert.Contains("level 12100021 open", GameHost.Show());
         Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void AWinOfLevel40OpensTheNextRanksFirstStageAndAStagesEndOpensNothing()
+    {
+        using var game = new TestGame();
+        Home(game);
+        Dictionary<string, string> Opens(int id) => ((WinGameResponsePacket)Send(game, 21,
+            new WinGameRequestPacket { data = new WinGameRequestPacket.Data(id.ToString(), 1, 2, 100, 500) })).level;
+        Assert.Equal(new Dictionary<string, string> { ["11200001"] = "12200001" }, Opens(12100040));   // as WinUI opens 11200001
+        Assert.Empty(Opens(12100050));   // stage 6 opens only with fragments
+        Assert.Empty(Opens(12100060));
+        Assert.Empty(Opens(12300040));
     }
 
     [Fact]

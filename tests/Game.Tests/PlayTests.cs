@@ -27,6 +27,8 @@ public class PlayTests
 
     static int TimeLeft => int.Parse(Text("TimeLeft"));
 
+    static int Warnings => SoundController.Sound.audiosource.played.Count(c => c.name == "sound9");
+
     static readonly string[] Colours = { "red", "yellow", "blue", "green", "purple", "orange", "clamp", "wanneng" };
 
     /// <summary>Taps a cube of the colour where the camera sees it: its middle, else the middle of
@@ -222,6 +224,7 @@ public class PlayTests
         using var game = new TestGame();
         Play(game, 12100001);
         Wait(62);   // 115 s left: below 120 - 1
+        Assert.Equal(3, Warnings);   // at 122, 121 and 120 s left
         PlayUntil(game, "WinStar2");
         Wait(2);
         Assert.False(Shown("WinStar3"));
@@ -238,6 +241,7 @@ public class PlayTests
         Wait(11);
         Assert.Contains("text   LoseTips", GameHost.Show());
         Assert.Equal(0, TimeLeft);
+        Assert.Equal(9, Warnings);   // before 120 s, 60 s and the end
         Timer.timer.Win();
         Assert.False(Shown("WinPanel"));
         Assert.Equal(0, Saved<Level>(game, 12100001).Stars);
