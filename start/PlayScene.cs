@@ -86,6 +86,10 @@ static partial class Scenes
         parts.DefaultGround = ground;
         parts.ObjectContainer = Go("Object Container", editorGo.transform).transform;
         Get<CyanCameraSetting>(editor, "CameraSetting").cameraGuanxing = spin;
+        // A touch drag is the left button's drag; the tutorial's spin lessons read it.
+        Get<CyanCameraSetting>(editor, "CameraSetting").RotateMouseA = CyanCameraSetting.CameraActionMode.MouseLeftDrag;
+        // The aim is pushed out of the tapped face, so plain snapping gives the cell beside it.
+        Get<CyanCursorSetting>(editor, "CursorSetting").CrosswiseBySurface = false;
         var messages = Get<CyanMessage>(editor, "Messages");
         foreach (var f in typeof(CyanMessage).GetFields()) f.SetValue(messages, System.Activator.CreateInstance(f.FieldType));
         var cubes = new GameObject[8];

@@ -17,12 +17,12 @@ public class MenuTests
     /// <summary>A guest login to the home screen; a player in the tutorial goes back from its map.</summary>
     static void Home(TestGame game)
     {
-        GameHost.Click("GuestLogin");
+        TestGame.Click("GuestLogin");
         game.RunUntil(() => GameHost.Scene == "HomeScene" || GameHost.Show().Contains("button LevelBack"), "login");
         if (GameHost.Scene == "MapScene")
         {
-            GameHost.Click("LevelBack");
-            GameHost.Click("MapBack");
+            TestGame.Click("LevelBack");
+            TestGame.Click("MapBack");
         }
         game.Until("scene HomeScene");
         game.RunUntil(() => !TickController.isWait, "the login's requests");
@@ -68,12 +68,12 @@ public class MenuTests
         Home(game);
         Win(game, 12100001);
 
-        GameHost.Click("Normal");
+        TestGame.Click("Normal");
         GameHost.Run(0.2f);
         Assert.Equal("HomeScene", GameHost.Scene);
         Assert.Contains("text   DisappearText 该难度尚未开启", GameHost.Show());
 
-        GameHost.Click("Easy");
+        TestGame.Click("Easy");
         game.Until("scene MapScene");
         game.Until("button LevelBack");
         string map = GameHost.Show();
@@ -94,17 +94,17 @@ public class MenuTests
         using var game = new TestGame();
         Home(game);
         Win(game, 12100001, 12100002, 12100003, 12100004, 12100005, 12100006);
-        GameHost.Click("Easy");
+        TestGame.Click("Easy");
         game.Until("button LevelBack");
 
-        GameHost.Click("Level(Clone)#7");
+        TestGame.Click("Level(Clone)#7");
         string popup = GameHost.Show();
         Assert.Contains("text   LevelName 简单 1-7", popup);
         Assert.Contains("text   ItemName1 夹子", popup);
         Assert.Equal(12100007, PLayerInfo.GetInstance().currentLevelID);
 
-        GameHost.Click("PopupClose");
-        GameHost.Click("Level(Clone)#8");
+        TestGame.Click("PopupClose");
+        TestGame.Click("Level(Clone)#8");
         Assert.DoesNotContain("LevelName", GameHost.Show());
         Assert.Equal(12100007, PLayerInfo.GetInstance().currentLevelID);
         Assert.Empty(Host.Errors);
@@ -123,7 +123,7 @@ public class MenuTests
     {
         using var game = new TestGame();
         Home(game);
-        GameHost.Click("Easy");
+        TestGame.Click("Easy");
         game.Until("button LevelBack");
         GameHost.Run(0.5f);
         var view = EnhancelScrollView_Level.GetInstance();
@@ -144,7 +144,7 @@ public class MenuTests
         DragCard(card, 0);
         Assert.Equal(center, view.centerItem.scrollViewItemIndex);
 
-        GameHost.Click("StageRight");
+        TestGame.Click("StageRight");
         GameHost.Run(0.5f);
         Assert.Equal((center + 1) % 5, view.centerItem.scrollViewItemIndex);
         Assert.Equal(value + 0.2f, view.horizontalTargetValue, 4);
@@ -160,10 +160,10 @@ public class MenuTests
         PLayerInfo.GetInstance().MaxStageID[0] = 11100003;
         PlayerData.GetInstance().stageList["11100003"].Open = 1;
         PlayerData.GetInstance().levelList["12100021"].Open = 1;
-        GameHost.Click("Easy");
+        TestGame.Click("Easy");
         game.Until("button LevelBack");
         GameHost.Run(0.5f);
-        GameHost.Click("StageRight");
+        TestGame.Click("StageRight");
         GameHost.Run(1);
         var view = EnhancelScrollView_Level.GetInstance();
         Assert.Equal(5, view.scrollViewItems.Count(c => c.gameObject.activeSelf));
@@ -195,7 +195,7 @@ public class MenuTests
         Home(game);
         Assert.Equal(3, PlayerData.GetInstance().promptList["13100002"].Num);
 
-        GameHost.Click("BagButton");
+        TestGame.Click("BagButton");
         game.Until("button OpenStage");
         string bag = GameHost.Show();
         Assert.Contains("text   StageName 简单 森林", bag);
@@ -203,7 +203,7 @@ public class MenuTests
         Assert.Contains("text   StageName#2 简单 湖泊", bag);
         Assert.DoesNotContain("草原", bag);   // open stages have no entry
 
-        GameHost.Click("OpenStage");
+        TestGame.Click("OpenStage");
         game.Until("简单 森林已解锁");
         Assert.Equal(1, Saved<Stage>(game, 11100002).Open);
         Assert.Equal(1, Saved<Level>(game, 12100011).Open);
@@ -211,9 +211,9 @@ public class MenuTests
         Assert.Equal("11100002,0,0", Saved<Player>(game, SystemInfo.deviceUniqueIdentifier).MaxStageID);
 
         // The tip goes home; the easy map now opens on the new stage.
-        GameHost.Click("TipsOK");
+        TestGame.Click("TipsOK");
         game.Until("scene HomeScene");
-        GameHost.Click("Easy");
+        TestGame.Click("Easy");
         game.Until("button LevelBack");
         Assert.Contains("level 12100011 open", GameHost.Show());
         Assert.Equal(11100002, PLayerInfo.GetInstance().currentStageID);
@@ -226,25 +226,25 @@ public class MenuTests
         using var game = new TestGame();
         Home(game);
         Win(game, 12100001, 12100002, 12100003);
-        GameHost.Click("Easy");                     // the map takes the opened levels into the save
+        TestGame.Click("Easy");                     // the map takes the opened levels into the save
         game.Until("button LevelBack");
-        GameHost.Click("LevelBack");
-        GameHost.Click("MapBack");
+        TestGame.Click("LevelBack");
+        TestGame.Click("MapBack");
         game.Until("scene HomeScene");
 
         // The save thinks it holds enough, the server knows better: error 16, nothing spent.
         PlayerData.GetInstance().promptList["13100003"].Num = 3;
-        GameHost.Click("BagButton");
+        TestGame.Click("BagButton");
         game.Until("button OpenStage");
-        GameHost.Click("OpenStage");
+        TestGame.Click("OpenStage");
         game.Until("解锁条件不满足");
         Assert.Equal(0, Saved<Stage>(game, 11100003).Open);
 
-        GameHost.Click("GotoFragments");
+        TestGame.Click("GotoFragments");
         string offer = GameHost.Show();
         Assert.Contains("text   GotoLevelName1 简单 1-3", offer);
         Assert.DoesNotContain("GotoLevelName2", offer);   // 1-6 and 1-9 are still locked
-        GameHost.Click("GotoLevel1");
+        TestGame.Click("GotoLevel1");
         game.Until("text   LevelName 简单 1-3");
         Assert.Equal("MapScene", GameHost.Scene);
         Assert.Equal(12100003, PLayerInfo.GetInstance().currentLevelID);
@@ -260,28 +260,28 @@ public class MenuTests
         Assert.Equal("music0", music.clip.name);
         Assert.True(music.isPlaying);
 
-        GameHost.Click("SettingButton");
+        TestGame.Click("SettingButton");
         var s = PLayerInfo.GetInstance().Setting.GetComponent<SettingUI>();
         Assert.True(s.MusicToggle.isOn);            // a first start's defaults
-        GameHost.Click("MusicToggle");
+        TestGame.Click("MusicToggle");
         Assert.True(music.mute);
         s.MusicSlider.value = 0.6f;
         Assert.Equal(0.6f, music.volume, 3);
         s.SpeedSlider.value = 0.4f;
         Assert.Contains("text   SpeedValue 20", GameHost.Show());
         Assert.Equal(21f, PLayerInfo.GetInstance().guanxingSpeed);
-        GameHost.Click("ColorBlind");
-        GameHost.Click("Green");
-        GameHost.Click("ColorBlindOK");
-        GameHost.Click("SaveSetting");
+        TestGame.Click("ColorBlind");
+        TestGame.Click("Green");
+        TestGame.Click("ColorBlindOK");
+        TestGame.Click("SaveSetting");
         Assert.DoesNotContain("SaveSetting", GameHost.Show());
 
         // Cancel goes back to what was saved.
-        GameHost.Click("SettingButton");
-        GameHost.Click("MusicToggle");
+        TestGame.Click("SettingButton");
+        TestGame.Click("MusicToggle");
         s.SoundSlider.value = 0.3f;
         Assert.False(music.mute);
-        GameHost.Click("CancelSetting");
+        TestGame.Click("CancelSetting");
         Assert.False(s.MusicToggle.isOn);
         Assert.True(music.mute);
         Assert.Equal(1f, s.SoundSlider.value);
@@ -291,7 +291,7 @@ public class MenuTests
         Assert.True(music.mute);
         Assert.Equal(0.6f, music.volume, 3);
         Home(game);
-        GameHost.Click("SettingButton");
+        TestGame.Click("SettingButton");
         s = PLayerInfo.GetInstance().Setting.GetComponent<SettingUI>();
         Assert.False(s.MusicToggle.isOn);
         Assert.Equal(0.6f, s.MusicSlider.value, 3);
@@ -313,19 +313,19 @@ public class MenuTests
         Home(game);
         Assert.True(PLayerInfo.GetInstance().dailyTime > 0);
         GameHost.Run(1.1f);
-        GameHost.Click("DailyButton");
+        TestGame.Click("DailyButton");
         Assert.Equal("HomeScene", GameHost.Scene);
         Assert.Matches("text   TipsText 每日挑战还剩 <color=#3EEFFF>\\d+:\\d+:\\d+</color> 更新", GameHost.Show());
-        GameHost.Click("TipsOK");
+        TestGame.Click("TipsOK");
 
         // The countdown runs out and opens the daily challenge.
         PLayerInfo.GetInstance().dailyTime = 2000;
         GameHost.Run(2.5f);
-        GameHost.Click("DailyButton");
+        TestGame.Click("DailyButton");
         game.Until("scene Daily");
         Assert.False(PLayerInfo.GetInstance().DailyButton.activeSelf);
 
-        GameHost.Click("DailyRank1");
+        TestGame.Click("DailyRank1");
         game.Until("scene " + ButtonActionController.PlayScene);
         Assert.Equal(2, PLayerInfo.MODE);
         var daily = LocalStaticData.DailyTemplateDataArray[PLayerInfo.GetInstance().currentLevelID];

@@ -22,7 +22,7 @@ public class OnlineTests
         using var game = new TestGame(server);
         game.Until("text   UpdateSize ");
         Assert.Contains("MB", GameHost.Show());
-        GameHost.Click("UpdateButton");
+        TestGame.Click("UpdateButton");
         game.Until("text   DownloadProgress 准备安装...");
         Assert.True(new FileInfo(Path.Combine(game.Data, "MagicCubeUpdata.apk")).Length > 0);
     }
@@ -60,17 +60,17 @@ public class OnlineTests
     public void RegisterShowsTheNewRidAndRefusesBadInput()
     {
         using var game = new TestGame();
-        GameHost.Click("Register");
+        TestGame.Click("Register");
         GameHost.Type("RegisterName", "ab");
         GameHost.Type("RegisterPassword", "secret1");
         GameHost.Type("RegisterPassword2", "secret2");
-        GameHost.Click("RegisterOK");
+        TestGame.Click("RegisterOK");
         Assert.Contains("两次密码输入不一致", GameHost.Show());
         GameHost.Type("RegisterPassword2", "secret1");
-        GameHost.Click("RegisterOK");
+        TestGame.Click("RegisterOK");
         game.Until("用户名格式输入错误");
         GameHost.Type("RegisterName", "player_one");
-        GameHost.Click("RegisterOK");
+        TestGame.Click("RegisterOK");
         game.Until("注册成功，RID：");
     }
 
@@ -79,14 +79,14 @@ public class OnlineTests
     {
         var server = GameServer.ServerHost.Start(0);
         using var game = new TestGame(server);
-        GameHost.Click("AccountLogin");
-        GameHost.Click("LoginOK");
+        TestGame.Click("AccountLogin");
+        TestGame.Click("LoginOK");
         game.Until("帐号或密码错误");
         game.LoginAsGuest();
         GameHost.Reset();
         using var again = new TestGame(server, game.Data);
-        GameHost.Click("AccountLogin");
-        GameHost.Click("LoginOK");
+        TestGame.Click("AccountLogin");
+        TestGame.Click("LoginOK");
         game.RunUntil(() => GameHost.Scene != "Start", "the screen after account login");
         Assert.Contains("text   Gold 100", GameHost.Show());
     }
@@ -110,12 +110,12 @@ public class OnlineTests
         game.LoginAsGuest();
         UntilCalendar(game);
         int before = Gold;
-        GameHost.Click("SignInButton");
-        GameHost.Click("SignInNow");
+        TestGame.Click("SignInButton");
+        TestGame.Click("SignInNow");
         game.Until("text   SignedTodayText");
         Assert.Equal(before + 50, Gold);
         Assert.Contains("text   ItemNum 50", GameHost.Show());
-        GameHost.Click("SignInNow");
+        TestGame.Click("SignInNow");
         GameHost.Run(1);
         Assert.Equal(before + 50, Gold);
     }
@@ -127,7 +127,7 @@ public class OnlineTests
         game.LoginAsGuest();
         game.Until("button RewardIcon");
         int before = Gold;
-        GameHost.Click("RewardIcon");
+        TestGame.Click("RewardIcon");
         game.RunUntil(() => Gold > before, "the reward");
         Assert.Equal(before + 50, Gold);
         Assert.DoesNotContain("button RewardIcon", GameHost.Show());

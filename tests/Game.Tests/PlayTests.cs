@@ -7,17 +7,12 @@ using Xunit;
 
 /// <summary>
 /// Playing levels through the play scene as the start builds it: cubes are dropped with the
-/// pointer taps a player gives, at the screen points `show` prints. Rank 1 levels: link 3, 180 s,
+/// pointer taps a player gives, at the screen points where the camera sees a cube's face. Rank 1 levels: link 3, 180 s,
 /// stars at 120 / 60 / 20 s left; 12100001 holds a red and a yellow pair.
 /// </summary>
 public class PlayTests
 {
-    static readonly Regex CubeLine = new Regex(@"^cube\s+\S+ (\S+) cell (\S+) at (\d+) (\d+)$", RegexOptions.Multiline);
-
-    /// <summary>The visible cubes on screen (colour, cell, x, y), of one colour or all.</summary>
-    static Match[] Cubes(string colour = null) =>
-        CubeLine.Matches(GameHost.Show()).Where(m => colour == null || m.Groups[1].Value == colour).ToArray();
-
+    /// <summary>The cells of the colour's cubes on screen, as `show` prints them.</summary>
     static string Cells(string colour) => string.Join(" ", GameHost.Show().Split('\n')
         .Where(l => l.StartsWith("cube") && l.Contains(" " + colour + " cell ")).Select(l => l.Split(" cell ")[1].Split(' ')[0]).OrderBy(c => c));
 
@@ -53,11 +48,11 @@ public class PlayTests
         throw new Xunit.Sdk.XunitException("no " + colour + " cube in sight\n" + GameHost.Show());
     }
 
-    /// <summary>Taps the face of the cube at the cell that looks along normal.</summary>
-    static void TapFace(Vector3 cell, Vector3 normal)
+    /// <summary>Taps the face of the cube at the cell that looks along normal, up from its middle.</summary>
+    static void TapFace(Vector3 cell, Vector3 normal, float up = 0)
     {
         Camera cam = Camera.main;
-        Vector3 p = cam.WorldToScreenPoint(cell + normal * 0.45f);
+        Vector3 p = cam.WorldToScreenPoint(cell + normal * 0.45f + Vector3.up * up);
         Assert.True(Physics.Raycast(cam.ScreenPointToRay(p), out RaycastHit hit) && hit.collider.transform.position == cell, "face in sight");
         GameHost.Tap(p.x, p.y);
     }
@@ -73,7 +68,7 @@ public class PlayTests
         game.Until("button StartLevel");
         HelpInfo.help.step = 10;
         PLayerInfo.GetInstance().currentLevelID = level;
-        GameHost.Click("StartLevel");
+        TestGame.Click("StartLevel");
         game.RunUntil(() => GameHost.Scene == ButtonActionController.PlayScene && Dealt() != "", "the level");
         if (countdown) Wait(3.5f);
     }
@@ -163,6 +158,16 @@ public class PlayTests
     }
 
     [Fact]
+    public void ATapLowOnASideFaceDropsInTheCellBesideIt()
+    {
+        using var game = new TestGame();
+        Play(game, 12100001);
+        string colour = Dealt();
+        TapFace(new Vector3(1, 1, 0), new Vector3(0, 0, -1), -0.3f);   // low on the front of a yellow cube
+        Assert.Contains("1,1,-1", Cells(colour));
+    }
+
+    [Fact]
     public void TouchingCubesOfOneColourMergeIntoOneGroup()
     {
         using var game = new TestGame();
@@ -216,6 +221,9 @@ public class PlayTests
         Assert.Equal("* " + award, Text("AwardNum1"));
         Assert.Equal(gold + award, Saved<Player>(game, PlayerData.GetInstance().player.ID).Gold);
         Assert.Equal(1, Saved<Level>(game, 12100002).Open);
+        TestGame.Click("Next");   // on to the level the win opened
+        game.RunUntil(() => PLayerInfo.GetInstance().currentLevelID == 12100002 && Dealt() != "", "the next level");
+        Assert.Equal("简单 1-2", MFGameController.controller.currentLevelTemp.LevelName);
     }
 
     [Fact]
@@ -252,7 +260,7 @@ public class PlayTests
     {
         using var game = new TestGame();
         Play(game, 12100001);
-        GameHost.Click("Pause");
+        TestGame.Click("Pause");
         int left = TimeLeft;
         Assert.Equal("简单 1-1", Text("PauseLevelName"));
         Wait(5);
@@ -260,7 +268,7 @@ public class PlayTests
         string tapped = Cells(Dealt());
         Tap(Dealt());
         Assert.Equal(tapped, Cells(Dealt()));   // no drop while paused
-        GameHost.Click("Resume");
+        TestGame.Click("Resume");
         Assert.DoesNotContain("PauseLevelName", GameHost.Show());
         Wait(2.5f);
         Assert.Equal(left, TimeLeft);
@@ -273,9 +281,8 @@ public class PlayTests
     {
         using var game = new TestGame();
         Play(game, 12100007);   // C4 with the clamp item
-        GameHost.Click("ClampItem");
-        string colour = Cubes().First().Groups[1].Value;
-        int before = Cubes().Length;
+        TestGame.Click("ClampItem");
+        string colour = Dealt();
         Tap(colour);
         Assert.Single(GameHost.Show().Split('\n').Where(l => l.Contains(" clamp cell ")));
         Wait(1);
@@ -305,19 +312,20 @@ public class PlayTests
     {
         using var game = new TestGame();
         Play(game, 12300007);   // rank 3, link 4: C4, a 2x2x2 block of four pairs, and the clamp
-        while (Dealt() == "blue") TapFace(Pair("blue")[0], new Vector3(-1, 0, 0));
+        for (; Dealt() == "blue"; Wait(2)) Tap("blue");   // blue has no free corner in sight: deal again
         string colour = Dealt();
         Vector3[] pair = Pair(colour);
         // An L of three: the pair and a cube beside its second cube; the clamp goes in the corner.
         Vector3 side = pair[0].y == 1 ? Vector3.up : new Vector3(0, 0, -1);
         TapFace(pair[1], side);
         Assert.Equal(3, Cells(colour).Split(' ').Length);
-        GameHost.Click("ClampItem");
+        int score = int.Parse(Text("Score"));
+        TestGame.Click("ClampItem");
         TapFace(pair[0], side);
         Assert.Single(CubeSpawner.spawn.CubeList[6].GetComponentsInChildren<CubeParent>(), g => g.CubeList.Count == 4 && g.CubeList.Distinct().Count() == 4);
         Wait(1);
         Assert.Equal("", Cells(colour));
-        Assert.Equal("200", Text("Score"));   // BasicSocre 200, no cube past the link
+        Assert.Equal(score + 200 + "", Text("Score"));   // BasicSocre 200, no cube past the link
     }
 
     [Fact]
@@ -342,14 +350,14 @@ public class PlayTests
         using var game = new TestGame();
         game.LoginAsGuest();
         game.Until("text   HelpMaskText 点击开始游戏");
-        GameHost.Click("StartLevel");
+        TestGame.Click("StartLevel");
         game.Until("text   HelpMaskText 这是下一个要放的方块颜色");
         Assert.Equal(6, MFGameController.controller.GameState);
         Wait(3.5f);
-        GameHost.Click("HelpCollider(Clone)");
+        TestGame.Click("HelpCollider(Clone)");
         Assert.Equal(3, HelpInfo.help.step);
         Assert.Contains("HelpMaskText 在时间进度条清空前", GameHost.Show());
-        GameHost.Click("HelpCollider(Clone)");
+        TestGame.Click("HelpCollider(Clone)");
         Assert.DoesNotContain("HelpMaskText", GameHost.Show());
         PlayUntil(game, "WinStar3");
         // Request 40 recorded step 3 on the server, whose answer the tutorial now holds.
@@ -358,19 +366,46 @@ public class PlayTests
     }
 
     [Fact]
+    public void TheTutorialsSecondLevelTeachesSpinningAndZooming()
+    {
+        using var game = new TestGame();
+        game.LoginAsGuest();
+        game.Until("button StartLevel");
+        HelpInfo.help.step = 3;   // the first level's part is done
+        PLayerInfo.GetInstance().currentLevelID = 12100002;
+        TestGame.Click("StartLevel");
+        game.Until("HelpMaskText 下面学习旋转和缩放");
+        Wait(3.5f);
+        TestGame.Click("HelpCollider(Clone)");
+        Assert.Equal(5, HelpInfo.help.step);
+        GameHost.Drag(100, 300, 500, 300);
+        Wait(0.5f);
+        Assert.Equal(6, HelpInfo.help.step);
+        GameHost.Drag(100, 300, 100, 700);
+        Wait(0.5f);
+        Assert.Equal(7, HelpInfo.help.step);
+        GameHost.Pinch(540, 960, 200, 900);
+        Wait(0.5f);
+        Assert.Equal(8, HelpInfo.help.step);
+        Assert.Equal(0, MFGameController.controller.GameState);
+        PlayUntil(game, "WinStar1");
+        Assert.Equal(8, HelpInfo.help.step);   // recorded by request 40
+    }
+
+    [Fact]
     public void TheDailyLevelIsLostOnTimeThenWonWithTheDailyScreens()
     {
         using var game = new TestGame();
         game.LoginAsGuest();
         game.Until("button LevelBack");
-        GameHost.Click("LevelBack");
-        GameHost.Click("MapBack");
+        TestGame.Click("LevelBack");
+        TestGame.Click("MapBack");
         game.Until("scene HomeScene");
         for (int round = 0; round < 2; round++)
         {
-            GameHost.Click("DailyButton");
+            TestGame.Click("DailyButton");
             game.Until("button DailyRank1");
-            GameHost.Click("DailyRank1");
+            TestGame.Click("DailyRank1");
             game.RunUntil(() => GameHost.Scene == ButtonActionController.PlayScene && Dealt() != "", "the daily level");
             Assert.Equal(2, PLayerInfo.MODE);
             Assert.Same(LocalStaticData.DailyTemplateDataArray[PLayerInfo.GetInstance().currentLevelID], MFGameController.controller.currentDailyTemp);
@@ -379,7 +414,7 @@ public class PlayTests
             {
                 Wait(121);
                 Assert.Contains("text   DailyLoseTips", GameHost.Show());
-                GameHost.Click("DailyLoseBack");
+                TestGame.Click("DailyLoseBack");
                 game.Until("scene HomeScene");
             }
         }

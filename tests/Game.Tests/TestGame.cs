@@ -39,6 +39,19 @@ public sealed class TestGame : IDisposable
         }
     }
 
+    /// <summary>Clicks once no request waits for its reply: the game drops a request sent while
+    /// another (a heartbeat) waits.</summary>
+    public static void Click(string name)
+    {
+        var clock = Stopwatch.StartNew();
+        while (TickController.isWait && clock.Elapsed.TotalSeconds < 20)
+        {
+            GameHost.Run(GameHost.Step);
+            Thread.Sleep(5);
+        }
+        GameHost.Click(name);
+    }
+
     public void Until(string screenHas, double seconds = 20) => RunUntil(() => GameHost.Show().Contains(screenHas), screenHas, seconds);
 
     /// <summary>Logs in as a guest from the first screen and waits for the screen after the

@@ -422,9 +422,9 @@ namespace RenriRen.CyanLevelEditor
             {
                 // This is a half-cell shift along the normal before snapping, so the cube lands in
                 // the cell beside the face it hits. With GridSize 1: a normal of (0,1,0) gives
-                // (0,1,0), (0,-1,0) gives (0,-1,0), and (1,0,0) gives (0.5,0.5,0), because
+                // (0,1,0), (0,-1,0) gives (0,-1,0), and (1,0,0) gives (-0.5,0.5,0), because
                 // Mathf.Sign(0) is 1.
-                halfPrefabOffset = new Vector3(aimNormal.x * 0.5f, 0.5f * aimNormal.y + Mathf.Sign(aimNormal.y) * 0.5f, aimNormal.z * 0.5f) * GridSetting.GridSize;
+                halfPrefabOffset = new Vector3(-aimNormal.x * 0.5f, 0.5f * aimNormal.y + Mathf.Sign(aimNormal.y) * 0.5f, aimNormal.z * 0.5f) * GridSetting.GridSize;
             }
 
             AimPrefabPos = aimPos;
@@ -433,7 +433,7 @@ namespace RenriRen.CyanLevelEditor
             Vector3 halfOffset = halfPrefabOffset;
             if (!CursorSetting.CrosswiseBySurface)
             {
-                halfOffset = new Vector3(aimNormal.x * 0.5f, 0.5f * aimNormal.y + Mathf.Sign(aimNormal.y) * 0.5f, aimNormal.z * 0.5f) * GridSetting.GridSize;
+                halfOffset = new Vector3(-aimNormal.x * 0.5f, 0.5f * aimNormal.y + Mathf.Sign(aimNormal.y) * 0.5f, aimNormal.z * 0.5f) * GridSetting.GridSize;
             }
             AimCursorPos = aimPosA;
             if (GridSetting.CursorSnapToGrid) AimCursorPos = SnapToGrid(aimPosA, halfOffset);
