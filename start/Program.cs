@@ -26,7 +26,7 @@ static class Program
             else if (args[i] == "--with-server") withServer = true;
             else { Console.Error.WriteLine(Usage); return 2; }
         }
-        using var host = withServer ? GameServer.ServerHost.Start(new Uri(server).Port) : null;
+        using var host = withServer ? GameServer.ServerHost.Start(new Uri(server).Port, 7000) : null;
         Console.WriteLine("data " + Path.GetFullPath(data) + ", server " + server + (withServer ? " (in-process)" : "") + "\n" + Usage);
 
         var lines = new BlockingCollection<string>();
