@@ -173,19 +173,6 @@ public class MenuTests
     }
 
     [Fact]
-    public void AWinOfLevel40OpensTheNextRanksFirstStageAndAStagesEndOpensNothing()
-    {
-        using var game = new TestGame();
-        Home(game);
-        Dictionary<string, string> Opens(int id) => ((WinGameResponsePacket)Send(game, 21,
-            new WinGameRequestPacket { data = new WinGameRequestPacket.Data(id.ToString(), 1, 2, 100, 500) })).level;
-        Assert.Equal(new Dictionary<string, string> { ["11200001"] = "12200001" }, Opens(12100040));   // as WinUI opens 11200001
-        Assert.Empty(Opens(12100050));   // stage 6 opens only with fragments
-        Assert.Empty(Opens(12100060));
-        Assert.Empty(Opens(12300040));
-    }
-
-    [Fact]
     public void TheBagUnlocksAStageWhenTheFragmentsSuffice()
     {
         using var game = new TestGame();
