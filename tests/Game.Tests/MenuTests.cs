@@ -25,7 +25,7 @@ public class MenuTests
             TestGame.Click("MapBack");
         }
         game.Until("scene HomeScene");
-        game.RunUntil(() => !TickController.isWait, "the login's requests");
+        TestGame.WhenIdle();
     }
 
     /// <summary>A new start of the app on the same save and server.</summary>
@@ -36,14 +36,12 @@ public class MenuTests
         GameHost.Run(0.5f);
     }
 
-    static BaseServerPacket Send(TestGame game, int id, BaseRequestPacket packet)
+    static void Send(TestGame game, int id, BaseRequestPacket packet)
     {
         bool answered = false;
-        BaseServerPacket reply = null;
-        game.RunUntil(() => !TickController.isWait, "the connection to be free");   // a busy one drops requests
-        BaseController.GetInstance().GetSocketConnection(id, packet, true, p => { answered = true; reply = p; }, e => answered = true);
+        TestGame.WhenIdle();   // a busy connection drops requests
+        BaseController.GetInstance().GetSocketConnection(id, packet, true, p => answered = true, e => answered = true);
         game.RunUntil(() => answered, "reply to " + id);
-        return reply;
     }
 
     /// <summary>The server records a win of each level: it opens the next and drops fragments on the 3rd, 6th, 9th.</summary>

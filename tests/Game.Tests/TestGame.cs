@@ -43,13 +43,20 @@ public sealed class TestGame : IDisposable
     /// another (a heartbeat) waits.</summary>
     public static void Click(string name)
     {
+        WhenIdle();
+        GameHost.Click(name);
+    }
+
+    /// <summary>Runs frames until no request waits for its reply.</summary>
+    public static void WhenIdle()
+    {
         var clock = Stopwatch.StartNew();
-        while (TickController.isWait && clock.Elapsed.TotalSeconds < 20)
+        while (TickController.isWait)
         {
+            Assert.True(clock.Elapsed.TotalSeconds < 20, "timed out waiting for a reply\n" + GameHost.Show());
             GameHost.Run(GameHost.Step);
             Thread.Sleep(5);
         }
-        GameHost.Click(name);
     }
 
     public void Until(string screenHas, double seconds = 20) => RunUntil(() => GameHost.Show().Contains(screenHas), screenHas, seconds);
