@@ -17,8 +17,9 @@ public class LoginUI : MonoBehaviour
     public void Login()
     {
         LoginRequestPacket packet = new LoginRequestPacket();
-        // Login uses the device identifier; username and password are not sent.
         packet.rid = SystemInfo.deviceUniqueIdentifier;
+        packet.acc = username.text;
+        packet.psw = password.text;
         BaseController.GetInstance().GetHttpConnection(1, packet,
             delegate(BaseServerPacket serverPacket)
             {

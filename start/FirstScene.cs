@@ -139,14 +139,15 @@ static partial class Scenes
         return g;
     }
 
-    /// <summary>A TipsUI box already in the scene (not a prefab), closed by its own button.</summary>
+    /// <summary>A TipsUI box already in the scene (not a prefab), hidden by its own button, as its
+    /// script shows it again for the next message.</summary>
     static GameObject Tip(Transform parent, string name)
     {
         var g = Ui(name, parent, false);
         var t = Add<TipsUI>(g);
         t.tips = Txt(g.transform, name + "Text");
         t.boxCollorder = g;
-        Btn(g.transform, name + "OK", t.Close);
+        Btn(g.transform, name + "OK", () => g.SetActive(false));
         return g;
     }
 

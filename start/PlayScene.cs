@@ -104,8 +104,9 @@ static partial class Scenes
         ctrl.colliderObj = Prefab("HelpCollider");
         Add<Image>(ctrl.colliderObj);
         Add<Button>(ctrl.colliderObj);
-        // The screen-wide blocker of the tutorial's steps; the console's taps are not held back by it.
-        Add<BoxCollider>(ctrl.colliderObj).center = new Vector3(0, 0, -1000);
+        // The screen-wide blocker of the tutorial's steps: its box holds the camera and the cluster,
+        // so while it is enabled every tap's ray starts in it and hits it first.
+        Add<BoxCollider>(ctrl.colliderObj).size = Vector3.one * 1000;
         Add<TimerUpdate>(ctrlGo);
 
         var canvas = Ui("PlayCanvas", null, false);

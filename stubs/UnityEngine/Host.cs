@@ -199,6 +199,8 @@ namespace UnityEngine
             else if (phase == TouchPhase.Ended)
             {
                 SendTo(mouseTarget, "OnMouseUp");
+                // A Button on the pressed collider is clicked, as the EventSystem's physics raycaster does.
+                if (mouseTarget != null && mouseTarget.activeInHierarchy) mouseTarget.GetComponent<UI.Button>()?.onClick.Invoke();
                 mouseTarget = null;
             }
         }

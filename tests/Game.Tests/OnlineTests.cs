@@ -14,6 +14,16 @@ public class OnlineTests
     static void UntilCalendar(TestGame game) =>
         game.RunUntil(() => GameObject.Find("SignIn").GetComponent<Lorroren_SignInController>().isCanSignIn, "the sign-in calendar");
 
+    /// <summary>Opens the register box, if it is not open, and sends the typed account.</summary>
+    static void Register(string name, string password, string again)
+    {
+        if (!GameHost.Show().Contains("button RegisterOK")) TestGame.Click("Register");
+        GameHost.Type("RegisterName", name);
+        GameHost.Type("RegisterPassword", password);
+        GameHost.Type("RegisterPassword2", again);
+        TestGame.Click("RegisterOK");
+    }
+
     [Fact]
     public void AnUpdateShowsItsNoticeAndSizeAndDownloadsThePackage()
     {
@@ -60,35 +70,38 @@ public class OnlineTests
     public void RegisterShowsTheNewRidAndRefusesBadInput()
     {
         using var game = new TestGame();
-        TestGame.Click("Register");
-        GameHost.Type("RegisterName", "ab");
-        GameHost.Type("RegisterPassword", "secret1");
-        GameHost.Type("RegisterPassword2", "secret2");
-        TestGame.Click("RegisterOK");
+        Register("ab", "secret1", "secret2");
         Assert.Contains("两次密码输入不一致", GameHost.Show());
-        GameHost.Type("RegisterPassword2", "secret1");
-        TestGame.Click("RegisterOK");
+        TestGame.Click("RegisterTipsOK");
+        Register("ab", "secret1", "secret1");
         game.Until("用户名格式输入错误");
-        GameHost.Type("RegisterName", "player_one");
-        TestGame.Click("RegisterOK");
+        Register("player_one", "secret1", "secret1");
         game.Until("注册成功，RID：");
     }
 
     [Fact]
-    public void AccountLoginIsRefusedForAnUnknownDeviceAndEntersForAKnownOne()
+    public void AccountLoginTakesTheRegisteredAccountAndRefusesAWrongPasswordEachTime()
     {
-        var server = GameServer.ServerHost.Start(0);
-        using var game = new TestGame(server);
+        using var game = new TestGame();
+        Register("bob02", "pw2", "pw2");
+        game.Until("注册成功，RID：");
+        string rid = GameHost.Show().Split("RID：")[1].Split('\n')[0];
+        TestGame.Click("RegisterTipsOK");
+        TestGame.Click("RegisterClose");
         TestGame.Click("AccountLogin");
+        GameHost.Type("LoginName", "bob02");
+        GameHost.Type("LoginPassword", "bad");
+        for (int i = 0; i < 2; i++)
+        {
+            TestGame.Click("LoginOK");
+            game.Until("帐号或密码错误");
+            TestGame.Click("LoginTipsOK");
+            Assert.DoesNotContain("帐号或密码错误", GameHost.Show());
+        }
+        GameHost.Type("LoginPassword", "pw2");
         TestGame.Click("LoginOK");
-        game.Until("帐号或密码错误");
-        game.LoginAsGuest();
-        GameHost.Reset();
-        using var again = new TestGame(server, game.Data);
-        TestGame.Click("AccountLogin");
-        TestGame.Click("LoginOK");
-        game.RunUntil(() => GameHost.Scene != "Start", "the screen after account login");
-        Assert.Contains("text   Gold 100", GameHost.Show());
+        game.Until("text   Energy 6/6");
+        Assert.Equal(rid, PlayerData.GetInstance().player.ID);
     }
 
     [Fact]

@@ -354,7 +354,11 @@ public class PlayTests
         game.Until("text   HelpMaskText 这是下一个要放的方块颜色");
         Assert.Equal(6, MFGameController.controller.GameState);
         Wait(3.5f);
-        TestGame.Click("HelpCollider(Clone)");
+        // A tap on a cube hits the screen-wide blocker instead, which goes on to the next tip.
+        int cubes = GameHost.Show().Split('\n').Count(l => l.StartsWith("cube"));
+        Vector3 p = Camera.main.WorldToScreenPoint(MFGameController.controller.editorTarget.ObjectContainer.GetComponentInChildren<CubeObj>().transform.position);
+        GameHost.Tap(p.x, p.y);
+        Assert.Equal(cubes, GameHost.Show().Split('\n').Count(l => l.StartsWith("cube")));
         Assert.Equal(3, HelpInfo.help.step);
         Assert.Contains("HelpMaskText 在时间进度条清空前", GameHost.Show());
         TestGame.Click("HelpCollider(Clone)");
