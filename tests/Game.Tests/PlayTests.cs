@@ -355,10 +355,11 @@ public class PlayTests
         Assert.Equal(6, MFGameController.controller.GameState);
         Wait(3.5f);
         // A tap on a cube hits the screen-wide blocker instead, which goes on to the next tip.
-        int cubes = GameHost.Show().Split('\n').Count(l => l.StartsWith("cube"));
+        int Cubes() => GameHost.Show().Split('\n').Count(l => l.StartsWith("cube"));
+        int cubes = Cubes();
         Vector3 p = Camera.main.WorldToScreenPoint(MFGameController.controller.editorTarget.ObjectContainer.GetComponentInChildren<CubeObj>().transform.position);
         GameHost.Tap(p.x, p.y);
-        Assert.Equal(cubes, GameHost.Show().Split('\n').Count(l => l.StartsWith("cube")));
+        Assert.Equal(cubes, Cubes());
         Assert.Equal(3, HelpInfo.help.step);
         Assert.Contains("HelpMaskText 在时间进度条清空前", GameHost.Show());
         TestGame.Click("HelpCollider(Clone)");
