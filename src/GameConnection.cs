@@ -17,9 +17,9 @@ public class GameConnection : BaseConnection
 
 	public void InitWebConnection(PacketFactory factory, string baseUrl)
 	{
+		this.iFactory = factory;
 		if (baseUrl != this.iBaseHttpUrl)
 		{
-			this.iFactory = factory;
 			if (string.IsNullOrEmpty(baseUrl))
 			{
 				this.iBaseHttpUrl = string.Empty;
@@ -66,7 +66,7 @@ public class GameConnection : BaseConnection
 		this.iResponseStr = null;
 		if (www.error != null)
 		{
-			
+			Debug.Log(www.error);
 		}
 		else
 		{
@@ -168,7 +168,6 @@ public class GameConnection : BaseConnection
 					iPacketMessageHandlers.Add(requestId, iResponseStr);
 					iErrorFunctionHandlers.Add(requestId, errorFunc);
 
-					this.iWebSocket.RecvString();
 					break;
 				}
 				yield return 0;

@@ -89,9 +89,9 @@ public class PacketFactory : MonoBehaviour
 		if (array == null){
 			array = new ArrayList();
 		}
-		else if (json.IsArray){
+		if (json.IsArray){
 			foreach (JsonData data in json){
-				return this.GetPacket(data, array);
+				this.GetPacket(data, array);
 			}
 		}
 		else{
