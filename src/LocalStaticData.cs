@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -92,6 +93,7 @@ public class LocalStaticData : MonoBehaviour
             yield return www;
 
             ParseFile(www.bytes, www.url);
+            www.Dispose();
         }
     }
     /// <summary>
@@ -107,6 +109,7 @@ public class LocalStaticData : MonoBehaviour
         yield return www;
 
         ParsePlayDataFile(www.bytes, www.url);
+        www.Dispose();
     }
     /// <summary>
     /// 读取二进制文件，转到字典中
@@ -190,16 +193,15 @@ public class LocalStaticData : MonoBehaviour
                             }
                             else if (fis[l].FieldType == typeof(float))
                             {
-                                // Floats and doubles are stored as text. float.Parse uses the
-                                // current culture, so a comma decimal locale reads "1.5"
-                                // differently.
+                                // Floats and doubles are stored as text with a decimal point,
+                                // read in the invariant culture whatever the device's locale.
                                 string tmp = ba.readUTF();
-                                fis[l].SetValue(obj, float.Parse(tmp));
+                                fis[l].SetValue(obj, float.Parse(tmp, CultureInfo.InvariantCulture));
                             }
                             else if (fis[l].FieldType == typeof(double))
                             {
                                 string tmp = ba.readUTF();
-                                fis[l].SetValue(obj, double.Parse(tmp));
+                                fis[l].SetValue(obj, double.Parse(tmp, CultureInfo.InvariantCulture));
                             }
                             else if (fis[l].FieldType == typeof(Int64))
                             {
@@ -265,12 +267,12 @@ public class LocalStaticData : MonoBehaviour
                         else if (fis[l].FieldType == typeof(float))
                         {
                             string tmp = ba.readUTF();
-                            fis[l].SetValue(obj, float.Parse(tmp));
+                            fis[l].SetValue(obj, float.Parse(tmp, CultureInfo.InvariantCulture));
                         }
                         else if (fis[l].FieldType == typeof(double))
                         {
                             string tmp = ba.readUTF();
-                            fis[l].SetValue(obj, double.Parse(tmp));
+                            fis[l].SetValue(obj, double.Parse(tmp, CultureInfo.InvariantCulture));
                         }
                         else if (fis[l].FieldType == typeof(Int64))
                         {
@@ -303,7 +305,7 @@ public class LocalStaticData : MonoBehaviour
             path = "file://" + Application.streamingAssetsPath + "/";
             
         }
-        else if (Application.platform == RuntimePlatform.WindowsPlayer)
+        else if (Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.LinuxPlayer)
         {
             path = "file://" + Application.streamingAssetsPath + "/";
         }
