@@ -195,9 +195,7 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
         Debug.Log("登录加载状态 ======> result:" + result);
         Dictionary<string, string> eventDic = new Dictionary<string, string>();
         eventDic.Add("加载结果", result ? "通过" : "失败");
-        // The Umeng event name here is the in-game action name, while TalkingData gets "登录加载状态".
-        // Reports from the two services are grouped under different names.
-        Analytics.Event("游戏中玩家操作", eventDic);
+        Analytics.Event("登录加载状态", eventDic);
         Dictionary<string, object> eventDic1 = new Dictionary<string, object>();
         eventDic1.Add("加载结果", result ? "通过" : "失败");
         TalkingDataGA.OnEvent("登录加载状态", eventDic1);
@@ -675,13 +673,14 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
     #endregion
     #region 发送自建服务器
     /// <summary>
-    /// Posts the protocol as UTF-8 JSON. The coroutine yields once and never reads the response, so
-    /// send failures go unnoticed.
+    /// Posts the protocol as UTF-8 JSON and frees the request once it is done. The response is never
+    /// read, so send failures go unnoticed.
     /// </summary>
     IEnumerator SendGameDataToLog(GaemDataProtocol data)
     {
         WWW w = new WWW("http://" + IP + ":7000/game/detail", Encoding.UTF8.GetBytes(JsonMapper.ToJson(data)));
-        yield return 0;
+        yield return w;
+        w.Dispose();
     }
     #endregion
     #region  获取当前时间
@@ -704,7 +703,7 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
         proName.Add(new Dictionary<string, string>() { { "更新结果", "UpDateResult" }, { "需要更新", "NeedUpdate" }, { "取消更新", "CancelUpdate" }, { "更新成功", "UpDateSuccess" } });//1
         proName.Add(new Dictionary<string, string>());//2
         proName.Add(new Dictionary<string, string>() { { "加载结果", "LoadResult" }, { "通过", "LoadSuccess" }, { "失败", "LoadFailed" } });//3
-        proName.Add(new Dictionary<string, string>() { { "步骤", "Step" }, { "操作事件", "EventName" }, { "下一关", "Naxt" }, { "退出", "Back" } });//4
+        proName.Add(new Dictionary<string, string>() { { "步骤", "Step" }, { "操作事件", "EventName" }, { "下一关", "Next" }, { "退出", "Back" } });//4
         proName.Add(new Dictionary<string, string>() { { "关卡ID", "LevelID" } });//5
         proName.Add(new Dictionary<string, string>() { { "关卡ID", "LevelID" }, { "结果", "Result" } });//6
         proName.Add(new Dictionary<string, string>() { { "关卡ID", "LevelID" }, { "操作事件", "EventName" }, { "摆放方块", "PutCube" } });//7

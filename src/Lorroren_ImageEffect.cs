@@ -3,14 +3,15 @@ using DG.Tweening;
 using UnityEngine.UI;
 
 /// <summary>
-/// Pulses this Image's alpha between 0.2 and 0 forever; each one-second tween starts the next from
-/// its OnComplete.
+/// Pulses this Image's alpha between 0.2 and 0 until it is destroyed; each one-second tween starts
+/// the next from its OnComplete.
 /// </summary>
 public class Lorroren_ImageEffect : MonoBehaviour
 {
 
     private Image myImage;
     private float color_A = 0.2f;
+    private Tweener tween;
 
     // Use this for initialization
     void Start()
@@ -33,7 +34,7 @@ public class Lorroren_ImageEffect : MonoBehaviour
     public void OnChangeColor()
     {
 
-        DOTween.To(
+        tween = DOTween.To(
                () => color_A,
                (x) => color_A = x,
                0f,
@@ -43,12 +44,19 @@ public class Lorroren_ImageEffect : MonoBehaviour
 
     public void BackChange()
     {
-        DOTween.To(
+        tween = DOTween.To(
                () => color_A,
                (x) => color_A = x,
                0.2f,
                1f
          ).OnComplete(OnChangeColor);
 
+    }
+
+    // The loop restarts itself from OnComplete, so the running tween is killed with the object.
+    void OnDestroy()
+    {
+        if (tween != null)
+            tween.Kill();
     }
 }

@@ -3,13 +3,14 @@ using DG.Tweening;
 using UnityEngine.UI;
 
 /// <summary>
-/// Pulses this Text's alpha between 1 and 0 forever; each one-second tween starts the next from its
-/// OnComplete.
+/// Pulses this Text's alpha between 1 and 0 until it is destroyed; each one-second tween starts the
+/// next from its OnComplete.
 /// </summary>
 public class Lorroren_TextEffect : MonoBehaviour {
 
     private Text MyText;
     private float color_A = 1f;
+    private Tweener tween;
 
     // Use this for initialization
     void Start () {
@@ -30,7 +31,7 @@ public class Lorroren_TextEffect : MonoBehaviour {
     public void OnChangeColor()
     {
 
-        DOTween.To(
+        tween = DOTween.To(
                () => color_A,
                (x) => color_A = x,
                0f,
@@ -40,12 +41,19 @@ public class Lorroren_TextEffect : MonoBehaviour {
 
     public void BackChange()
     {
-        DOTween.To(
+        tween = DOTween.To(
                () => color_A,
                (x) => color_A = x,
                1f,
                1f
          ).OnComplete(OnChangeColor);
 
+    }
+
+    // The loop restarts itself from OnComplete, so the running tween is killed with the object.
+    void OnDestroy()
+    {
+        if (tween != null)
+            tween.Kill();
     }
 }

@@ -73,7 +73,7 @@ namespace DG.Tweening
 
         public Tweener OnComplete(TweenCallback action) { onComplete = action; return this; }
 
-        void Kill() { running.Remove(this); }
+        public void Kill() { running.Remove(this); }
     }
 
     public static class DOTween
