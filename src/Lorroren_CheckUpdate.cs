@@ -39,6 +39,8 @@ public class Lorroren_CheckUpdate : MonoBehaviour
                 LoadingIcon.SetActive(false);
                 Context.SetActive(false);
 
+                // A package left from an older update or a failed download is not this one's.
+                new FileInfo(Application.persistentDataPath + "/MagicCubeUpdata.apk").Delete();
                 downloadPath = returnPacket.url.ToString();
                 PackageSize = returnPacket.size.ToString();
                 print("下载链接===>" + downloadPath + "|包大小===>" + PackageSize);
@@ -58,12 +60,13 @@ public class Lorroren_CheckUpdate : MonoBehaviour
                     }
                     else
                         info = null;
-                    Destroy(gameObject, 0.2f);
                 }
                 else if (errorID == 1011)
                 {
                     print("渠道号错误");
                 }
+                // No update to offer, or the check failed: the check closes and the login goes on.
+                Destroy(gameObject, 0.2f);
             });
 
         yield return 0;
@@ -119,6 +122,16 @@ public class Lorroren_CheckUpdate : MonoBehaviour
         else {
             downloadOperation = new WWW(url);
             yield return downloadOperation;
+            if (downloadOperation.error != null)
+            {
+                // Nothing is saved; the buttons come back to try again or quit.
+                ProgressText.text = "下载失败,请重试";
+                for (int i = 0; i < CheckUpdateObject.Length; i++)
+                {
+                    CheckUpdateObject[i].SetActive(true);
+                }
+                yield break;
+            }
             ProgressText.text = "正在解压安装包...";
             ProgressFG.fillAmount = 1;
             yield return new WaitForSeconds(0.1f);

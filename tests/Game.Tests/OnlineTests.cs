@@ -29,12 +29,23 @@ public class OnlineTests
     {
         var server = GameServer.ServerHost.Start(0);
         server.Version = "2.0";
-        using var game = new TestGame(server);
+        // A package left over from an older update.
+        string data = Path.Combine(Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString("N"));
+        string apk = Path.Combine(data, "MagicCubeUpdata.apk");
+        Directory.CreateDirectory(data);
+        File.WriteAllText(apk, "version 1.5");
+        using var game = new TestGame(server, data);
         game.Until("text   UpdateSize ");
         Assert.Contains("MB", GameHost.Show());
+        // The offered package is gone when it is fetched: nothing is saved, and the button is back.
+        server.Version = "3.0";
+        TestGame.Click("UpdateButton");
+        game.Until("text   DownloadProgress 下载失败");
+        Assert.False(File.Exists(apk));
+        server.Version = "2.0";
         TestGame.Click("UpdateButton");
         game.Until("text   DownloadProgress 准备安装...");
-        Assert.True(new FileInfo(Path.Combine(game.Data, "MagicCubeUpdata.apk")).Length > 0);
+        Assert.Contains("version 2.0", File.ReadAllText(apk));
     }
 
     [Fact]
