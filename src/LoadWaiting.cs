@@ -96,11 +96,23 @@ public class LoadWaiting : MonoBehaviour
         Lorroren_GameDataStatisticalAnalysis._Instince.Login(PlayerData.GetInstance().player.ID);
         if (PLayerInfo.GetInstance().netstage == NETSTATE.NOTINTERNET)
         {
-            GameObject obj = PLayerInfo.GetInstance().InitTips("请检查网络连接后重试！", PLayerInfo.GetInstance().Panel.transform);
+            LoginFailed();
         }
         else {
             NetLoading();
         }
+    }
+
+    /// <summary>
+    /// Asks for a retry and gives back the login buttons and screen that Login hid.
+    /// </summary>
+    private void LoginFailed()
+    {
+        GameObject obj = PLayerInfo.GetInstance().InitTips("请检查网络连接后重试！", PLayerInfo.GetInstance().Panel.transform);
+        loginButton.SetActive(true);
+        qqloginButton.SetActive(true);
+        wxloginButton.SetActive(true);
+        loadbg.SetActive(false);
     }
 
     /// <summary>
@@ -157,7 +169,8 @@ public class LoadWaiting : MonoBehaviour
     private void NetLoading()
     {
         // Chain: HTTP request 2 gives the socket host and port, then socket 10 loads the player.
-        // Error 3 there runs 11 (create) and then 12 (enter). An HTTP error stops the chain here.
+        // Error 3 there runs 11 (create) and then 12 (enter). An HTTP error stops the chain here
+        // and gives the login back.
         PLayerInfo.GetInstance().freshen();
         VisitorRequestPacket p = new VisitorRequestPacket();
         p.rid = PlayerData.GetInstance().player.ID;
@@ -167,13 +180,15 @@ public class LoadWaiting : MonoBehaviour
             StartCoroutine(VisitorResult(packet1));
         }, (errorid) =>
         {
+            LoginFailed();
         });
 
     }
     IEnumerator VisitorResult(VisitorResponsePacket vrsp)
     {
-        // TickController is added before the socket is opened.
-        GameObject.Find("NetController").AddComponent<TickController>();
+        // TickController is added once, before the socket is opened; a retried login keeps it.
+        if (GameObject.Find("NetController").GetComponent<TickController>() == null)
+            GameObject.Find("NetController").AddComponent<TickController>();
         yield return StartCoroutine(BaseController.GetInstance().SetWebSocketConnecction(vrsp.hostname, vrsp.port));
         LoadNetPlayerData(PlayerData.GetInstance().player.ID);
     }
@@ -228,6 +243,7 @@ public class LoadWaiting : MonoBehaviour
         }, (errorID) =>
         {
             PLayerInfo.GetInstance().CloseLoadingPanel();
+            LoginFailed();
         });
     }
     /// <summary>
@@ -248,6 +264,7 @@ public class LoadWaiting : MonoBehaviour
         }, (ErrorID) =>
         {
             PLayerInfo.GetInstance().CloseLoadingPanel();
+            LoginFailed();
         });
     }
     /// <summary>

@@ -34,6 +34,8 @@ sealed class Rules
     readonly Dictionary<string, (string Psw, string Rid)> accounts = new Dictionary<string, (string, string)>();
     readonly HashSet<string> known = new HashSet<string>();
     public string Version = "1.0";
+    /// <summary>Not 0: the error that request 12 (enter game) gets instead of the profile.</summary>
+    public int EnterError;
 
     public Rules(int port) { this.port = port; }
 
@@ -138,7 +140,7 @@ sealed class Rules
             switch (id)
             {
                 case 10: return Reply(0, new JsonObject { ["rid"] = p.Rid });
-                case 12: return Reply(0, Profile(p));
+                case 12: return EnterError != 0 ? Reply(EnterError) : Reply(0, Profile(p));
                 case 20: return Reply(0, new JsonObject { ["isBat"] = p.Levels.ContainsKey(Int(d, "id")) ? 1 : 0 });
                 case 21: return Win(p, d);
                 case 22: return Reply(0, new JsonObject { ["isBat"] = DateTime.Now >= p.DailyAt ? 1 : 0 });

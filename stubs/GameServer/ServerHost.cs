@@ -18,6 +18,8 @@ public sealed class ServerHost : IDisposable
     public string Url => "http://127.0.0.1:" + Port;
     /// <summary>The current app version: an update check from this version gets error 1010.</summary>
     public string Version { get => rules.Version; set => rules.Version = value; }
+    /// <summary>Not 0: the error that request 12 (enter game) gets, as from a server that refuses entry.</summary>
+    public int EnterError { get => rules.EnterError; set => rules.EnterError = value; }
 
     ServerHost(int port)
     {
