@@ -46,9 +46,12 @@ public class DailyWinUI : MonoBehaviour {
                 // Fills awardID and awardNum, which setAwards reads next, so this order matters.
                 getAwards_n(wd);
                 setAwards(awardID, awardNum);
+                DBController.GetInstance().SavePlayerData(PlayerData.GetInstance().player);
             }
-            , null);
-        DBController.GetInstance().SavePlayerData(PlayerData.GetInstance().player);
+            , delegate(int errorID)
+            {
+                PLayerInfo.GetInstance().CloseLoadingPanel();
+            });
     }
 
 

@@ -145,7 +145,7 @@ public class MFGameController : MonoBehaviour
         {
             info.CloseLoadingPanel();
             player.Energy -= level.Energy;
-            // A full bar's refill clock starts now (PLayerInfo refills at once while it reads 0).
+            // A full bar's refill clock starts now.
             if (info.energyTime == 0) info.energyTime = 600000;
             DBController.GetInstance().SavePlayerData(player);
             PLayerInfo.MODE = 1;

@@ -52,9 +52,9 @@ public class OpenTips : MonoBehaviour {
 				sta = PlayerData.GetInstance().stageList[item.Key];
 				sta.Open = 1;
 				PLayerInfo.GetInstance().currentStageID += 1;
-				// The row is rank minus one, and the column is the stage ID's last digit minus
-				// one. For example, an ID ending in 3 maps to index 2.
-				ButtonActionController.Click.myStageData[PLayerInfo.GetInstance().CurrentGameRank-1][sta.ID%10-1].Open = 1;
+				// The row is rank minus one, and the column is the stage's number (the ID's low four
+				// digits) minus one. For example, 11200003 maps to index 2 and 11200010 to 9.
+				ButtonActionController.Click.myStageData[PLayerInfo.GetInstance().CurrentGameRank-1][sta.ID%10000-1].Open = 1;
 				lev = PlayerData.GetInstance().levelList[item.Value];
 				lev.Open = 1;
 				PLayerInfo.GetInstance().currentLevelID += 1;

@@ -395,15 +395,16 @@ public class PLayerInfo : MonoBehaviour
         
             EnergyCountdown.text = res;
             energyTime -= 1000;
-        }
-        else if (GetInstance().energyTime==0)
-        {
-            // Only an exact 0 triggers a refill: one point of energy, saved to the labels through
-            // freshen.
-            if (PlayerData.GetInstance().player.Energy < 6) {
+            // The countdown has run out: one point of energy, saved to the labels through freshen.
+            if (energyTime == 0 && PlayerData.GetInstance().player.Energy < 6) {
                 PlayerData.GetInstance().player.Energy++;
                 GetInstance().freshen();
             }
+        }
+        else if (GetInstance().energyTime==0)
+        {
+            // 0: the countdown has run out (its point given above) or never ran (a new start, a
+            // full bar just spent). Below 6 a new one starts; no point comes before it runs out.
             if (PlayerData.GetInstance().player.Energy < 6)
             {
                 // 600000 ms is 10 minutes per energy point, restarted while energy is below 6.

@@ -106,10 +106,10 @@ public class PromptItemUI : MonoBehaviour
        
         }, (int errorID) =>
         {
+            PLayerInfo.GetInstance().CloseLoadingPanel();
             //当解锁关卡失败时。
             if (errorID == 16)
             {
-                PLayerInfo.GetInstance().CloseLoadingPanel();
                 GameObject go = PLayerInfo.GetInstance().InitDisappearTips("解锁条件不满足", PLayerInfo.GetInstance().Bag.transform, 2);
             }
         });
@@ -133,6 +133,6 @@ public class PromptItemUI : MonoBehaviour
 
     public void Close()
     {
-        this.gameObject.SetActive(true);
+        this.gameObject.SetActive(false);
     }
 }

@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using UnityEngine.UI;
 using System.Collections.Generic;
+using System.Linq;
 using DG.Tweening;
 using static Umeng.GA;
 
@@ -63,6 +64,8 @@ public class WinUI : MonoBehaviour {
 		// getGameStar already raises currlevel.Stars and StageStarNum. The later max check in
 		// SaveData_n then only confirms the stored value.
 		star = getGameStar(Timer.timer.GameTime);
+		// The stage's stars: the best stars of each of its levels, this one's included.
+		stageStar = PlayerData.GetInstance().levelList.Values.Where(l => LocalStaticData.LevelTemplateDataArray[l.ID].StageID == currstage.ID).Sum(l => l.Stars);
 		// This also starts the score count-up animation.
 		playerscore = getGameScore(PLayerInfo.GetInstance().Score,Timer.timer.GameTime);
 		
@@ -619,6 +622,7 @@ public class WinUI : MonoBehaviour {
 	public void CloseChange()
 	{
 		isStartChange = false;
+		Score.text = currentScore.ToString();
 	}
 	void SetButtonActive(bool active)
 	{

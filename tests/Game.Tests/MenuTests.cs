@@ -194,6 +194,13 @@ public class MenuTests
         Assert.Equal(1, Saved<Level>(game, 12100011).Open);
         Assert.Equal(0, Saved<Prompt>(game, 13100002).Num);
         Assert.Equal("11100002,0,0", Saved<Player>(game, SystemInfo.deviceUniqueIdentifier).MaxStageID);
+        // Its button again: the stage is open already (error 15), and the loading panel goes
+        // (tapped just after a heartbeat, whose reply would close it too).
+        game.RunUntil(() => TickController.Connectiontime < 1, "a heartbeat");
+        TestGame.Click("OpenStage");
+        TestGame.WhenIdle();
+        GameHost.Run(1);
+        Assert.DoesNotContain("LoadingPanelText", GameHost.Show());
 
         // The tip goes home; the easy map now opens on the new stage.
         TestGame.Click("TipsOK");

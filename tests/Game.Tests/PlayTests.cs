@@ -120,6 +120,11 @@ public class PlayTests
         Assert.Equal("0,1,0 1,1,0", Cells("yellow"));
         Assert.Equal(3, MFGameController.controller.link);
         Assert.Empty(Host.Errors);
+        // A new start gives the point back only when its ten minutes are up.
+        GameHost.Reset();
+        GameHost.Boot(game.Data, game.Server.Url);
+        GameHost.Run(2);
+        Assert.Equal(5, PlayerData.GetInstance().player.Energy);
     }
 
     [Fact]
@@ -214,6 +219,7 @@ public class PlayTests
         Wait(3);
         Level level = Saved<Level>(game, 12100001);
         Assert.Equal(3, level.Stars);
+        Assert.Equal(3, Saved<Stage>(game, 11100001).Stars);
         Assert.Equal(Text("WinScore"), level.Sorce.ToString());
         Assert.True(level.Sorce > 1700, "score " + level.Sorce);   // 100 for the red group, 10 a second left
         // The server pays 10 gold a star and one for each 100 points, and opens the next level.
@@ -397,21 +403,30 @@ public class PlayTests
         Assert.Equal(8, HelpInfo.help.step);   // recorded by request 40
     }
 
+    /// <summary>A new guest goes home from the tutorial's map and starts a rank 1 daily level.</summary>
+    static void Daily(TestGame game)
+    {
+        if (GameHost.Scene == "Start")
+        {
+            game.LoginAsGuest();
+            game.Until("button LevelBack");
+            TestGame.Click("LevelBack");
+            TestGame.Click("MapBack");
+            game.Until("scene HomeScene");
+        }
+        TestGame.Click("DailyButton");
+        game.Until("button DailyRank1");
+        TestGame.Click("DailyRank1");
+        game.RunUntil(() => GameHost.Scene == ButtonActionController.PlayScene && Dealt() != "", "the daily level");
+    }
+
     [Fact]
     public void TheDailyLevelIsLostOnTimeThenWonWithTheDailyScreens()
     {
         using var game = new TestGame();
-        game.LoginAsGuest();
-        game.Until("button LevelBack");
-        TestGame.Click("LevelBack");
-        TestGame.Click("MapBack");
-        game.Until("scene HomeScene");
         for (int round = 0; round < 2; round++)
         {
-            TestGame.Click("DailyButton");
-            game.Until("button DailyRank1");
-            TestGame.Click("DailyRank1");
-            game.RunUntil(() => GameHost.Scene == ButtonActionController.PlayScene && Dealt() != "", "the daily level");
+            Daily(game);
             Assert.Equal(2, PLayerInfo.MODE);
             Assert.Same(LocalStaticData.DailyTemplateDataArray[PLayerInfo.GetInstance().currentLevelID], MFGameController.controller.currentDailyTemp);
             Wait(3.5f);
@@ -426,5 +441,24 @@ public class PlayTests
         PlayUntil(game, "DailyStar3");
         game.Until("text   DailyAwardNum1 * ");
         Assert.NotEqual(0, PLayerInfo.GetInstance().dailyTime);   // request 23 set the next daily time
+        Player player = PlayerData.GetInstance().player;
+        Assert.Equal(player.Gold, Saved<Player>(game, player.ID).Gold);   // with the award
+    }
+
+    [Fact]
+    public void ADailyWinTheServerRefusesClosesTheLoadingPanel()
+    {
+        using var game = new TestGame();
+        Daily(game);
+        // The server has today's daily win already (another device): this one gets error 2.
+        bool answered = false;
+        TestGame.WhenIdle();
+        BaseController.GetInstance().GetSocketConnection(23, new WinDailyRequestPacket { data = new WinDailyRequestPacket.Data("15100001", 1, 1, 30, 100) }, true, p => answered = true, e => answered = true);
+        game.RunUntil(() => answered, "the other win");
+        Wait(3.5f);
+        PlayUntil(game, "DailyWinPanel");
+        Wait(1);
+        Assert.DoesNotContain("LoadingPanelText", GameHost.Show());
+        Assert.Empty(Host.Errors);
     }
 }
