@@ -68,6 +68,8 @@ public class EnhancelScrollView_Level : MonoBehaviour
         {
             imageTargets = new List<Image>();
         }
+        // A second Init (the carousel enabled again) lists the same images anew.
+        imageTargets.Clear();
         // With five cards, centerIndex is 2 and a dFactor of 0.2 gives offsets 0.4, 0.2, 0, -0.2
         // and -0.4.
         int centerIndex = scrollViewItems.Count / 2;

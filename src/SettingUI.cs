@@ -89,8 +89,8 @@ public class SettingUI : MonoBehaviour {
     public void VSpeed()
     {
         SpeedValue = SpeedSlider.value;
-        // With the slider at 0.4, guanxingSpeed becomes 21 and the label shows 20.
-        PLayerInfo.GetInstance().guanxingSpeed = SpeedValue*50+1;
+        // With the slider at 0.4, guanxingSpeed becomes 20 and the label shows 20, as on load.
+        PLayerInfo.GetInstance().guanxingSpeed = SpeedValue*50;
         SpeedValueText.text= Convert.ToInt32(SpeedValue * 50).ToString();
     }
 

@@ -132,7 +132,7 @@ public class TopUI : MonoBehaviour
 
     public void SetThreeStar(float proportion)
     {
-        ThreeStar.localPosition = new Vector3(rect.rect.width * proportion - rect.rect.width / 2, OneStar.localPosition.y, ThreeStar.localPosition.z);
+        ThreeStar.localPosition = new Vector3(rect.rect.width * proportion - rect.rect.width / 2, ThreeStar.localPosition.y, ThreeStar.localPosition.z);
     }
 
     /// <summary>

@@ -261,7 +261,7 @@ public class MenuTests
         Assert.Equal(0.6f, music.volume, 3);
         s.SpeedSlider.value = 0.4f;
         Assert.Contains("text   SpeedValue 20", GameHost.Show());
-        Assert.Equal(21f, PLayerInfo.GetInstance().guanxingSpeed);
+        Assert.Equal(20f, PLayerInfo.GetInstance().guanxingSpeed);
         TestGame.Click("ColorBlind");
         TestGame.Click("Green");
         TestGame.Click("ColorBlindOK");
