@@ -28,6 +28,16 @@ public class CubeObj : MonoBehaviour
     public int cubetype;
 
     /// <summary>
+    /// Links this type-8 cube and a touching cube both ways, once however often the search runs.
+    /// </summary>
+    void Join(CubeObj tempCube)
+    {
+        if (joinCubeList.Contains(tempCube)) return;
+        tempCube.joinCubeList.Add(this);
+        joinCubeList.Add(tempCube);
+    }
+
+    /// <summary>
     /// 得到左边边块集合
     /// </summary>
     public List<CubeObj> GetLeft()
@@ -59,11 +69,8 @@ public class CubeObj : MonoBehaviour
                     {
                         list.Add(tempCube.joinCubeList[i]);
                     }
-                    // This link is made on every call and is never checked for duplicates, so
-                    // repeated searches add the same cube again.
-                    tempCube.joinCubeList.Add(this);
+                    Join(tempCube);
                     list.Add(tempCube);
-                    joinCubeList.Add(tempCube);
                 }
             }
         }
@@ -96,9 +103,8 @@ public class CubeObj : MonoBehaviour
                     {
                         list.Add(tempCube.joinCubeList[i]);
                     }
-                    tempCube.joinCubeList.Add(this);
+                    Join(tempCube);
                     list.Add(tempCube);
-                    joinCubeList.Add(tempCube);
                 }
             }
         }
@@ -131,9 +137,8 @@ public class CubeObj : MonoBehaviour
                     {
                         list.Add(tempCube.joinCubeList[i]);
                     }
-                    tempCube.joinCubeList.Add(this);
+                    Join(tempCube);
                     list.Add(tempCube);
-                    joinCubeList.Add(tempCube);
                 }
             }
         }
@@ -168,9 +173,8 @@ public class CubeObj : MonoBehaviour
                     {
                         list.Add(tempCube.joinCubeList[i]);
                     }
-                    tempCube.joinCubeList.Add(this);
+                    Join(tempCube);
                     list.Add(tempCube);
-                    joinCubeList.Add(tempCube);
                 }
             }
         }
@@ -203,9 +207,8 @@ public class CubeObj : MonoBehaviour
                     {
                         list.Add(tempCube.joinCubeList[i]);
                     }
-                    tempCube.joinCubeList.Add(this);
+                    Join(tempCube);
                     list.Add(tempCube);
-                    joinCubeList.Add(tempCube);
                 }
             }
         }
@@ -237,9 +240,8 @@ public class CubeObj : MonoBehaviour
                     {
                         list.Add(tempCube.joinCubeList[i]);
                     }
-                    tempCube.joinCubeList.Add(this);
+                    Join(tempCube);
                     list.Add(tempCube);
-                    joinCubeList.Add(tempCube);
                 }
             }
         }
