@@ -192,7 +192,7 @@ public class NewBehaviourScript : MonoBehaviour {
 
 	GameObject GetPrefabAtIndex(int poolIndex, int prefabIndex)
 	{
-		if (poolIndex >= 0 && poolIndex < PrefabPools.Length)
+		if (prefabIndex >= 0 && prefabIndex < PrefabPools.Length)
 		{
 			return PrefabPools [prefabIndex];
 		}
