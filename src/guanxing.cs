@@ -12,6 +12,7 @@ public class guanxing : MonoBehaviour
     public float speed = 10;
     Rigidbody rigi;
     float mtime;
+    bool released;
 	// Use this for initialization
 	void Start () 
     {
@@ -23,10 +24,11 @@ public class guanxing : MonoBehaviour
     {
         if (MFGameController.controller.GameState == GameState.START)
         {
-            if (Input.GetMouseButtonUp(0))
+            if (released)
             {
-                // Torque still holds the last drag delta here, because Update only clears it on
-                // frames with no drag and no press.
+                // Torque still holds the last drag delta here, because Update neither clears it
+                // nor freezes the spin while a release waits for this physics step.
+                released = false;
                 rigi.AddRelativeTorque(Torque * speed);
             }
             if (Input.touchCount > 0)
@@ -58,7 +60,12 @@ public class guanxing : MonoBehaviour
                 // example, a delta of (5,2) gives a torque of (-2,5,0).
                 Torque = new Vector3(-y, x, 0);
             }
-            else
+            else if (Input.GetMouseButtonUp(0))
+            {
+                // Seen once per rendered frame; the next physics step spins the body once.
+                released = true;
+            }
+            else if (!released)
             {
                 
                 // A magnitude is never negative, so this freezes rotation only once the spin has
