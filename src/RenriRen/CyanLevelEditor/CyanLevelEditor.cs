@@ -746,6 +746,13 @@ namespace RenriRen.CyanLevelEditor
         /// </summary>
         private void CameraZoomUpdate(ref bool actionFlag)
         {
+            // The wheel zooms with no touches too, so it comes before the touch states return.
+            if (Input.mouseScrollDelta != Vector2.zero)
+            {
+                Vector2 delta = Input.mouseScrollDelta;
+                float deltaDistance = -delta.y * CameraSetting.WheelZoomSpeed * 0.05f;
+                CameraZoomDistance = Mathf.Clamp(CameraZoomDistance + deltaDistance, CameraSetting.MinZoomDistance, CameraSetting.MaxZoomDistance);
+            }
             //===============================================
             if (Input.touchCount == 0)
             {
@@ -799,12 +806,6 @@ namespace RenriRen.CyanLevelEditor
                 CameraZoomDistance = Mathf.Clamp(CameraZoomDistance + deltaDistance, CameraSetting.MinZoomDistance, CameraSetting.MaxZoomDistance);
             }
 
-            if (Input.mouseScrollDelta != Vector2.zero)
-            {
-                Vector2 delta = Input.mouseScrollDelta;
-                float deltaDistance = -delta.y * CameraSetting.WheelZoomSpeed * 0.05f;
-                CameraZoomDistance = Mathf.Clamp(CameraZoomDistance + deltaDistance, CameraSetting.MinZoomDistance, CameraSetting.MaxZoomDistance);
-            }
         }
         private void HelpCameraHelpZoomUpdate(ref bool actionFlag)
         {
@@ -1071,6 +1072,8 @@ namespace RenriRen.CyanLevelEditor
                     Hashtable temp1 = new Hashtable();
                     Transform color = ObjectContainer.GetChild(i);
                     temp1.Add("Name", color.name);//Color（N）
+                    temp1.Add("PoolIndex", color.GetComponent<ColorSpawner>().PoolIndex);
+                    temp1.Add("PrefabIndex", color.GetComponent<ColorSpawner>().PrefabIndex);
                     int colorChildCount = color.childCount;
                     for (int j = 0; j < colorChildCount; j++)
                     {
@@ -1298,8 +1301,8 @@ namespace RenriRen.CyanLevelEditor
         /// Returns the mean used to centre the camera offset on one axis. Dev must hold at least
         /// one value, since Dev[0] is read before anything else, and it is sorted in place. Maxt
         /// sums every integer from the smallest to the largest value, gaps included, and that sum
-        /// is divided by the number of distinct values. For {1,2,3} this gives 6/3 = 2. A single
-        /// value v gives (v+1)/2, so {4} gives 2.5.
+        /// is divided by the length of that range. For {1,2,3} this gives 6/3 = 2. A single value
+        /// v is taken as the range v to v+1, so {0} gives 0.5 and {4} gives 4.5.
         /// </summary>
         private float GetDeviation(List<int> Dev)
         {
@@ -1307,7 +1310,7 @@ namespace RenriRen.CyanLevelEditor
             int Maxt = 0;
             int Maxd = 0;
             // The loop walks the whole integer range, not the list itself. For {0,4} Maxt =
-            // 0+1+2+3+4 = 10, and the result is 10/2 = 5.
+            // 0+1+2+3+4 = 10, and the result is 10/5 = 2.
             for (int i = Dev[0]; i <= Dev[Dev.Count - 1]; i++)
             {
                 Maxd++;
@@ -1316,21 +1319,19 @@ namespace RenriRen.CyanLevelEditor
 
             if (Dev.Count == 1)
             {
-                return ((float)Maxt + 1) / (Dev.Count + 1);
+                return ((float)Maxt + Maxt + 1) / (Maxd + 1);
             }
             else
-                return (float)Maxt / (float)Dev.Count;
+                return (float)Maxt / (float)Maxd;
         }
 
         public void ClearAllObjects()
         {
             if (ObjectContainer)
             {
-                for (int i = 0; i < ObjectContainer.childCount; i++)
-                {
-                    Transform tf = ObjectContainer.GetChild(i);
-                    if (tf != null) ClearChildren(tf);
-                }
+                // The colour containers go with their groups, so a load builds them anew in
+                // prefab-index order.
+                ClearChildren(ObjectContainer);
             }
         }
 
@@ -1381,9 +1382,8 @@ namespace RenriRen.CyanLevelEditor
         {
             for (int i = 0; i < li.Count; i++)
             {
-                // Undoes the +10 grid shift kept in CubePosition. Only x and z are shifted back
-                // here; y is passed through as stored.
-                PaintObjcect(0, li[i].PrefabIndex, new Vector3(li[i].CubePosition.x - 10, li[i].CubePosition.y, li[i].CubePosition.z - 10), li[i].CubeRotation);
+                // Undoes the +10 grid shift kept in CubePosition on each axis.
+                PaintObjcect(0, li[i].PrefabIndex, new Vector3(li[i].CubePosition.x - 10, li[i].CubePosition.y - 10, li[i].CubePosition.z - 10), li[i].CubeRotation);
             }
         }
         /// <summary>
@@ -1723,7 +1723,7 @@ namespace RenriRen.CyanLevelEditor
                 case CyanActionSetting.MouseButton.HoldLeftButton:
                     if (LeftHoldTimeLoop > ActionSetting.MouseHoldTime * 0.001f)
                     {
-                        LeftHoldTimeLoop -= ActionSetting.MouseHoldTime;
+                        LeftHoldTimeLoop -= ActionSetting.MouseHoldTime * 0.001f;
                         return true;
                     }
                     return false;
