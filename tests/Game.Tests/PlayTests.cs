@@ -288,6 +288,17 @@ public class PlayTests
         Wait(1);
         Assert.DoesNotContain(" clamp cell ", GameHost.Show());
         Assert.Equal("", Cells(colour));
+        // A clamp's clear takes the dealt colour out of the deal, whichever pair it clears. Clearing
+        // the pair of the colour not dealt last leaves a pair as the early finish empties the deal;
+        // a drop beside that pair then has nothing to deal.
+        for (var deal = CubeSpawner.spawn.RandomIndex; deal.Count > 1; Wait(2))
+        {
+            int dealt = MFGameController.controller.cubeIndex;
+            TestGame.Click("ClampItem");
+            TapFace(Pair(Colours[deal.Count > 2 ? dealt : deal.First(i => i != dealt)])[0], new Vector3(-1, 0, 0));
+        }
+        TapFace(Pair(Colours.First(c => Cells(c) != ""))[0], new Vector3(-1, 0, 0));
+        Assert.Empty(Host.Errors);
     }
 
     [Fact]

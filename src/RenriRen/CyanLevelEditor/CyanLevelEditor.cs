@@ -965,7 +965,7 @@ namespace RenriRen.CyanLevelEditor
 
         /// <summary>
         /// Deals the next random colour. With fewer than two colours left, the early-finish check
-        /// is started, but a cube is still dealt.
+        /// is started, but a cube is still dealt while one colour is left.
         /// </summary>
         public void GetRandomCube()
         {
@@ -980,6 +980,8 @@ namespace RenriRen.CyanLevelEditor
             {
                 PLayerInfo.GetInstance().isLastColorCube = false;
             }
+            // An emptied pool deals nothing; GOFinish then vanishes what is left.
+            if (CubeSpawner.spawn.RandomIndex.Count == 0) return;
             int num = GetRandomIndex();
             #region 生成3D
             // Tutorial step 1 asks the 3D icon to use its tutorial mode.
