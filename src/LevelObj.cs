@@ -12,7 +12,7 @@ public class LevelObj : MonoBehaviour
     public Camera mcamera;
     public RawImage mrawImage;
     public RenderTexture renderTexture;
-    public NewBehaviourScript nbs;
+    public LevelPreviewLoader nbs;
 
     public GameObject kaiqi;
     public GameObject xinxi;

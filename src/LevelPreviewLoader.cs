@@ -5,7 +5,7 @@ using System.IO;
 using System.Collections.Generic;
 using RenriRen.CyanLevelEditor;
 
-public class NewBehaviourScript : MonoBehaviour {
+public class LevelPreviewLoader : MonoBehaviour {
 	
 	
 	private Vector3 CameraAimPivot;
