@@ -42,7 +42,7 @@ public class LevelPreviewLoader : MonoBehaviour {
 			ClearChildren (ObjectContainer);
 		}
 
-		var list = (System.Collections.ArrayList)JsonUtil.ArrayListFromJson (json);
+		var list = JsonUtil.ArrayListFromJson (json);
 
 		if (list != null) {
 
@@ -60,7 +60,7 @@ public class LevelPreviewLoader : MonoBehaviour {
 						continue;
 					}
 
-					var colornewParent = (GameObject)Instantiate (colorPrefab);
+					var colornewParent = Instantiate (colorPrefab);
 					Transform colornewParentT = colornewParent.transform;
 					colornewParentT.name = hashtable ["Name"] as String; 
 					colornewParentT.SetParent (ObjectContainer);
@@ -72,7 +72,7 @@ public class LevelPreviewLoader : MonoBehaviour {
 							continue;
 						}
 
-						var cubenewParent = (GameObject)Instantiate (cubeParentPrefab);
+						var cubenewParent = Instantiate (cubeParentPrefab);
 						Transform cubenewParentT = cubenewParent.transform;
 						cubenewParentT.name = cubeCopy ["Name"] as String; 
 						cubenewParentT.SetParent (colornewParentT);
@@ -177,7 +177,7 @@ public class LevelPreviewLoader : MonoBehaviour {
 		var prefab = GetPrefabAtIndex (poolIndex, prefabIndex);
 		if (prefab != null) {
 			var objectTransform = prefab.transform;
-			var newCubeT = ((GameObject)Instantiate (objectTransform.gameObject)).transform;
+			var newCubeT = Instantiate (objectTransform.gameObject).transform;
 			newCubeT.SetParent (parent);
 			newCubeT.SetAsLastSibling ();
 			newCubeT.position = pos;
@@ -201,14 +201,11 @@ public class LevelPreviewLoader : MonoBehaviour {
 
 	public void LoadLevelData(string path,string levelname)
 	{
-		String jsonStr = string.Empty;
 		Debug.Log (path+levelname);
 
 		TextAsset file = (TextAsset)Resources.Load (path+levelname, typeof(TextAsset));
 
-		jsonStr = file.ToString();
-
-		LoadFromJsonNew (jsonStr);
+		LoadFromJsonNew (file.ToString());
 
 		TheCamera.transform.position = CameraAimPivot - TheCamera.transform.forward * CameraZoomDistance * 2.5f + Deviation;
 	}
