@@ -226,11 +226,11 @@ namespace RenriRen.CyanLevelEditor
         private void FixedUpdate()
         {
             //射线检测
-            if (MFGameController.controller.GameState == 0)
+            if (MFGameController.controller.GameState == (int)PublicDefineType.GameState.DOING)
             {
                 RayCastPosUpdate();
             }
-            else if (MFGameController.controller.GameState == 6)
+            else if (MFGameController.controller.GameState == (int)PublicDefineType.GameState.HELP)
             {
                 RayHelpCastPosUpdate();
             }
@@ -243,7 +243,7 @@ namespace RenriRen.CyanLevelEditor
         /// </summary>
         private void Update()
         {
-            if (MFGameController.controller.GameState == 0)
+            if (MFGameController.controller.GameState == (int)PublicDefineType.GameState.DOING)
             {
                 Timer.timer.MaskObj.SetActive(false);
                 CacheUpdate();
@@ -263,14 +263,14 @@ namespace RenriRen.CyanLevelEditor
                 ActionUpdate();
                 TheCamera.position = CameraAimPivot - TheCamera.forward * CameraZoomDistance + Deviation;
             }
-            else if (MFGameController.controller.GameState == 6)
+            else if (MFGameController.controller.GameState == (int)PublicDefineType.GameState.HELP)
             {
                 CacheUpdate();
                 // In the tutorial, steps 3, 8 and 10 hand control back to normal play. Steps 5, 6
                 // and 7 drive the horizontal rotation, vertical rotation and zoom lessons.
                 if (HelpInfo.help.step == 3)
                 {
-                    MFGameController.controller.GameState = 0;
+                    MFGameController.controller.GameState = (int)PublicDefineType.GameState.DOING;
                 }
                 if (HelpInfo.help.step == 5)
                 {
@@ -286,11 +286,11 @@ namespace RenriRen.CyanLevelEditor
                 }
                 else if (HelpInfo.help.step == 8)
                 {
-                    MFGameController.controller.GameState = 0;
+                    MFGameController.controller.GameState = (int)PublicDefineType.GameState.DOING;
                 }
                 else if (HelpInfo.help.step == 10)
                 {
-                    MFGameController.controller.GameState = 0;
+                    MFGameController.controller.GameState = (int)PublicDefineType.GameState.DOING;
                 }
                 ClampCamera();
                 CursorUpdate();
@@ -1666,7 +1666,7 @@ namespace RenriRen.CyanLevelEditor
             yield return new WaitForSeconds(1.5f);
             if (CubeSpawner.spawn.iswin())
             {
-                MFGameController.controller.GameState = 2;
+                MFGameController.controller.GameState = (int)PublicDefineType.GameState.WIN;
                 if (PaintingPrefabTF != null) Destroy(PaintingPrefabTF.gameObject);
                 // These three level IDs are tutorial levels. Finishing one reports the help step
                 // to the server instead of showing the normal win screen.
@@ -1678,7 +1678,7 @@ namespace RenriRen.CyanLevelEditor
                     PLayerInfo.GetInstance().ShowLoadingPanel();
                     // The loading panel stays up until the reply arrives; it is closed inside the
                     // callback.
-                    BaseController.GetInstance().GetSocketConnection(40, packet, true, delegate (BaseServerPacket revPacket)
+                    BaseController.GetInstance().GetSocketConnection(HelpFinishRequestPacket.id, packet, true, delegate (BaseServerPacket revPacket)
                     {
                         PLayerInfo.GetInstance().CloseLoadingPanel();
                         HelpFinishResponsePacket responsePacket = revPacket as HelpFinishResponsePacket;
