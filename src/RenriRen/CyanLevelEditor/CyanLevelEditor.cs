@@ -1071,52 +1071,52 @@ namespace RenriRen.CyanLevelEditor
                 Hashtable table = new Hashtable();
                 for (int i = 0; i < count; i++)
                 {
-                    Hashtable temp1 = new Hashtable();
+                    Hashtable colorTable = new Hashtable();
                     Transform color = ObjectContainer.GetChild(i);
-                    temp1.Add("Name", color.name);//Color（N）
-                    temp1.Add("PoolIndex", color.GetComponent<ColorSpawner>().PoolIndex);
-                    temp1.Add("PrefabIndex", color.GetComponent<ColorSpawner>().PrefabIndex);
+                    colorTable.Add("Name", color.name);//Color（N）
+                    colorTable.Add("PoolIndex", color.GetComponent<ColorSpawner>().PoolIndex);
+                    colorTable.Add("PrefabIndex", color.GetComponent<ColorSpawner>().PrefabIndex);
                     int colorChildCount = color.childCount;
                     for (int j = 0; j < colorChildCount; j++)
                     {
                         Transform link = color.GetChild(j);
-                        Hashtable temp2 = new Hashtable();
+                        Hashtable linkTable = new Hashtable();
                         // A link name must contain '_' with an integer after it; that integer is
                         // the number of children read. A non-integer there makes int.Parse throw,
                         // and a number above the real child count makes GetChild throw.
                         String[] linkstr = link.name.Split('_');
                         if (linkstr.Length >= 2)
                         {
-                            temp2.Add("Name", link.name);//名字
+                            linkTable.Add("Name", link.name);//名字
                             int linkChildCount = int.Parse(linkstr[1]);
                             for (int k = 0; k < linkChildCount; k++)
                             {
                                 Transform cube = link.GetChild(k);
                                 String[] cubestr = cube.name.Split('_');
-                                int i1, i2;
+                                int poolIndex, prefabIndex;
                                 // Cube names must start with "i_j" integers. Cubes that don't
                                 // match are left out, which leaves gaps in the CubeK numbering.
-                                if (cubestr.Length >= 2 && int.TryParse(cubestr[0], out i1) && int.TryParse(cubestr[1], out i2))
+                                if (cubestr.Length >= 2 && int.TryParse(cubestr[0], out poolIndex) && int.TryParse(cubestr[1], out prefabIndex))
                                 {
                                     Hashtable cubeData = new Hashtable();
-                                    cubeData.Add("i", i1);//i
-                                    cubeData.Add("j", i2);//j
+                                    cubeData.Add("i", poolIndex);//i
+                                    cubeData.Add("j", prefabIndex);//j
                                     cubeData.Add("x", cube.position.x);//位置x
                                     cubeData.Add("y", cube.position.y);//位置y
                                     cubeData.Add("z", cube.position.z);//位置z
                                     cubeData.Add("u", cube.rotation.eulerAngles.x);//旋转u
                                     cubeData.Add("v", cube.rotation.eulerAngles.y);//旋转v
                                     cubeData.Add("w", cube.rotation.eulerAngles.z);//旋转w
-                                    temp2.Add("Cube" + k.ToString(), cubeData);
+                                    linkTable.Add("Cube" + k.ToString(), cubeData);
                                 }
                             }
                         }
 
                         // The link entry is added even when the link's name failed the '_' check.
                         // In that case it holds no cubes.
-                        temp1.Add("Link" + j.ToString(), temp2);
+                        colorTable.Add("Link" + j.ToString(), linkTable);
                     }
-                    table.Add("Color" + i.ToString(), temp1);
+                    table.Add("Color" + i.ToString(), colorTable);
                 }
                 jsonArr.Add(table);
             }
@@ -1190,12 +1190,12 @@ namespace RenriRen.CyanLevelEditor
                             {
                                 var cube = link["Cube" + l.ToString()] as Hashtable;
                                 if (cube == null) continue;
-                                int i1, i2;
+                                int poolIndex, prefabIndex;
                                 // A cube missing any of i, j, x, y, z, u, v or w is skipped
                                 // entirely rather than placed with a partial transform.
                                 if (cube.ContainsKey("i"))
                                 {
-                                    i1 = Convert.ToInt32(cube["i"]);
+                                    poolIndex = Convert.ToInt32(cube["i"]);
                                 }
                                 else
                                 {
@@ -1204,7 +1204,7 @@ namespace RenriRen.CyanLevelEditor
 
                                 if (cube.ContainsKey("j"))
                                 {
-                                    i2 = Convert.ToInt32(cube["j"]);
+                                    prefabIndex = Convert.ToInt32(cube["j"]);
                                 }
                                 else
                                 {
@@ -1272,7 +1272,7 @@ namespace RenriRen.CyanLevelEditor
                                 if (!Deviationy.Contains(Convert.ToInt32(pos.y))) Deviationy.Add(Convert.ToInt32(pos.y));
                                 if (!Deviationz.Contains(Convert.ToInt32(pos.z))) Deviationz.Add(Convert.ToInt32(pos.z));
 
-                                PaintObjcectNew(i1, i2, pos, Quaternion.Euler(rot), linksp);
+                                PaintObjcectNew(poolIndex, prefabIndex, pos, Quaternion.Euler(rot), linksp);
                             }
                         }
                     }
