@@ -1439,19 +1439,19 @@ namespace RenriRen.CyanLevelEditor
             if (prefab != null)
             {
                 Transform pfTf = prefab.transform;
-                Transform temptf = Instantiate(pfTf.gameObject).transform;
-                CubeObj cubeS = temptf.GetComponent<CubeObj>();
-                temptf.SetParent(parent);
-                temptf.SetAsLastSibling();
-                temptf.position = pos;
-                temptf.rotation = rot;
-                temptf.localScale = Vector3.one;  
+                Transform cubeTf = Instantiate(pfTf.gameObject).transform;
+                CubeObj cubeS = cubeTf.GetComponent<CubeObj>();
+                cubeTf.SetParent(parent);
+                cubeTf.SetAsLastSibling();
+                cubeTf.position = pos;
+                cubeTf.rotation = rot;
+                cubeTf.localScale = Vector3.one;  
                 cubeS.cube.PrefabIndex = prefabIndex;
                 cubeS.cube.PoolIndex = poolIndex;
                 // CubePosition is stored in grid space (+10 on each axis). InsCubeBycubeinfo
                 // subtracts 10 again to get back a world position.
                 cubeS.cube.CubePosition = new Vector3((int)pos.x + 10, (int)pos.y + 10, (int)pos.z + 10);
-                cubeS.cube.CubeRotation = temptf.rotation;
+                cubeS.cube.CubeRotation = cubeTf.rotation;
                 // Only pool 0 cubes feed the random pool, and each colour is added once.
                 // RandomIndex1 mirrors the new entry at the same slot.
                 if (poolIndex != 1 && !CubeSpawner.spawn.RandomIndex.Contains(prefabIndex))
@@ -1466,13 +1466,13 @@ namespace RenriRen.CyanLevelEditor
                 CubeSpawner.spawn.CubeGribScript[(int)pos.x + 10, (int)pos.y + 10, (int)pos.z + 10] = cubeS;
                 // The cube is registered in its group's list as well as in the grid arrays.
                 // Merging and vanishing read the group list.
-                parent.GetComponent<CubeParent>().CubeList.Add(temptf.GetComponent<CubeObj>());
+                parent.GetComponent<CubeParent>().CubeList.Add(cubeTf.GetComponent<CubeObj>());
                 parent.GetComponent<CubeParent>().CubeType = prefabIndex;
               
-                Messages.OnObjectPaint.Invoke(temptf);
+                Messages.OnObjectPaint.Invoke(cubeTf);
                 MotionDelyTime = Time.time;
-                Ulti.ChangeLayer(temptf.gameObject, "Default");
-                return temptf;
+                Ulti.ChangeLayer(cubeTf.gameObject, "Default");
+                return cubeTf;
             }
             return null;
         }
@@ -1491,25 +1491,25 @@ namespace RenriRen.CyanLevelEditor
 
                     Transform pfTf = prefab.transform;
 
-                    Transform temptf = Instantiate(pfTf.gameObject).transform;
+                    Transform cubeTf = Instantiate(pfTf.gameObject).transform;
 
-                    CubeObj cubeS = temptf.GetComponent<CubeObj>();
-                    temptf.SetAsLastSibling();
-                    temptf.position = pos;
-                    temptf.rotation = rot;
-                    temptf.localScale = Vector3.one;
+                    CubeObj cubeS = cubeTf.GetComponent<CubeObj>();
+                    cubeTf.SetAsLastSibling();
+                    cubeTf.position = pos;
+                    cubeTf.rotation = rot;
+                    cubeTf.localScale = Vector3.one;
                     cubeS.cube.PrefabIndex = prefabIndex;
                     cubeS.cube.PoolIndex = poolIndex;
                     cubeS.cube.CubePosition = new Vector3((int)pos.x + 10, (int)pos.y + 10, (int)pos.z + 10);
-                    cubeS.cube.CubeRotation = temptf.rotation;
+                    cubeS.cube.CubeRotation = cubeTf.rotation;
                     cubeS.CubePlace();
                     CubeSpawner.spawn.CubeGrib[(int)pos.x + 10, (int)pos.y + 10, (int)pos.z + 10] = cubeS.gameObject;
                     CubeSpawner.spawn.CubeGribScript[(int)pos.x + 10, (int)pos.y + 10, (int)pos.z + 10] = cubeS;
                     // If RuleChecker returns more than one cube, the new cube touches cubes of its
                     // own colour. Their groups are merged into one new parent, CT.
-                    List<CubeObj> tempgo = MFGameController.controller.RuleChecker(temptf.gameObject);
+                    List<CubeObj> touchingCubes = MFGameController.controller.RuleChecker(cubeTf.gameObject);
                     //执行相邻方块合并过程
-                    if (tempgo.Count > 1)
+                    if (touchingCubes.Count > 1)
                     {
                         //先创建一个父组
                         Transform CT = Instantiate(CubeSpawner.spawn.cubeParent).transform;
@@ -1519,15 +1519,15 @@ namespace RenriRen.CyanLevelEditor
 
                         CubeParent father = CT.GetComponent<CubeParent>();
                         father.CubeType = prefabIndex;
-                        // The last entry of tempgo is not walked here. The new cube is attached
-                        // separately after the loop.
-                        for (int i = 0; i < tempgo.Count - 1; i++)
+                        // The last entry of touchingCubes is not walked here. The new cube is
+                        // attached separately after the loop.
+                        for (int i = 0; i < touchingCubes.Count - 1; i++)
                         {
                            
-                            if (tempgo[i] != null)
+                            if (touchingCubes[i] != null)
                             {
-                                var date = tempgo[i].transform.parent.gameObject;
-                                CubeParent son = date.GetComponent<CubeParent>();
+                                var oldGroup = touchingCubes[i].transform.parent.gameObject;
+                                CubeParent son = oldGroup.GetComponent<CubeParent>();
                                 List<CubeObj> p = son.CubeList;                              
                                 for (int j = 0; j < p.Count; j++) //先拿父亲的方块
                                 {
@@ -1582,14 +1582,14 @@ namespace RenriRen.CyanLevelEditor
                                         }
                                     }
                                     // The member itself moves last, after its neighbours, so its
-                                    // old parent keeps existing until Destroy(date) below.
+                                    // old parent keeps existing until Destroy(oldGroup) below.
                                     p[j].transform.SetParent(CT);
                                     father.CubeList.Add(p[j].GetComponent<CubeObj>());
                                 }
-                                Destroy(date);
+                                Destroy(oldGroup);
                             }
                         }
-                        temptf.SetParent(CT); //放完之后再加上自己
+                        cubeTf.SetParent(CT); //放完之后再加上自己
                         father.CubeList.Add(cubeS);
                         MFGameController.controller.GetProps();
                         // The name follows the "prefab_count" pattern. GetJsonNew parses the part
@@ -1619,7 +1619,7 @@ namespace RenriRen.CyanLevelEditor
                         //没有凑成一组，则新建一组
                         Transform CT = Instantiate(CubeSpawner.spawn.cubeParent).transform;
                         CT.transform.SetParent(ObjectContainer.GetChild(prefabIndex));
-                        temptf.SetParent(CT);
+                        cubeTf.SetParent(CT);
                         CT.name = string.Format("{0}_{1}", pfTf.name, CT.childCount);
                         CubeParent fathertemp = CT.GetComponent<CubeParent>();
                         fathertemp.CubeType = prefabIndex;
@@ -1629,9 +1629,9 @@ namespace RenriRen.CyanLevelEditor
                         GetRandomCube();
 
                     }
-                    Messages.OnObjectPaint.Invoke(temptf);
+                    Messages.OnObjectPaint.Invoke(cubeTf);
                     MotionDelyTime = Time.time;
-                    return temptf;
+                    return cubeTf;
                 }
             }
             return null;
