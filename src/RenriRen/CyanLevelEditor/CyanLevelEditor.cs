@@ -1347,7 +1347,7 @@ namespace RenriRen.CyanLevelEditor
 
             if (!MotionDelying && CheckAction(ActionSetting.PaintObjectMouseButton, ActionSetting.PaintObjectKey, false) && CurrentPaintingPrefab != null && CanPaint)
             {
-                Transform pTran = PaintObjcect(ShowingPrefabSelfPoolIndex, ShowingPrefabIndex, AimPrefabPos, AimPrefabRot);
+                PaintObjcect(ShowingPrefabSelfPoolIndex, ShowingPrefabIndex, AimPrefabPos, AimPrefabRot);
                 if (PaintingPrefabTF)
                 {
                     // After a drop the preview shrinks to zero, and the lerp then grows it back,
