@@ -792,7 +792,7 @@ namespace RenriRen.CyanLevelEditor
             //===============================================
             float length1 = Vector2.Distance(oldTouch1.position, oldTouch2.position);
             float length2 = Vector2.Distance(touch1.position, touch2.position);
-            float rate2 = length2 - length1;
+            float pinchDelta = length2 - length1;
             oldTouch1 = touch1;
             oldTouch2 = touch2;
             //===============================================
@@ -802,7 +802,7 @@ namespace RenriRen.CyanLevelEditor
 
                 // Spreading the fingers shortens the distance. Going from 100 to 120 px with
                 // DragZoomSpeed 1 changes it by -1. The result is clamped to the min and max zoom.
-                float deltaDistance = -rate2 * CameraSetting.DragZoomSpeed * 0.05f;
+                float deltaDistance = -pinchDelta * CameraSetting.DragZoomSpeed * 0.05f;
                 CameraZoomDistance = Mathf.Clamp(CameraZoomDistance + deltaDistance, CameraSetting.MinZoomDistance, CameraSetting.MaxZoomDistance);
             }
 
@@ -830,7 +830,7 @@ namespace RenriRen.CyanLevelEditor
             //===============================================
             float length1 = Vector2.Distance(oldTouch1.position, oldTouch2.position);
             float length2 = Vector2.Distance(touch1.position, touch2.position);
-            float rate2 = length2 - length1;
+            float pinchDelta = length2 - length1;
             oldTouch1 = touch1;
             oldTouch2 = touch2;
             //===============================================
@@ -838,7 +838,7 @@ namespace RenriRen.CyanLevelEditor
             if (MouseChanging)
             {
 
-                float deltaDistance = -rate2 * CameraSetting.DragZoomSpeed * 0.05f;
+                float deltaDistance = -pinchDelta * CameraSetting.DragZoomSpeed * 0.05f;
                 CameraZoomDistance = Mathf.Clamp(CameraZoomDistance + deltaDistance, CameraSetting.MinZoomDistance, CameraSetting.MaxZoomDistance);
             }
 
@@ -1301,7 +1301,7 @@ namespace RenriRen.CyanLevelEditor
 
         /// <summary>
         /// Returns the mean used to centre the camera offset on one axis. Dev must hold at least
-        /// one value, since Dev[0] is read before anything else, and it is sorted in place. Maxt
+        /// one value, since Dev[0] is read before anything else, and it is sorted in place. rangeSum
         /// sums every integer from the smallest to the largest value, gaps included, and that sum
         /// is divided by the length of that range. For {1,2,3} this gives 6/3 = 2. A single value
         /// v is taken as the range v to v+1, so {0} gives 0.5 and {4} gives 4.5.
@@ -1309,22 +1309,22 @@ namespace RenriRen.CyanLevelEditor
         private float GetDeviation(List<int> Dev)
         {
             Dev.Sort();
-            int Maxt = 0;
-            int Maxd = 0;
-            // The loop walks the whole integer range, not the list itself. For {0,4} Maxt =
+            int rangeSum = 0;
+            int rangeLength = 0;
+            // The loop walks the whole integer range, not the list itself. For {0,4} rangeSum =
             // 0+1+2+3+4 = 10, and the result is 10/5 = 2.
             for (int i = Dev[0]; i <= Dev[Dev.Count - 1]; i++)
             {
-                Maxd++;
-                Maxt = Maxt + i;
+                rangeLength++;
+                rangeSum = rangeSum + i;
             }
 
             if (Dev.Count == 1)
             {
-                return ((float)Maxt + Maxt + 1) / (Maxd + 1);
+                return ((float)rangeSum + rangeSum + 1) / (rangeLength + 1);
             }
             else
-                return (float)Maxt / (float)Maxd;
+                return (float)rangeSum / rangeLength;
         }
 
         public void ClearAllObjects()
