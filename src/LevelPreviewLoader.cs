@@ -55,32 +55,32 @@ public class LevelPreviewLoader : MonoBehaviour {
 
 				for (int j = 0; j < hashtableOne.Count; j++) {
 
-					Hashtable hashtable = (hashtableOne ["Color" + j.ToString ()] as Hashtable);
-					if (hashtable == null) {
+					Hashtable colorTable = (hashtableOne ["Color" + j.ToString ()] as Hashtable);
+					if (colorTable == null) {
 						continue;
 					}
 
 					var colornewParent = Instantiate (colorPrefab);
 					Transform colornewParentT = colornewParent.transform;
-					colornewParentT.name = hashtable ["Name"] as String; 
+					colornewParentT.name = colorTable ["Name"] as String; 
 					colornewParentT.SetParent (ObjectContainer);
 
-					for (int k = 0; k < hashtable.Count - 1; k++) {
+					for (int k = 0; k < colorTable.Count - 1; k++) {
 
-						Hashtable cubeCopy = (hashtable ["Link" + k.ToString ()] as Hashtable);
-						if (cubeCopy == null) {
+						Hashtable linkTable = (colorTable ["Link" + k.ToString ()] as Hashtable);
+						if (linkTable == null) {
 							continue;
 						}
 
 						var cubenewParent = Instantiate (cubeParentPrefab);
 						Transform cubenewParentT = cubenewParent.transform;
-						cubenewParentT.name = cubeCopy ["Name"] as String; 
+						cubenewParentT.name = linkTable ["Name"] as String; 
 						cubenewParentT.SetParent (colornewParentT);
 
 
-						for (int l = 0; l < cubeCopy.Count; l++) {
+						for (int l = 0; l < linkTable.Count; l++) {
 
-							Hashtable itemObj = (cubeCopy ["Cube" + l.ToString ()] as Hashtable);
+							Hashtable itemObj = (linkTable ["Cube" + l.ToString ()] as Hashtable);
 							if (itemObj == null) {
 								continue;
 							}
