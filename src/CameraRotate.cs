@@ -23,7 +23,7 @@ public class CameraRotate : MonoBehaviour
     {
         if (PLayerInfo.MODE == 1)
         {
-            LevelTemplateData level = LocalStaticData.LevelTemplateDataArray[PLayerInfo.GetInstance().currentLevelID] as LevelTemplateData;
+            LevelTemplateData level = LocalStaticData.LevelTemplateDataArray[PLayerInfo.GetInstance().currentLevelID];
             mainCamera.transform.localEulerAngles = new Vector3(level.Angle, 0, 0);
             // The level's Distance value is used as the field of view in degrees, not as a
             // position.
@@ -31,7 +31,7 @@ public class CameraRotate : MonoBehaviour
         }
         else if (PLayerInfo.MODE == 2)
         {
-            DailyTemplateData level = LocalStaticData.DailyTemplateDataArray[PLayerInfo.GetInstance().currentLevelID] as DailyTemplateData;
+            DailyTemplateData level = LocalStaticData.DailyTemplateDataArray[PLayerInfo.GetInstance().currentLevelID];
             mainCamera.transform.localEulerAngles = new Vector3(level.Angle, 0, 0);
             mainCamera.fieldOfView = level.Distance;
         }
