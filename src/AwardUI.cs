@@ -14,19 +14,19 @@ public class AwardUI : MonoBehaviour {
         // leave icon, count and name unchanged.
         switch((awardID/1000000))
         {
-            case 10:
+            case ItemConstant.ItemMoneny:
                 CurrencyTemplateData ct = LocalStaticData.CurrencyTemplateDataArray[awardID];
                 icon.sprite = Resources.Load("Textrues/UI/自然/Icon/" + ct.Icon, typeof(Sprite)) as Sprite;
                 num.text = "* " + count.ToString();
                 wname = ct.CurrencyName;
                 break;
-            case 13:
+            case ItemConstant.HighPromptKeyword:
                 PromptTemplateData pt = LocalStaticData.PromptTemplateDataArray[awardID];
                 icon.sprite = Resources.Load("Textrues/UI/自然/Icon/" + pt.Icon, typeof(Sprite)) as Sprite;
                 num.text = "* " + count.ToString();
                 wname = pt.PromptName;
                 break;
-            case 14:
+            case ItemConstant.DropItemKeyword:
                 PromptTemplateData dt = LocalStaticData.PromptTemplateDataArray[awardID];
                 icon.sprite = Resources.Load("Textrues/UI/自然/Icon/" + awardID, typeof(Sprite)) as Sprite;
                 num.text = "* " + count.ToString();

@@ -99,7 +99,7 @@ public class DailyWinUI : MonoBehaviour {
         {
             switch (Convert.ToInt32(packet.drops[i].iid)/1000000)
             {
-                case 10:
+                case ItemConstant.ItemMoneny:
                     {
                         // The last four digits pick the currency: 10000001 % 10000 = 1 adds gold,
                         // 3 adds energy; other currencies are neither credited nor shown.
@@ -119,7 +119,7 @@ public class DailyWinUI : MonoBehaviour {
                         }
                     }
                     break;
-                case 13:
+                case ItemConstant.HighPromptKeyword:
                     {
                         // The prompt ID must already be a key of promptList; the new count is
                         // saved per item.

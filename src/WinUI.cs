@@ -247,7 +247,7 @@ public class WinUI : MonoBehaviour {
 			// 14 for dropitemList. iid must parse as an integer.
 			switch(Convert.ToInt32((packet.drops[i].iid))/1000000)
 			{
-			case 10:
+			case ItemConstant.ItemMoneny:
 				if(Convert.ToInt32((packet.drops[i].iid))%10000==1)
 				{
 					// Gold and energy change only in memory here. They are written when SaveData_n
@@ -270,7 +270,7 @@ public class WinUI : MonoBehaviour {
 					count++;
 				}
 				break;
-			case 13:
+			case ItemConstant.HighPromptKeyword:
 				Prompt currprompt1 = PlayerData.GetInstance().promptList[packet.drops[i].iid];
 				awardID[count] = Convert.ToInt32(packet.drops[i].iid);
 				awardNum[count] =packet.drops[i].num;
@@ -278,7 +278,7 @@ public class WinUI : MonoBehaviour {
 				DBController.GetInstance().SavePromptData(currprompt1);
 				count++;
 				break;
-            case 14:
+            case ItemConstant.DropItemKeyword:
                 Prompt currprompt2 = PlayerData.GetInstance().dropitemList[packet.drops[i].iid];
 				awardID[count] = Convert.ToInt32(packet.drops[i].iid);
 				awardNum[count] =packet.drops[i].num;
