@@ -34,7 +34,7 @@ public class DailyWinUI : MonoBehaviour {
         // 57.
         packet.data = new WinDailyRequestPacket.Data(PLayerInfo.GetInstance().currentLevelID.ToString(), 1, stageStar, DTMD.AllTime - Convert.ToInt32(Timer.timer.GameTime), playerScore);
         PLayerInfo.GetInstance().ShowLoadingPanel();
-        BaseController.GetInstance().GetSocketConnection(23, packet, true,
+        BaseController.GetInstance().GetSocketConnection(WinDailyRequestPacket.id, packet, true,
             delegate(BaseServerPacket packe)
             {
                 PLayerInfo.GetInstance().CloseLoadingPanel();
