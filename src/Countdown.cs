@@ -20,7 +20,7 @@ public class Countdown : MonoBehaviour {
             time--;
             yield return new WaitForSeconds(1);
         }
-        MFGameController.controller.GameState = 0;
+        MFGameController.controller.GameState = (int)PublicDefineType.GameState.DOING;
 
         this.gameObject.SetActive(false);
         MusicController.Music.BG_FightPlay(1);

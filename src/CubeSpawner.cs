@@ -100,7 +100,7 @@ public class CubeSpawner : MonoBehaviour
                     {
                         // When no random indices are left and GameState is not 2, the timer is set
                         // to zero because the conditions are unmet.
-                        if (RandomIndex.Count == 0 && MFGameController.controller.GameState != 2)
+                        if (RandomIndex.Count == 0 && MFGameController.controller.GameState != (int)PublicDefineType.GameState.WIN)
                         {
                             Timer.timer.GameTime = 0;
                         }

@@ -16,7 +16,7 @@ public class Icon3DUI : MonoBehaviour {
 
     void Update () {
 
-        if (MFGameController.controller.GameState != 6)
+        if (MFGameController.controller.GameState != (int)PublicDefineType.GameState.HELP)
         {
             // Rotation is per frame, so the spin speed depends on frame rate; it pauses while
             // GameState is 6.
