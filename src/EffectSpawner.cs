@@ -20,7 +20,7 @@ public class EffectSpawner : MonoBehaviour
     /// </summary>
     public GameObject CubeSmokeDown(Transform obj)
     {
-        GameObject go = GameObject.Instantiate(EffectPrefabs[0]) as GameObject;
+        GameObject go = GameObject.Instantiate(EffectPrefabs[0]);
 
         go.transform.SetParent(obj.parent.transform, false);
         go.transform.position = obj.position;
@@ -30,7 +30,7 @@ public class EffectSpawner : MonoBehaviour
     }
     public GameObject CubeStarDown(Transform obj)
     {
-        GameObject go = GameObject.Instantiate(EffectPrefabs[1]) as GameObject;
+        GameObject go = GameObject.Instantiate(EffectPrefabs[1]);
 
         go.transform.SetParent(obj.parent.transform, false);
         go.transform.position = obj.position;
@@ -40,7 +40,7 @@ public class EffectSpawner : MonoBehaviour
     }
     public void SorceStar(Vector3 startpos)                //点完添加Cube时出现星星飞入积分板
     {
-        GameObject go = GameObject.Instantiate(EffectPrefabs[2]) as GameObject;
+        GameObject go = GameObject.Instantiate(EffectPrefabs[2]);
         go.transform.SetParent(UIEffectParent, false);
         // Destroy uses the same 1.2 s as the move, so the star is removed when it arrives.
         Ulti.MoveTo(go, startpos, new Vector2(-782.1f, 416.4f), 1.2f, 0);            //动画
