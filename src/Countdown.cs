@@ -5,10 +5,8 @@ public class Countdown : MonoBehaviour {
 
     void OnEnable()
     {
-        int timer = 3;
-
         // Three ticks one second apart, then play starts by setting GameState to 0.
-        StartCoroutine(waitForOneSecond(timer));
+        StartCoroutine(waitForOneSecond(3));
     }
 
     public IEnumerator waitForOneSecond(int time)
