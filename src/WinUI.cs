@@ -271,19 +271,19 @@ public class WinUI : MonoBehaviour {
 				}
 				break;
 			case ItemConstant.HighPromptKeyword:
-				Prompt currprompt1 = PlayerData.GetInstance().promptList[packet.drops[i].iid];
+				Prompt prompt = PlayerData.GetInstance().promptList[packet.drops[i].iid];
 				awardID[count] = Convert.ToInt32(packet.drops[i].iid);
 				awardNum[count] =packet.drops[i].num;
-				currprompt1.Num+=packet.drops[i].num;
-				DBController.GetInstance().SavePromptData(currprompt1);
+				prompt.Num+=packet.drops[i].num;
+				DBController.GetInstance().SavePromptData(prompt);
 				count++;
 				break;
             case ItemConstant.DropItemKeyword:
-                Prompt currprompt2 = PlayerData.GetInstance().dropitemList[packet.drops[i].iid];
+                Prompt dropItem = PlayerData.GetInstance().dropitemList[packet.drops[i].iid];
 				awardID[count] = Convert.ToInt32(packet.drops[i].iid);
 				awardNum[count] =packet.drops[i].num;
-                currprompt2.Num += packet.drops[i].num;
-				DBController.GetInstance().SavePromptData(currprompt2);
+                dropItem.Num += packet.drops[i].num;
+				DBController.GetInstance().SavePromptData(dropItem);
 				count++;
 				break;
 			}
