@@ -394,8 +394,8 @@ public class WinUI : MonoBehaviour {
 				string[] bribrisNum = debrisNum[i].Split(',');
 				//产生0-10000之间的随机数
 				
-				int temp = UnityEngine.Random.Range(0,10000);
-				if(temp < Convert.ToInt32(bribrisNum[2]))
+				int roll = UnityEngine.Random.Range(0,10000);
+				if(roll < Convert.ToInt32(bribrisNum[2]))
 				{
 					
 					int currnum = UnityEngine.Random.Range(Convert.ToInt32(bribrisNum[0]), Convert.ToInt32(bribrisNum[1]) + 1);
@@ -483,16 +483,16 @@ public class WinUI : MonoBehaviour {
 				//仙境的第1章时，通关后解锁下1才（第2关为该解锁ID）
 				//仙境的第2章，3章时，还没解锁，无条件解锁第1关
 				//HideComand:正式后，永远无条件解锁第1关
-				int tempNextChapter=PLayerInfo.GetInstance().currentStageID-1;
+				int prevStageID=PLayerInfo.GetInstance().currentStageID-1;
 				
 				// When the previous stage ID is a multiple of 100000, the level opens
 				// unconditionally. Otherwise it opens if that previous stage is open, or if the
 				// level ID's last digit is within currstageTemp.Limit. For example, level ...03
 				// with Limit 3 opens.
-				if(tempNextChapter %100000 != 0)
+				if(prevStageID %100000 != 0)
 				{
-					Stage chapterTemp = PlayerData.GetInstance().stageList[tempNextChapter.ToString()];//HideComand:默认本章开启
-					if(chapterTemp.Open ==1)
+					Stage prevStage = PlayerData.GetInstance().stageList[prevStageID.ToString()];//HideComand:默认本章开启
+					if(prevStage.Open ==1)
 					{
 						//已解锁则不判断限制
 						Level nextLevel = PlayerData.GetInstance().levelList[unlock[i]];
@@ -503,9 +503,9 @@ public class WinUI : MonoBehaviour {
 					}
 					else//未解锁需要判断限制
 					{
-						int temp = Convert.ToInt32(unlock[i])%10;
+						int lastDigit = Convert.ToInt32(unlock[i])%10;
 						//获得当前普通关卡的限制
-						if(temp<=currstageTemp.Limit)
+						if(lastDigit<=currstageTemp.Limit)
 						{
 							Level nextLevel = PlayerData.GetInstance().levelList[unlock[i]];
 							nextLevel.Open = 1;
