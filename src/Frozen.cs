@@ -48,15 +48,15 @@ public class Frozen : MonoBehaviour {
     {
         if (cobj.cube.CubePosition.x >= 0&& cobj.cube.CubePosition.x <20)
         {
-            CubeObj lfp = CubeSpawner.spawn.CubeGribScript[(int)cobj.cube.CubePosition.x + 1, (int)cobj.cube.CubePosition.y, (int)cobj.cube.CubePosition.z];
-            if (lfp != null)
+            CubeObj neighbour = CubeSpawner.spawn.CubeGribScript[(int)cobj.cube.CubePosition.x + 1, (int)cobj.cube.CubePosition.y, (int)cobj.cube.CubePosition.z];
+            if (neighbour != null)
             {
                 // A differing PoolIndex means a separate group. The Contains check keeps GetProps
                 // safe to run again without adding this block twice.
-                if (lfp.cube.PoolIndex != cobj.cube.PoolIndex && !lfp.transform.parent.GetComponent<CubeParent>().PropList.Contains(gameObject))
+                if (neighbour.cube.PoolIndex != cobj.cube.PoolIndex && !neighbour.transform.parent.GetComponent<CubeParent>().PropList.Contains(gameObject))
                 {
 
-                    lfp.transform.parent.GetComponent<CubeParent>().PropList.Add(this.gameObject);
+                    neighbour.transform.parent.GetComponent<CubeParent>().PropList.Add(this.gameObject);
                 }
             }
         }
@@ -68,13 +68,13 @@ public class Frozen : MonoBehaviour {
     {
         if (cobj.cube.CubePosition.x > 0 && cobj.cube.CubePosition.x <=20)
         {
-            CubeObj lfp = CubeSpawner.spawn.CubeGribScript[(int)cobj.cube.CubePosition.x - 1, (int)cobj.cube.CubePosition.y, (int)cobj.cube.CubePosition.z];
-            if (lfp != null)
+            CubeObj neighbour = CubeSpawner.spawn.CubeGribScript[(int)cobj.cube.CubePosition.x - 1, (int)cobj.cube.CubePosition.y, (int)cobj.cube.CubePosition.z];
+            if (neighbour != null)
             {
-                if (lfp.cube.PoolIndex != cobj.cube.PoolIndex && !lfp.transform.parent.GetComponent<CubeParent>().PropList.Contains(gameObject))
+                if (neighbour.cube.PoolIndex != cobj.cube.PoolIndex && !neighbour.transform.parent.GetComponent<CubeParent>().PropList.Contains(gameObject))
                 {
 
-                    lfp.transform.parent.GetComponent<CubeParent>().PropList.Add(this.gameObject);
+                    neighbour.transform.parent.GetComponent<CubeParent>().PropList.Add(this.gameObject);
                 }
             }
         }
@@ -83,13 +83,13 @@ public class Frozen : MonoBehaviour {
     {
         if (cobj.cube.CubePosition.z >= 0 && cobj.cube.CubePosition.z < 20)
         {
-            CubeObj lfp = CubeSpawner.spawn.CubeGribScript[(int)cobj.cube.CubePosition.x, (int)cobj.cube.CubePosition.y, (int)cobj.cube.CubePosition.z +1];
-            if (lfp != null)
+            CubeObj neighbour = CubeSpawner.spawn.CubeGribScript[(int)cobj.cube.CubePosition.x, (int)cobj.cube.CubePosition.y, (int)cobj.cube.CubePosition.z +1];
+            if (neighbour != null)
             {
-                if (lfp.cube.PoolIndex != cobj.cube.PoolIndex && !lfp.transform.parent.GetComponent<CubeParent>().PropList.Contains(gameObject))
+                if (neighbour.cube.PoolIndex != cobj.cube.PoolIndex && !neighbour.transform.parent.GetComponent<CubeParent>().PropList.Contains(gameObject))
                 {
 
-                    lfp.transform.parent.GetComponent<CubeParent>().PropList.Add(this.gameObject);
+                    neighbour.transform.parent.GetComponent<CubeParent>().PropList.Add(this.gameObject);
                 }
             }
         }
@@ -98,13 +98,13 @@ public class Frozen : MonoBehaviour {
     {
         if (cobj.cube.CubePosition.z > 0 && cobj.cube.CubePosition.z <=20)
         {
-            CubeObj lfp = CubeSpawner.spawn.CubeGribScript[(int)cobj.cube.CubePosition.x, (int)cobj.cube.CubePosition.y, (int)cobj.cube.CubePosition.z - 1];
-            if (lfp != null)
+            CubeObj neighbour = CubeSpawner.spawn.CubeGribScript[(int)cobj.cube.CubePosition.x, (int)cobj.cube.CubePosition.y, (int)cobj.cube.CubePosition.z - 1];
+            if (neighbour != null)
             {
-                if (lfp.cube.PoolIndex != cobj.cube.PoolIndex && !lfp.transform.parent.GetComponent<CubeParent>().PropList.Contains(gameObject))
+                if (neighbour.cube.PoolIndex != cobj.cube.PoolIndex && !neighbour.transform.parent.GetComponent<CubeParent>().PropList.Contains(gameObject))
                 {
 
-                    lfp.transform.parent.GetComponent<CubeParent>().PropList.Add(this.gameObject);
+                    neighbour.transform.parent.GetComponent<CubeParent>().PropList.Add(this.gameObject);
                 }
             }
         }
@@ -113,13 +113,13 @@ public class Frozen : MonoBehaviour {
     {
         if (cobj.cube.CubePosition.y >= 0 && cobj.cube.CubePosition.y < 20)
         {
-            CubeObj lfp = CubeSpawner.spawn.CubeGribScript[(int)cobj.cube.CubePosition.x, (int)cobj.cube.CubePosition.y +1, (int)cobj.cube.CubePosition.z];
-            if (lfp != null)
+            CubeObj neighbour = CubeSpawner.spawn.CubeGribScript[(int)cobj.cube.CubePosition.x, (int)cobj.cube.CubePosition.y +1, (int)cobj.cube.CubePosition.z];
+            if (neighbour != null)
             {
-                if (lfp.cube.PoolIndex != cobj.cube.PoolIndex && !lfp.transform.parent.GetComponent<CubeParent>().PropList.Contains(gameObject))
+                if (neighbour.cube.PoolIndex != cobj.cube.PoolIndex && !neighbour.transform.parent.GetComponent<CubeParent>().PropList.Contains(gameObject))
                 {
 
-                    lfp.transform.parent.GetComponent<CubeParent>().PropList.Add(this.gameObject);
+                    neighbour.transform.parent.GetComponent<CubeParent>().PropList.Add(this.gameObject);
                 }
             }
         }
@@ -128,13 +128,13 @@ public class Frozen : MonoBehaviour {
     {
         if (cobj.cube.CubePosition.y > 0 && cobj.cube.CubePosition.y <=20)
         {
-            CubeObj lfp = CubeSpawner.spawn.CubeGribScript[(int)cobj.cube.CubePosition.x, (int)cobj.cube.CubePosition.y-1, (int)cobj.cube.CubePosition.z];
-            if (lfp != null)
+            CubeObj neighbour = CubeSpawner.spawn.CubeGribScript[(int)cobj.cube.CubePosition.x, (int)cobj.cube.CubePosition.y-1, (int)cobj.cube.CubePosition.z];
+            if (neighbour != null)
             {
-                if (lfp.cube.PoolIndex != cobj.cube.PoolIndex && !lfp.transform.parent.GetComponent<CubeParent>().PropList.Contains(gameObject))
+                if (neighbour.cube.PoolIndex != cobj.cube.PoolIndex && !neighbour.transform.parent.GetComponent<CubeParent>().PropList.Contains(gameObject))
                 {
 
-                    lfp.transform.parent.GetComponent<CubeParent>().PropList.Add(this.gameObject);
+                    neighbour.transform.parent.GetComponent<CubeParent>().PropList.Add(this.gameObject);
                 }
             }
         }
