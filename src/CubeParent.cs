@@ -106,7 +106,7 @@ public class CubeParent : MonoBehaviour
     /// With link 3 and five children this gives (5-3)*100 = 200, plus BasicSocre in mode 1; fewer
     /// children than link gives a negative extra.
     /// </summary>
-    int GetSorce(Transform cube)
+    int GetSorce(Transform group)
     {
         int extra = 0;
         int link = MFGameController.controller.link;
@@ -114,7 +114,7 @@ public class CubeParent : MonoBehaviour
         {
             extra=MFGameController.controller.currentLevelTemp.BasicSocre;
         }
-        extra += (cube.childCount - link) * 100;
+        extra += (group.childCount - link) * 100;
         return extra;
     }
     //消除结束，道具减一次次数
