@@ -35,10 +35,10 @@ public class DailyWinUI : MonoBehaviour {
         packet.data = new WinDailyRequestPacket.Data(PLayerInfo.GetInstance().currentLevelID.ToString(), 1, stageStar, DTMD.AllTime - Convert.ToInt32(Timer.timer.GameTime), playerScore);
         PLayerInfo.GetInstance().ShowLoadingPanel();
         BaseController.GetInstance().GetSocketConnection(WinDailyRequestPacket.id, packet, true,
-            delegate(BaseServerPacket packe)
+            delegate(BaseServerPacket response)
             {
                 PLayerInfo.GetInstance().CloseLoadingPanel();
-                WinDailyResponsePacket wd = packe as WinDailyResponsePacket;
+                WinDailyResponsePacket wd = response as WinDailyResponsePacket;
                 PLayerInfo.GetInstance().dailyTime = wd.time;
                 Score.text = playerScore.ToString();
                 // Stars appear one at a time, 0.7 s apart.
