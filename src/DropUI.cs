@@ -6,7 +6,7 @@ public class DropUI : MonoBehaviour {
 
     public GameObject Droppre;
     public Transform Dropparent;
-    GameObject tmp;
+    GameObject extraItem;
     public List<DItemUI> dropList;
 
     public void InitDropList()
@@ -28,9 +28,9 @@ public class DropUI : MonoBehaviour {
             else
             {
                 // Items from the thirteenth on get a fresh prefab with no item data set.
-                tmp=Instantiate(Droppre);
-                tmp.transform.position=Vector3.zero;
-                tmp.transform.SetParent(Dropparent,false);
+                extraItem=Instantiate(Droppre);
+                extraItem.transform.position=Vector3.zero;
+                extraItem.transform.SetParent(Dropparent,false);
             }
 
         }
