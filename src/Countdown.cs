@@ -5,10 +5,8 @@ public class Countdown : MonoBehaviour {
 
     void OnEnable()
     {
-        int timer = 3;
-
         // Three ticks one second apart, then play starts by setting GameState to 0.
-        StartCoroutine(waitForOneSecond(timer));
+        StartCoroutine(waitForOneSecond(3));
     }
 
     public IEnumerator waitForOneSecond(int time)
@@ -20,7 +18,7 @@ public class Countdown : MonoBehaviour {
             time--;
             yield return new WaitForSeconds(1);
         }
-        MFGameController.controller.GameState = 0;
+        MFGameController.controller.GameState = (int)PublicDefineType.GameState.DOING;
 
         this.gameObject.SetActive(false);
         MusicController.Music.BG_FightPlay(1);

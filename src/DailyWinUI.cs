@@ -34,11 +34,11 @@ public class DailyWinUI : MonoBehaviour {
         // 57.
         packet.data = new WinDailyRequestPacket.Data(PLayerInfo.GetInstance().currentLevelID.ToString(), 1, stageStar, DTMD.AllTime - Convert.ToInt32(Timer.timer.GameTime), playerScore);
         PLayerInfo.GetInstance().ShowLoadingPanel();
-        BaseController.GetInstance().GetSocketConnection(23, packet, true,
-            delegate(BaseServerPacket packe)
+        BaseController.GetInstance().GetSocketConnection(WinDailyRequestPacket.id, packet, true,
+            delegate(BaseServerPacket response)
             {
                 PLayerInfo.GetInstance().CloseLoadingPanel();
-                WinDailyResponsePacket wd = packe as WinDailyResponsePacket;
+                WinDailyResponsePacket wd = response as WinDailyResponsePacket;
                 PLayerInfo.GetInstance().dailyTime = wd.time;
                 Score.text = playerScore.ToString();
                 // Stars appear one at a time, 0.7 s apart.
@@ -99,7 +99,7 @@ public class DailyWinUI : MonoBehaviour {
         {
             switch (Convert.ToInt32(packet.drops[i].iid)/1000000)
             {
-                case 10:
+                case ItemConstant.ItemMoneny:
                     {
                         // The last four digits pick the currency: 10000001 % 10000 = 1 adds gold,
                         // 3 adds energy; other currencies are neither credited nor shown.
@@ -119,7 +119,7 @@ public class DailyWinUI : MonoBehaviour {
                         }
                     }
                     break;
-                case 13:
+                case ItemConstant.HighPromptKeyword:
                     {
                         // The prompt ID must already be a key of promptList; the new count is
                         // saved per item.
