@@ -21,8 +21,7 @@ public abstract class BaseServerPacket
     }
     public static T CreateObject<T>(string str)
     {
-        T temp = JsonMapper.ToObject<T>(str);
-        return temp;
+        return JsonMapper.ToObject<T>(str);
     }
     /// <summary>
     /// The base opcode is 0. Subclasses return their own opcode.
@@ -33,8 +32,6 @@ public abstract class BaseServerPacket
     }
     public static BaseServerPacket CreateMe(LitJson.JsonData json)
     {
-        BaseServerPacket temp = null;
-        temp = JsonMapper.ToObject<BaseServerPacket>(json.ToJson());
-        return temp;
+        return JsonMapper.ToObject<BaseServerPacket>(json.ToJson());
     }
 }

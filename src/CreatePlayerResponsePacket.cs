@@ -19,8 +19,7 @@ public class CreatePlayerResponsePacket : BaseServerPacket
     }
 
     public static new CreatePlayerResponsePacket CreateMe(LitJson.JsonData json) {
-        CreatePlayerResponsePacket temp = (CreatePlayerResponsePacket)LitJson.JsonMapper.ToObject<CreatePlayerResponsePacket>(json.ToJson());
-        return temp;
+        return LitJson.JsonMapper.ToObject<CreatePlayerResponsePacket>(json.ToJson());
     }
 
 }

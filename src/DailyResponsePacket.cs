@@ -23,8 +23,7 @@ public class DailyResponsePacket : BaseServerPacket
     }
 
     public static new BaseServerPacket CreateMe(LitJson.JsonData json) {
-        DailyResponsePacket temp = (DailyResponsePacket)LitJson.JsonMapper.ToObject<DailyResponsePacket>(json.ToJson());
-        return temp;
+        return LitJson.JsonMapper.ToObject<DailyResponsePacket>(json.ToJson());
     }
 
 }

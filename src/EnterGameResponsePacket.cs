@@ -68,8 +68,7 @@ public class EnterGameResponsePacket : BaseServerPacket
     }
 
     public static new BaseServerPacket CreateMe(LitJson.JsonData json) {
-        EnterGameResponsePacket temp = (EnterGameResponsePacket)LitJson.JsonMapper.ToObject<EnterGameResponsePacket>(json.ToJson());
-        return temp;
+        return LitJson.JsonMapper.ToObject<EnterGameResponsePacket>(json.ToJson());
     }
 
 }

@@ -22,8 +22,7 @@ public class GameConnectionTickResponsePacket : BaseServerPacket
     }
 
     public static new BaseServerPacket CreateMe(LitJson.JsonData json) {
-        GameConnectionTickResponsePacket temp = (GameConnectionTickResponsePacket)LitJson.JsonMapper.ToObject<GameConnectionTickResponsePacket>(json.ToJson());
-        return temp;
+        return LitJson.JsonMapper.ToObject<GameConnectionTickResponsePacket>(json.ToJson());
     }
 
 }

@@ -23,8 +23,7 @@ public class HelpFinishResponsePacket : BaseServerPacket
     }
 
     public static new BaseServerPacket CreateMe(LitJson.JsonData json) {
-        HelpFinishResponsePacket temp = (HelpFinishResponsePacket)LitJson.JsonMapper.ToObject<HelpFinishResponsePacket>(json.ToJson());
-        return temp;
+        return LitJson.JsonMapper.ToObject<HelpFinishResponsePacket>(json.ToJson());
     }
 
 }

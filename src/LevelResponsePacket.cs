@@ -41,15 +41,13 @@ public class LevelResponsePacket : BaseServerPacket
     }
 
     public static new BaseServerPacket CreateMe(LitJson.JsonData json) {
-        LevelResponsePacket temp = (LevelResponsePacket)LitJson.JsonMapper.ToObject<LevelResponsePacket>(json.ToJson());
-        return temp;
+        return LitJson.JsonMapper.ToObject<LevelResponsePacket>(json.ToJson());
     }
 
 
 
     public Dictionary<string, Level> getList(System.Collections.IDictionary idic) {
-        Dictionary<string, Level> list = new Dictionary<string, Level>();
-        return list;
+        return new Dictionary<string, Level>();
     }
 
 }

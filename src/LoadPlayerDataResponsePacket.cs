@@ -25,8 +25,7 @@ public class LoadPlayerDataResponsePacket : BaseServerPacket
     }
 
     public static new BaseServerPacket CreateMe(LitJson.JsonData json) {
-        LoadPlayerDataResponsePacket temp = (LoadPlayerDataResponsePacket)LitJson.JsonMapper.ToObject<LoadPlayerDataResponsePacket>(json.ToJson());
-        return temp;
+        return LitJson.JsonMapper.ToObject<LoadPlayerDataResponsePacket>(json.ToJson());
     }
 
 }

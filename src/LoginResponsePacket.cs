@@ -28,8 +28,7 @@ public class LoginResponsePacket : BaseServerPacket
     }
 
     public static new BaseServerPacket CreateMe(LitJson.JsonData json) {
-        LoginResponsePacket temp = (LoginResponsePacket)LitJson.JsonMapper.ToObject<LoginResponsePacket>(json.ToJson());
-        return temp;
+        return LitJson.JsonMapper.ToObject<LoginResponsePacket>(json.ToJson());
     }
 
 }

@@ -51,8 +51,7 @@ public class ProtocolResponsePacket : BaseServerPacket
 
     public static BaseServerPacket CreateMe(JsonData json)
     {
-        ProtocolResponsePacket returnPacket = JsonMapper.ToObject<ProtocolResponsePacket>(json.ToJson());
-        return returnPacket;
+        return JsonMapper.ToObject<ProtocolResponsePacket>(json.ToJson());
     }
 
 }

@@ -27,8 +27,7 @@ public class OpenStageResponsePacket : BaseServerPacket
     }
 
     public static new BaseServerPacket CreateMe(LitJson.JsonData json) {
-        OpenStageResponsePacket temp = (OpenStageResponsePacket)LitJson.JsonMapper.ToObject<OpenStageResponsePacket>(json.ToJson());
-        return temp;
+        return LitJson.JsonMapper.ToObject<OpenStageResponsePacket>(json.ToJson());
     }
 
 }

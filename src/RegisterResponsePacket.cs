@@ -26,8 +26,7 @@ public class RegisterResponsePacket : BaseServerPacket
     }
 
     public static new BaseServerPacket CreateMe(LitJson.JsonData json) {
-        RegisterResponsePacket temp = (RegisterResponsePacket)LitJson.JsonMapper.ToObject<RegisterResponsePacket>(json.ToJson());
-        return temp;
+        return LitJson.JsonMapper.ToObject<RegisterResponsePacket>(json.ToJson());
     }
 
 }

@@ -33,8 +33,7 @@ public class RewardResponsePacket : BaseServerPacket
     }
 
     public static new BaseServerPacket CreateMe(LitJson.JsonData json) {
-        RewardResponsePacket temp = (RewardResponsePacket)LitJson.JsonMapper.ToObject<RewardResponsePacket>(json.ToJson());
-        return temp;
+        return LitJson.JsonMapper.ToObject<RewardResponsePacket>(json.ToJson());
     }
 
 }

@@ -25,8 +25,7 @@ public class SignInDataResponsePacket : BaseServerPacket
     }
 
     public static new BaseServerPacket CreateMe(LitJson.JsonData json) {
-        SignInDataResponsePacket temp = (SignInDataResponsePacket)LitJson.JsonMapper.ToObject<SignInDataResponsePacket>(json.ToJson());
-        return temp;
+        return LitJson.JsonMapper.ToObject<SignInDataResponsePacket>(json.ToJson());
     }
 
 }

@@ -32,8 +32,7 @@ public class SignInResponsePacket : BaseServerPacket
     }
 
     public static new BaseServerPacket CreateMe(LitJson.JsonData json) {
-        SignInResponsePacket temp = (SignInResponsePacket)LitJson.JsonMapper.ToObject<SignInResponsePacket>(json.ToJson());
-        return temp;
+        return LitJson.JsonMapper.ToObject<SignInResponsePacket>(json.ToJson());
     }
 
 }

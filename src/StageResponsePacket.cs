@@ -25,8 +25,7 @@ public class StageResponsePacket : BaseServerPacket
     }
 
     public static new BaseServerPacket CreateMe(LitJson.JsonData json) {
-        StageResponsePacket temp = (StageResponsePacket)LitJson.JsonMapper.ToObject<StageResponsePacket>(json.ToJson());
-        return temp;
+        return LitJson.JsonMapper.ToObject<StageResponsePacket>(json.ToJson());
     }
 
 }

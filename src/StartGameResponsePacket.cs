@@ -23,8 +23,7 @@ public class StartGameResponsePacket : BaseServerPacket
     }
 
     public static new BaseServerPacket CreateMe(LitJson.JsonData json) {
-        StartGameResponsePacket temp = (StartGameResponsePacket)LitJson.JsonMapper.ToObject<StartGameResponsePacket>(json.ToJson());
-        return temp;
+        return LitJson.JsonMapper.ToObject<StartGameResponsePacket>(json.ToJson());
     }
 
 }

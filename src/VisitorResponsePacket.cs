@@ -38,8 +38,7 @@ public class VisitorResponsePacket : BaseServerPacket {
     }
 
     public static new BaseServerPacket CreateMe(LitJson.JsonData json) {
-        VisitorResponsePacket temp = (VisitorResponsePacket)LitJson.JsonMapper.ToObject<VisitorResponsePacket>(json.ToJson());
-        return temp;
+        return LitJson.JsonMapper.ToObject<VisitorResponsePacket>(json.ToJson());
     }
 
 }

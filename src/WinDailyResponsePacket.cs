@@ -26,8 +26,7 @@ public class WinDailyResponsePacket : BaseServerPacket
     }
 
     public static new BaseServerPacket CreateMe(LitJson.JsonData json) {
-        WinDailyResponsePacket temp = (WinDailyResponsePacket)LitJson.JsonMapper.ToObject<WinDailyResponsePacket>(json.ToJson());
-        return temp;
+        return LitJson.JsonMapper.ToObject<WinDailyResponsePacket>(json.ToJson());
     }
 
 }

@@ -42,8 +42,7 @@ public class WinGameResponsePacket : BaseServerPacket
     }
 
     public static new BaseServerPacket CreateMe(LitJson.JsonData json) {
-        WinGameResponsePacket temp = (WinGameResponsePacket)LitJson.JsonMapper.ToObject<WinGameResponsePacket>(json.ToJson());
-        return temp;
+        return LitJson.JsonMapper.ToObject<WinGameResponsePacket>(json.ToJson());
     }
 
 }
