@@ -13,11 +13,9 @@ public abstract class BaseServerPacket
     /// <summary>
     /// Serializes the argument to a JSON string with LitJson.
     /// </summary>
-    public static string InvokeMethod<T>(T a_params)
+    public static string ToJson<T>(T a_params)
     {
-        JsonData wrapper = new JsonData();
-        string str = JsonMapper.ToJson(a_params);
-        return str; 
+        return JsonMapper.ToJson(a_params);
     }
     public static T CreateObject<T>(string str)
     {

@@ -55,7 +55,7 @@ public class GameConnection : BaseConnection
 		//从ID获取方法
 		NetworkSetting.UrlMethod urlMethod = NetworkSetting.URL_METHODS[requestId];
 		//获取Http通讯字符串
-		string SendbufferStr = BaseServerPacket.InvokeMethod<BaseRequestPacket>(a_params);
+		string SendbufferStr = BaseServerPacket.ToJson<BaseRequestPacket>(a_params);
 
 		//UTF8编码发送内容
 		byte[] post_data = System.Text.Encoding.UTF8.GetBytes(SendbufferStr);
@@ -152,7 +152,7 @@ public class GameConnection : BaseConnection
 			JsonData joe = new JsonData();
 
 			//获取Socket通讯字符串
-			string SendbufferStr = BaseServerPacket.InvokeMethod<BaseRequestPacket>(a_params);
+			string SendbufferStr = BaseServerPacket.ToJson<BaseRequestPacket>(a_params);
 
 			//发string
 			this.iWebSocket.SendString(SendbufferStr);
