@@ -51,7 +51,6 @@ public class GameConnection : BaseConnection
 
 	private IEnumerator GetRequestToHttpServer(int requestId, BaseRequestPacket a_params, CompleteFunction completFunc, ErrorFunction errorFunc)
 	{
-		JsonData joe = new JsonData();
 		//从ID获取方法
 		NetworkSetting.UrlMethod urlMethod = NetworkSetting.URL_METHODS[requestId];
 		//获取Http通讯字符串
@@ -70,8 +69,7 @@ public class GameConnection : BaseConnection
 		}
 		else
 		{
-			byte[] arg03 = www.bytes;
-			this.iResponseStr = this.GetResievedString(arg03);
+			this.iResponseStr = this.GetResievedString(www.bytes);
 		}
 		//处理接受到得数据
 		int result = -1;
@@ -149,7 +147,6 @@ public class GameConnection : BaseConnection
 		{
 			TickController.isWait = true;
 			this.iResponseStr = null;
-			JsonData joe = new JsonData();
 
 			//获取Socket通讯字符串
 			string SendbufferStr = BaseServerPacket.ToJson<BaseRequestPacket>(a_params);
@@ -212,7 +209,6 @@ public class GameConnection : BaseConnection
 	private IEnumerator GetRequestToSocketServer(int requestId, string a_paramstr, CompleteFunction completFunc, ErrorFunction errorFunc)
 	{
 		this.iResponseStr = null;
-		JsonData joe = new JsonData();
 
 		//获取Socket通讯字符串
 		string SendbufferStr = a_paramstr;

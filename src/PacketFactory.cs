@@ -95,11 +95,10 @@ public class PacketFactory : MonoBehaviour
 			}
 		}
 		else{
-			int i = int.Parse(json["opCode"].ToString());
+			int opCode = int.Parse(json["opCode"].ToString());
 			PacketCreateFunc createHandle;
-			if (this.packetHandle.TryGetValue(i, out createHandle)){
-				object obj2 = createHandle(json);
-				array.Add(obj2);
+			if (this.packetHandle.TryGetValue(opCode, out createHandle)){
+				array.Add(createHandle(json));
 			}
 		}
 		if (array.Count > 0){
@@ -118,8 +117,7 @@ public class PacketFactory : MonoBehaviour
 		{
 			return 0;
 		}
-		int id = int.Parse(joe["error"].ToString());
-		return id;
+		return int.Parse(joe["error"].ToString());
 	}
 
 	#endregion
