@@ -21,7 +21,7 @@ public class GameController : BaseController
 		{
 			this.iConnection = base.gameObject.AddComponent<GameConnection>();
 		}
-		this.iConnection.InitWebConnection(GamePacketsFactory.CreateF(), NetworkSetting.mServerUrl);
+		this.iConnection.InitWebConnection(GamePacketsFactory.CreateFactory(), NetworkSetting.mServerUrl);
 	}
 
 	public override void GetHttpConnection(int requestId, BaseRequestPacket a_params, BaseConnection.CompleteFunction rCompletFunc, BaseConnection.ErrorFunction rErrorFunc = null)
@@ -31,7 +31,7 @@ public class GameController : BaseController
 
 	public override IEnumerator SetWebSocketConnecction(string ip, int port)
 	{
-		yield return base.StartCoroutine(this.iConnection.InitSocketConnection(GamePacketsFactory.CreateF(), ip, port));
+		yield return base.StartCoroutine(this.iConnection.InitSocketConnection(GamePacketsFactory.CreateFactory(), ip, port));
 	}
 
 	public override void GetSocketConnection(int requestId, BaseRequestPacket a_params, bool iswait, BaseConnection.CompleteFunction rCompletFunc, BaseConnection.ErrorFunction rErrorFunc = null)

@@ -3,7 +3,7 @@ using LitJson;
 
 public class GamePacketsFactory
 {
-	public static PacketFactory CreateF()
+	public static PacketFactory CreateFactory()
 	{
 		PacketFactory factory = new PacketFactory();
 
