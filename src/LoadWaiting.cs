@@ -174,7 +174,7 @@ public class LoadWaiting : MonoBehaviour
         PLayerInfo.GetInstance().freshen();
         VisitorRequestPacket p = new VisitorRequestPacket();
         p.rid = PlayerData.GetInstance().player.ID;
-        BaseController.GetInstance().GetHttpConnection(2, p, (packet) =>
+        BaseController.GetInstance().GetHttpConnection((int)HttpMethodId.CLIENT_VISITOR, p, (packet) =>
         {
             VisitorResponsePacket packet1 = (VisitorResponsePacket)packet;
             StartCoroutine(VisitorResult(packet1));
@@ -197,7 +197,7 @@ public class LoadWaiting : MonoBehaviour
         LoadPlayerDataRequestPacket p = new LoadPlayerDataRequestPacket();
         p.data = new LoadPlayerDataRequestPacket.Data(PlayerData.GetInstance().player.ID);
         PLayerInfo.GetInstance().ShowLoadingPanel();
-        BaseController.GetInstance().GetSocketConnection(10, p, true, (packet) =>
+        BaseController.GetInstance().GetSocketConnection(LoadPlayerDataRequestPacket.id, p, true, (packet) =>
         {
             PLayerInfo.GetInstance().CloseLoadingPanel();
             EnterGameResponsePacket packet1 = packet as EnterGameResponsePacket;//得到返回的数据，跳转
@@ -215,7 +215,7 @@ public class LoadWaiting : MonoBehaviour
         {
             CreatePlayerRequestPacket p = new CreatePlayerRequestPacket();
             p.data = new CreatePlayerRequestPacket.Data(PlayerData.GetInstance().player.ID);
-            BaseController.GetInstance().GetSocketConnection(11, p, true, (packet) =>
+            BaseController.GetInstance().GetSocketConnection(CreatePlayerRequestPacket.id, p, true, (packet) =>
             {
                 PLayerInfo.GetInstance().CloseLoadingPanel();
                 CreatePlayerResponsePacket packet1 = packet as CreatePlayerResponsePacket;
@@ -234,7 +234,7 @@ public class LoadWaiting : MonoBehaviour
         EnterGameRequestPacket p = new EnterGameRequestPacket();
         p.data = new EnterGameRequestPacket.Data();
         PLayerInfo.GetInstance().ShowLoadingPanel();
-        BaseController.GetInstance().GetSocketConnection(12, p, true, (packet) =>
+        BaseController.GetInstance().GetSocketConnection(EnterGameRequestPacket.id, p, true, (packet) =>
         {
             PLayerInfo.GetInstance().CloseLoadingPanel();
             EnterGameResponsePacket packet1 = packet as EnterGameResponsePacket;
@@ -255,7 +255,7 @@ public class LoadWaiting : MonoBehaviour
         EnterGameRequestPacket p = new EnterGameRequestPacket();
         p.data = new EnterGameRequestPacket.Data();
         PLayerInfo.GetInstance().ShowLoadingPanel();
-        BaseController.GetInstance().GetSocketConnection(12, p, true, (packet) =>
+        BaseController.GetInstance().GetSocketConnection(EnterGameRequestPacket.id, p, true, (packet) =>
         {
             PLayerInfo.GetInstance().CloseLoadingPanel();
             EnterGameResponsePacket packet1 = packet as EnterGameResponsePacket;
@@ -328,7 +328,7 @@ public class LoadWaiting : MonoBehaviour
         Lorroren_SignInController signInController = SignInGameObject.GetComponent<Lorroren_SignInController>();
 
         // Player data is saved to the local DB only when this sign-in request succeeds.
-        BaseController.GetInstance().GetSocketConnection(54, p, true, (packet) =>
+        BaseController.GetInstance().GetSocketConnection(SignInDataRequestPacket.id, p, true, (packet) =>
         {
             SignInDataResponsePacket spi = packet as SignInDataResponsePacket;
 

@@ -20,7 +20,7 @@ public class LoginUI : MonoBehaviour
         packet.rid = SystemInfo.deviceUniqueIdentifier;
         packet.acc = username.text;
         packet.psw = password.text;
-        BaseController.GetInstance().GetHttpConnection(1, packet,
+        BaseController.GetInstance().GetHttpConnection((int)HttpMethodId.CLIENT_LOGIN, packet,
             delegate(BaseServerPacket serverPacket)
             {
                 // A direct cast, so a reply of another packet type throws InvalidCastException.
@@ -63,12 +63,12 @@ public class LoginUI : MonoBehaviour
     {
         LoadPlayerDataRequestPacket packet = new LoadPlayerDataRequestPacket();
         packet.data = new LoadPlayerDataRequestPacket.Data(mrid);
-        BaseController.GetInstance().GetSocketConnection(10, packet, true,
+        BaseController.GetInstance().GetSocketConnection(LoadPlayerDataRequestPacket.id, packet, true,
             delegate(BaseServerPacket serverPacket)
             {
                 EnterGameRequestPacket enter = new EnterGameRequestPacket();
                 enter.data = new EnterGameRequestPacket.Data();
-                BaseController.GetInstance().GetSocketConnection(12, enter, true,
+                BaseController.GetInstance().GetSocketConnection(EnterGameRequestPacket.id, enter, true,
                     delegate(BaseServerPacket enterPacket) { OldEnterGame(enterPacket as EnterGameResponsePacket); },
                     ErrorOldEnterGame);
             }, LoadPlayerDataError);
@@ -101,7 +101,7 @@ public class LoginUI : MonoBehaviour
             CreatePlayerRequestPacket packet = new CreatePlayerRequestPacket();
             packet.data = new CreatePlayerRequestPacket.Data(rid);
             PLayerInfo.GetInstance().ShowLoadingPanel();
-            BaseController.GetInstance().GetSocketConnection(11, packet, false,
+            BaseController.GetInstance().GetSocketConnection(CreatePlayerRequestPacket.id, packet, false,
                 delegate(BaseServerPacket serverPacket)
                 {
                     PLayerInfo.GetInstance().CloseLoadingPanel();

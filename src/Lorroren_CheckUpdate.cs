@@ -30,7 +30,7 @@ public class Lorroren_CheckUpdate : MonoBehaviour
     IEnumerator CheckUpdateWhithVersion()
     {
         RequestProtocol rp = new RequestProtocol((Lorroren_GameDataStatisticalAnalysis.PlaceIndex+ 1).ToString(), Application.version, 1);
-        BaseController.GetInstance().GetHttpConnection(3, rp,
+        BaseController.GetInstance().GetHttpConnection((int)HttpMethodId.CLIENT_UPDATE, rp,
             delegate (BaseServerPacket packet)
             {
                 ProtocolResponsePacket returnPacket = packet as ProtocolResponsePacket;

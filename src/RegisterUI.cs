@@ -17,7 +17,7 @@ public class RegisterUI : MonoBehaviour {
             rrp.acc = username.text;
             rrp.psw =password.text;
 
-            BaseController.GetInstance().GetHttpConnection(0, rrp, (BaseServerPacket packet) =>
+            BaseController.GetInstance().GetHttpConnection((int)HttpMethodId.CLIENT_REGISTER, rrp, (BaseServerPacket packet) =>
             {
                 RegisterResponsePacket rp = (RegisterResponsePacket)packet;
                 RegisterResult(rp);
