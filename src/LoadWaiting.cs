@@ -20,7 +20,7 @@ public class LoadWaiting : MonoBehaviour
 	public RectTransform ballRect;
     public GameObject registerUI, loginUI;
     public string[] tishi = { "加载时不会耗费流量哦", "游戏虽好玩，也要注意休息哦", "恶搞提示：正在连接手机电池，准备爆炸。", "恶搞提示：控制端口连接中.......", "恶搞提示：思维界面加载中......", "恶搞提示：正在分享位置给羊教授......", "恶搞提示：正在加载老板告警系统....." };
-    private int r, r1;
+    private int plainTipIndex, jokeTipIndex;
 
     private void Awake()
     {
@@ -72,10 +72,10 @@ public class LoadWaiting : MonoBehaviour
         }
         loginButton.SetActive(true);
         loadbg.SetActive(false);
-        // Random.Range with ints excludes the maximum: r picks one of the first two plain tips, r1
-        // one of the five joke tips.
-        r = UnityEngine.Random.Range(0, 2);
-        r1 = UnityEngine.Random.Range(2, 7);
+        // Random.Range with ints excludes the maximum: plainTipIndex picks one of the first two plain
+        // tips, jokeTipIndex one of the five joke tips.
+        plainTipIndex = UnityEngine.Random.Range(0, 2);
+        jokeTipIndex = UnityEngine.Random.Range(2, 7);
     }
 
 
@@ -132,11 +132,11 @@ public class LoadWaiting : MonoBehaviour
             // The first half of the bar shows the plain tip, the rest the joke tip.
             if (i <= 45)
             {
-                loadingText1.text = tishi[r];
+                loadingText1.text = tishi[plainTipIndex];
             }
             else if (i <= 90)
             {
-                loadingText1.text = tishi[r1];
+                loadingText1.text = tishi[jokeTipIndex];
             }
             yield return new WaitForEndOfFrame();
         }
