@@ -108,7 +108,7 @@ public class LoadWaiting : MonoBehaviour
     /// </summary>
     private void LoginFailed()
     {
-        GameObject obj = PLayerInfo.GetInstance().InitTips("请检查网络连接后重试！", PLayerInfo.GetInstance().Panel.transform);
+        PLayerInfo.GetInstance().InitTips("请检查网络连接后重试！", PLayerInfo.GetInstance().Panel.transform);
         loginButton.SetActive(true);
         qqloginButton.SetActive(true);
         wxloginButton.SetActive(true);
@@ -176,8 +176,7 @@ public class LoadWaiting : MonoBehaviour
         p.rid = PlayerData.GetInstance().player.ID;
         BaseController.GetInstance().GetHttpConnection((int)HttpMethodId.CLIENT_VISITOR, p, (packet) =>
         {
-            VisitorResponsePacket packet1 = (VisitorResponsePacket)packet;
-            StartCoroutine(VisitorResult(packet1));
+            StartCoroutine(VisitorResult((VisitorResponsePacket)packet));
         }, (errorid) =>
         {
             LoginFailed();
@@ -200,8 +199,7 @@ public class LoadWaiting : MonoBehaviour
         BaseController.GetInstance().GetSocketConnection(LoadPlayerDataRequestPacket.id, p, true, (packet) =>
         {
             PLayerInfo.GetInstance().CloseLoadingPanel();
-            EnterGameResponsePacket packet1 = packet as EnterGameResponsePacket;//得到返回的数据，跳转
-            EnterGame(packet1);
+            EnterGame(packet as EnterGameResponsePacket);//得到返回的数据，跳转
         }, (errorID) =>
         {
             PLayerInfo.GetInstance().CloseLoadingPanel();
@@ -218,7 +216,6 @@ public class LoadWaiting : MonoBehaviour
             BaseController.GetInstance().GetSocketConnection(CreatePlayerRequestPacket.id, p, true, (packet) =>
             {
                 PLayerInfo.GetInstance().CloseLoadingPanel();
-                CreatePlayerResponsePacket packet1 = packet as CreatePlayerResponsePacket;
                 CreatePlayer();
             }, (errorID) =>
             {
@@ -237,8 +234,7 @@ public class LoadWaiting : MonoBehaviour
         BaseController.GetInstance().GetSocketConnection(EnterGameRequestPacket.id, p, true, (packet) =>
         {
             PLayerInfo.GetInstance().CloseLoadingPanel();
-            EnterGameResponsePacket packet1 = packet as EnterGameResponsePacket;
-            GetPlayData(packet1, true);
+            GetPlayData(packet as EnterGameResponsePacket, true);
             StartCoroutine(LocalLoading());
         }, (errorID) =>
         {
@@ -258,8 +254,7 @@ public class LoadWaiting : MonoBehaviour
         BaseController.GetInstance().GetSocketConnection(EnterGameRequestPacket.id, p, true, (packet) =>
         {
             PLayerInfo.GetInstance().CloseLoadingPanel();
-            EnterGameResponsePacket packet1 = packet as EnterGameResponsePacket;
-            GetPlayData(packet1, false);
+            GetPlayData(packet as EnterGameResponsePacket, false);
             StartCoroutine(LocalLoading());
         }, (ErrorID) =>
         {
@@ -394,18 +389,18 @@ public class LoadWaiting : MonoBehaviour
     {
         long result = 0;
         DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1, 0, 0, 0, 0));
-        // Divides ticks by 10000, so curSeconds is in milliseconds since the epoch, on the same
+        // Divides ticks by 10000, so curMilliseconds is in milliseconds since the epoch, on the same
         // scale as t.
-        long curSeconds = (System.DateTime.Now.Ticks - startTime.Ticks) / 10000;
+        long curMilliseconds = (System.DateTime.Now.Ticks - startTime.Ticks) / 10000;
         // A server time of 0 means no energy restore is running and gives 0.
-        long dif = t == 0 ? 0 : Convert.ToInt64(curSeconds - t);
+        long dif = t == 0 ? 0 : curMilliseconds - t;
 
         if (dif != 0)
         {
             PLayerInfo.GetInstance().EnergyCountdown.gameObject.SetActive(true);
             // Ten minutes minus the elapsed time, cut down to whole 10-second steps: dif = 123456
             // gives 600000 - 123456 = 476544, then 470000.
-            result = Convert.ToInt64((10 * 60 * 1000 - dif) / 10000 * 10000);
+            result = (10 * 60 * 1000 - dif) / 10000 * 10000;
         }
         return result;
     }
@@ -413,12 +408,11 @@ public class LoadWaiting : MonoBehaviour
     /// <summary>
     /// The argument is in milliseconds, added to the epoch in local time.
     /// </summary>
-    public static DateTime GetDateTimeFrom1970Ticks(long curSeconds)// 根据1970年到现在经过的毫秒生成当前时间
+    public static DateTime GetDateTimeFrom1970Ticks(long milliseconds)// 根据1970年到现在经过的毫秒生成当前时间
     {
         DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
         //DateTime 隐藏后台存储就是从1.1对0:0:0:000开始的时间毫秒数
-        DateTime targetTime = startTime.AddMilliseconds(curSeconds);
-        return targetTime;
+        return startTime.AddMilliseconds(milliseconds);
     }
 
 }
