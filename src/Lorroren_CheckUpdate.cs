@@ -110,7 +110,7 @@ public class Lorroren_CheckUpdate : MonoBehaviour
         FileInfo fi = new FileInfo(localPath + ".apk");
         if (fi.Exists)
         {
-            ProgressText.text = string.Format("下载进度:{0:D}%", (int)(100));
+            ProgressText.text = string.Format("下载进度:{0:D}%", 100);
             ProgressFG.fillAmount = 1;
             print("文件存在");
             if (Application.platform == RuntimePlatform.Android)

@@ -55,7 +55,7 @@ public class TickController : MonoBehaviour
             {
                 PLayerInfo.GetInstance().CloseLoadingPanel();
                 //丢失过连接后 不再判断
-                GameObject obj = PLayerInfo.GetInstance().InitTips("已失去连接,请退出并连接网络后重试", null, 1);
+                PLayerInfo.GetInstance().InitTips("已失去连接,请退出并连接网络后重试", null, 1);
                 isConnecct = false;
             }
         }
