@@ -63,13 +63,13 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
     /// The JSON body posted to the log server. rid is the player ID, logId is the step number as a
     /// string, time is local time as text, and state may be null.
     /// </summary>
-    public class GaemDataProtocol
+    public class GameDataProtocol
     {
         public string rid = string.Empty;
         public string logId = string.Empty;
         public string time = string.Empty;
         public Dictionary<string, string> state = new Dictionary<string, string>();
-        public GaemDataProtocol(string rId, string LogID, string Time, Dictionary<string, string> State)
+        public GameDataProtocol(string rId, string LogID, string Time, Dictionary<string, string> State)
         {
             rid = rId;
             logId = LogID;
@@ -168,7 +168,7 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
         // The first lookup turns the field name into a server key. The second turns the Chinese
         // result into a server value.
         logDic.Add(proName[logIndex - 1]["更新结果"], proName[logIndex - 1][result]);
-        StartCoroutine(SendGameDataToLog(new GaemDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
+        StartCoroutine(SendGameDataToLog(new GameDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
     }
     /// <summary>
     /// 数据统计接口
@@ -182,7 +182,7 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
         GA.ProfileSignIn(userId);
         TDGAAccount account = TDGAAccount.SetAccount(userId);
         // Table 2 is empty, so this entry is sent with a null state.
-        StartCoroutine(SendGameDataToLog(new GaemDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), null)));
+        StartCoroutine(SendGameDataToLog(new GameDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), null)));
     }
     /// <summary>
     /// 数据统计接口
@@ -202,7 +202,7 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
         //Log 
         Dictionary<string, string> logDic = new Dictionary<string, string>();
         logDic.Add(proName[logIndex - 1]["加载结果"], proName[logIndex - 1][result ? "通过" : "失败"]);
-        StartCoroutine(SendGameDataToLog(new GaemDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
+        StartCoroutine(SendGameDataToLog(new GameDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
     }
     /// <summary>
     /// 数据统计接口
@@ -230,7 +230,7 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
         logDic.Add(proName[logIndex - 1]["步骤"], step.ToString());
         if (eventName != null)
             logDic.Add(proName[logIndex - 1]["操作事件"], proName[logIndex - 1][eventName]);
-        StartCoroutine(SendGameDataToLog(new GaemDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
+        StartCoroutine(SendGameDataToLog(new GameDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
     }
     /// <summary>
     /// 数据统计接口
@@ -247,7 +247,7 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
         //Log
         Dictionary<string, string> logDic = new Dictionary<string, string>();
         logDic.Add(proName[logIndex - 1]["关卡ID"], level);
-        StartCoroutine(SendGameDataToLog(new GaemDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
+        StartCoroutine(SendGameDataToLog(new GameDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
     }
     /// <summary>
     /// 数据统计接口
@@ -265,7 +265,7 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
         logDic.Add(proName[logIndex - 1]["关卡ID"], level);
         // FinishLevel and FailLevel share log index 6 and differ only in the Result value.
         logDic.Add(proName[logIndex - 1]["结果"], "Success");
-        StartCoroutine(SendGameDataToLog(new GaemDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
+        StartCoroutine(SendGameDataToLog(new GameDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
     }
     public void FailLevel(string level, string cause)
     {
@@ -277,7 +277,7 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
         Dictionary<string, string> logDic = new Dictionary<string, string>();
         logDic.Add(proName[logIndex - 1]["关卡ID"], level);
         logDic.Add(proName[logIndex - 1]["结果"], "Failed");
-        StartCoroutine(SendGameDataToLog(new GaemDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
+        StartCoroutine(SendGameDataToLog(new GameDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
     }
     /// <summary>
     /// 游戏内或游戏外操作事件
@@ -303,7 +303,7 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
         Dictionary<string, string> logDic = new Dictionary<string, string>();
         logDic.Add(proName[logIndex - 1]["关卡ID"], levelID);
         logDic.Add(proName[logIndex - 1]["操作事件"], eventName);
-        StartCoroutine(SendGameDataToLog(new GaemDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
+        StartCoroutine(SendGameDataToLog(new GameDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
     }
     /// <summary>
     /// 数据统计接口
@@ -327,7 +327,7 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
         Dictionary<string, string> logDic = new Dictionary<string, string>();
         logDic.Add(proName[logIndex - 1]["关卡ID"], levelID);
         logDic.Add(proName[logIndex - 1]["操作事件"], eventName);
-        StartCoroutine(SendGameDataToLog(new GaemDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
+        StartCoroutine(SendGameDataToLog(new GameDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
     }
     /// <summary>
     /// 数据统计接口
@@ -352,7 +352,7 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
         Dictionary<string, string> logDic = new Dictionary<string, string>();
         logDic.Add(proName[logIndex - 1]["章节ID"], stageID);
         logDic.Add(proName[logIndex - 1]["操作事件"], eventName);
-        StartCoroutine(SendGameDataToLog(new GaemDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
+        StartCoroutine(SendGameDataToLog(new GameDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
     }
     /// <summary>
     /// 数据统计接口
@@ -372,7 +372,7 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
         //Log 
         Dictionary<string, string> logDic = new Dictionary<string, string>();
         logDic.Add(proName[logIndex - 1]["章节ID"], stageID);
-        StartCoroutine(SendGameDataToLog(new GaemDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
+        StartCoroutine(SendGameDataToLog(new GameDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
     }
     /// <summary>
     /// 数据统计接口
@@ -392,7 +392,7 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
         //Log 
         Dictionary<string, string> logDic = new Dictionary<string, string>();
         logDic.Add(proName[logIndex - 1]["关卡ID"], levelID);
-        StartCoroutine(SendGameDataToLog(new GaemDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
+        StartCoroutine(SendGameDataToLog(new GameDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
     }
     /// <summary>
     /// 数据统计接口
@@ -411,7 +411,7 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
         //Log 
         Dictionary<string, string> logDic = new Dictionary<string, string>();
         logDic.Add(proName[logIndex - 1]["按钮名"], buttonName);
-        StartCoroutine(SendGameDataToLog(new GaemDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
+        StartCoroutine(SendGameDataToLog(new GameDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
     }
     /// <summary>
     /// 数据统计接口
@@ -435,7 +435,7 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
         Dictionary<string, string> logDic = new Dictionary<string, string>();
         logDic.Add(proName[logIndex - 1]["章节ID"], stageID);
         logDic.Add(proName[logIndex - 1]["关卡ID"], levelID);
-        StartCoroutine(SendGameDataToLog(new GaemDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
+        StartCoroutine(SendGameDataToLog(new GameDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
     }
     /// <summary>
     /// 使用道具统计
@@ -454,7 +454,7 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
         Dictionary<string, string> logDic = new Dictionary<string, string>();
         logDic.Add(proName[logIndex - 1]["道具ID"], item);
         logDic.Add(proName[logIndex - 1]["道具数量"], amount.ToString());
-        StartCoroutine(SendGameDataToLog(new GaemDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
+        StartCoroutine(SendGameDataToLog(new GameDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
     }
     /// <summary>
     /// 游外操作统计
@@ -470,7 +470,7 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
         // The mode is sent as PLayerInfo's ToString text, not through the Red, Green and Blue
         // entries of table 15.
         logDic.Add(proName[logIndex - 1]["色弱模式"], PLayerInfo.currentColorAmblyopiaMode.ToString());
-        StartCoroutine(SendGameDataToLog(new GaemDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
+        StartCoroutine(SendGameDataToLog(new GameDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
     }
     /// <summary>
     /// 每日签到统计
@@ -484,7 +484,7 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
         //Log 
         Dictionary<string, string> logDic = new Dictionary<string, string>();
         logDic.Add(proName[logIndex - 1]["签到结果"], proName[logIndex - 1][isSuccess ? "成功" : "失败"]);
-        StartCoroutine(SendGameDataToLog(new GaemDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
+        StartCoroutine(SendGameDataToLog(new GameDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
     }
     /// <summary>
     /// 每日挑战开始
@@ -506,7 +506,7 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
         //Log 
         Dictionary<string, string> logDic = new Dictionary<string, string>();
         logDic.Add(proName[logIndex - 1]["挑战等级"], dailyLevel.ToString());
-        StartCoroutine(SendGameDataToLog(new GaemDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
+        StartCoroutine(SendGameDataToLog(new GameDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
     }
     /// <summary>
     /// 每日挑战结束
@@ -521,7 +521,7 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
         Dictionary<string, string> logDic = new Dictionary<string, string>();
         logDic.Add(proName[logIndex - 1]["挑战等级"], currentDailyLevel.ToString());
         logDic.Add(proName[logIndex - 1]["挑战结果"], proName[logIndex - 1][result?"成功":"失败"]);
-        StartCoroutine(SendGameDataToLog(new GaemDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
+        StartCoroutine(SendGameDataToLog(new GameDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
     }
     #endregion
     #region 性能数据记录
@@ -531,7 +531,7 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
     public void FirstIntoGameScene()
     {
         int logIndex = 19;
-        StartCoroutine(SendGameDataToLog(new GaemDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), null)));
+        StartCoroutine(SendGameDataToLog(new GameDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), null)));
     }
     /// <summary>
     /// 首次进游入章节界面时间记录
@@ -540,7 +540,7 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
     public void FirstIntoStage(string stageID)
     {
         int logIndex = 20;
-        StartCoroutine(SendGameDataToLog(new GaemDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), null)));
+        StartCoroutine(SendGameDataToLog(new GameDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), null)));
     }
     /// <summary>
     /// 首次进游入战斗界面时间记录
@@ -548,7 +548,7 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
     public void FirstIntoBattle()
     {
         int logIndex = 21;
-        StartCoroutine(SendGameDataToLog(new GaemDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), null)));
+        StartCoroutine(SendGameDataToLog(new GameDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), null)));
     }
     /// <summary>
     /// 战斗中断线情况记录
@@ -556,7 +556,7 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
     public void FigthingLostConnection()
     {
         int logIndex = 22;
-        StartCoroutine(SendGameDataToLog(new GaemDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), null)));
+        StartCoroutine(SendGameDataToLog(new GameDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), null)));
     }
     /// <summary>
     /// 游戏性能记录
@@ -576,7 +576,7 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
         logDic.Add("Memory", ((float)UnityEngine.Profiling.Profiler.GetTotalAllocatedMemory() / 1000000f).ToString());
         logDic.Add("Ping", delayTime.ToString());
         logDic.Add("isFighting", PLayerInfo.GetInstance().isFighting.ToString());
-        StartCoroutine(SendGameDataToLog(new GaemDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
+        StartCoroutine(SendGameDataToLog(new GameDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), logDic)));
     }
     #endregion
     #region 获取奖励
@@ -676,7 +676,7 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
     /// Posts the protocol as UTF-8 JSON and frees the request once it is done. The response is never
     /// read, so send failures go unnoticed.
     /// </summary>
-    IEnumerator SendGameDataToLog(GaemDataProtocol data)
+    IEnumerator SendGameDataToLog(GameDataProtocol data)
     {
         WWW w = new WWW("http://" + IP + ":7000/game/detail", Encoding.UTF8.GetBytes(JsonMapper.ToJson(data)));
         yield return w;
