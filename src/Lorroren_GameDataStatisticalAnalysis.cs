@@ -180,7 +180,7 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
         int logIndex = 2;
         Debug.Log("Login ======> "+userId);
         GA.ProfileSignIn(userId);
-        TDGAAccount account = TDGAAccount.SetAccount(userId);
+        TDGAAccount.SetAccount(userId);
         // Table 2 is empty, so this entry is sent with a null state.
         StartCoroutine(SendGameDataToLog(new GameDataProtocol(PlayerData.GetInstance().player.ID, logIndex.ToString(), getCurrentTime(), null)));
     }
@@ -689,8 +689,7 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
     /// </summary>
     string getCurrentTime()
     {
-        string time = System.DateTime.Now.ToString();
-        return time;
+        return System.DateTime.Now.ToString();
     }
     #endregion
     #region 自建服务器协议
