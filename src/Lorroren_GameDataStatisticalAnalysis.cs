@@ -160,9 +160,9 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
         Dictionary<string, string> eventDic = new Dictionary<string, string>();
         eventDic.Add("更新结果", result);
         Analytics.Event("更新数据统计", eventDic);
-        Dictionary<string, object> eventDic1 = new Dictionary<string, object>();
-        eventDic1.Add("更新结果", result);
-        TalkingDataGA.OnEvent("更新数据统计", eventDic1);
+        Dictionary<string, object> talkingDataEventDic = new Dictionary<string, object>();
+        talkingDataEventDic.Add("更新结果", result);
+        TalkingDataGA.OnEvent("更新数据统计", talkingDataEventDic);
         //Log 
         Dictionary<string, string> logDic = new Dictionary<string, string>();
         // The first lookup turns the field name into a server key. The second turns the Chinese
@@ -196,9 +196,9 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
         Dictionary<string, string> eventDic = new Dictionary<string, string>();
         eventDic.Add("加载结果", result ? "通过" : "失败");
         Analytics.Event("登录加载状态", eventDic);
-        Dictionary<string, object> eventDic1 = new Dictionary<string, object>();
-        eventDic1.Add("加载结果", result ? "通过" : "失败");
-        TalkingDataGA.OnEvent("登录加载状态", eventDic1);
+        Dictionary<string, object> talkingDataEventDic = new Dictionary<string, object>();
+        talkingDataEventDic.Add("加载结果", result ? "通过" : "失败");
+        TalkingDataGA.OnEvent("登录加载状态", talkingDataEventDic);
         //Log 
         Dictionary<string, string> logDic = new Dictionary<string, string>();
         logDic.Add(proName[logIndex - 1]["加载结果"], proName[logIndex - 1][result ? "通过" : "失败"]);
@@ -219,11 +219,11 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
         Analytics.Event("新手引导", eventDic);
 
 
-        Dictionary<string, object> eventDic1 = new Dictionary<string, object>();
-        eventDic1.Add("步骤", step);
+        Dictionary<string, object> talkingDataEventDic = new Dictionary<string, object>();
+        talkingDataEventDic.Add("步骤", step);
         if (eventName != null)
-            eventDic1.Add("操作事件", eventName);
-        TalkingDataGA.OnEvent("新手引导", eventDic1);
+            talkingDataEventDic.Add("操作事件", eventName);
+        TalkingDataGA.OnEvent("新手引导", talkingDataEventDic);
         //Log 
         Dictionary<string, string> logDic = new Dictionary<string, string>();
         // The step is sent as its number. Only the event name is translated.
@@ -295,10 +295,10 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
         eventDic.Add("关卡ID", levelID);
         eventDic.Add("操作事件", eventName);
         Analytics.Event("游戏中玩家操作", eventDic);
-        Dictionary<string, object> eventDic1 = new Dictionary<string, object>();
-        eventDic1.Add("关卡ID", levelID);
-        eventDic1.Add("操作事件", eventName);
-        TalkingDataGA.OnEvent("游戏中玩家操作", eventDic1);
+        Dictionary<string, object> talkingDataEventDic = new Dictionary<string, object>();
+        talkingDataEventDic.Add("关卡ID", levelID);
+        talkingDataEventDic.Add("操作事件", eventName);
+        TalkingDataGA.OnEvent("游戏中玩家操作", talkingDataEventDic);
         //Log 
         Dictionary<string, string> logDic = new Dictionary<string, string>();
         logDic.Add(proName[logIndex - 1]["关卡ID"], levelID);
@@ -319,10 +319,10 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
         eventDic.Add("关卡ID", levelID);
         eventDic.Add("操作事件", eventName);
         Analytics.Event("战斗结束后按钮点击统计", eventDic);
-        Dictionary<string, object> eventDic1 = new Dictionary<string, object>();
-        eventDic1.Add("关卡ID", levelID);
-        eventDic1.Add("操作事件", eventName);
-        TalkingDataGA.OnEvent("战斗结束后按钮点击统计", eventDic1);
+        Dictionary<string, object> talkingDataEventDic = new Dictionary<string, object>();
+        talkingDataEventDic.Add("关卡ID", levelID);
+        talkingDataEventDic.Add("操作事件", eventName);
+        TalkingDataGA.OnEvent("战斗结束后按钮点击统计", talkingDataEventDic);
         //Log 
         Dictionary<string, string> logDic = new Dictionary<string, string>();
         logDic.Add(proName[logIndex - 1]["关卡ID"], levelID);
@@ -344,10 +344,10 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
         eventDic.Add("章节ID", stageID);
         eventDic.Add("操作事件", eventName);
         Analytics.Event("游戏中玩家操作", eventDic);
-        Dictionary<string, object> eventDic1 = new Dictionary<string, object>();
-        eventDic1.Add("章节ID", stageID);
-        eventDic1.Add("操作事件", eventName);
-        TalkingDataGA.OnEvent("游戏中玩家操作", eventDic1);
+        Dictionary<string, object> talkingDataEventDic = new Dictionary<string, object>();
+        talkingDataEventDic.Add("章节ID", stageID);
+        talkingDataEventDic.Add("操作事件", eventName);
+        TalkingDataGA.OnEvent("游戏中玩家操作", talkingDataEventDic);
         //Log 
         Dictionary<string, string> logDic = new Dictionary<string, string>();
         logDic.Add(proName[logIndex - 1]["章节ID"], stageID);
@@ -366,9 +366,9 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
         Dictionary<string, string> eventDic = new Dictionary<string, string>();
         eventDic.Add("章节ID", stageID);
         Analytics.Event("章节解锁", eventDic);
-        Dictionary<string, object> eventDic1 = new Dictionary<string, object>();
-        eventDic1.Add("章节ID", stageID);
-        TalkingDataGA.OnEvent("章节解锁", eventDic1);
+        Dictionary<string, object> talkingDataEventDic = new Dictionary<string, object>();
+        talkingDataEventDic.Add("章节ID", stageID);
+        TalkingDataGA.OnEvent("章节解锁", talkingDataEventDic);
         //Log 
         Dictionary<string, string> logDic = new Dictionary<string, string>();
         logDic.Add(proName[logIndex - 1]["章节ID"], stageID);
@@ -386,9 +386,9 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
         Dictionary<string, string> eventDic = new Dictionary<string, string>();
         eventDic.Add("关卡ID", levelID);
         Analytics.Event("关卡按钮点击统计", eventDic);
-        Dictionary<string, object> eventDic1 = new Dictionary<string, object>();
-        eventDic1.Add("关卡ID", levelID);
-        TalkingDataGA.OnEvent("关卡按钮点击统计", eventDic1);
+        Dictionary<string, object> talkingDataEventDic = new Dictionary<string, object>();
+        talkingDataEventDic.Add("关卡ID", levelID);
+        TalkingDataGA.OnEvent("关卡按钮点击统计", talkingDataEventDic);
         //Log 
         Dictionary<string, string> logDic = new Dictionary<string, string>();
         logDic.Add(proName[logIndex - 1]["关卡ID"], levelID);
@@ -405,9 +405,9 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
         Dictionary<string, string> eventDic = new Dictionary<string, string>();
         eventDic.Add("按钮名", buttonName);
         Analytics.Event("道具栏按钮点击统计", eventDic);
-        Dictionary<string, object> eventDic1 = new Dictionary<string, object>();
-        eventDic1.Add("按钮名", buttonName);
-        TalkingDataGA.OnEvent("道具栏按钮点击统计", eventDic1);
+        Dictionary<string, object> talkingDataEventDic = new Dictionary<string, object>();
+        talkingDataEventDic.Add("按钮名", buttonName);
+        TalkingDataGA.OnEvent("道具栏按钮点击统计", talkingDataEventDic);
         //Log 
         Dictionary<string, string> logDic = new Dictionary<string, string>();
         logDic.Add(proName[logIndex - 1]["按钮名"], buttonName);
@@ -427,10 +427,10 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
         eventDic.Add("章节ID", stageID);
         eventDic.Add("关卡ID", levelID);
         Analytics.Event("初次点击返回时所处章节与关卡", eventDic);
-        Dictionary<string, object> eventDic1 = new Dictionary<string, object>();
-        eventDic1.Add("章节ID", stageID);
-        eventDic1.Add("关卡ID", levelID);
-        TalkingDataGA.OnEvent("初次点击返回时所处章节与关卡", eventDic1);
+        Dictionary<string, object> talkingDataEventDic = new Dictionary<string, object>();
+        talkingDataEventDic.Add("章节ID", stageID);
+        talkingDataEventDic.Add("关卡ID", levelID);
+        TalkingDataGA.OnEvent("初次点击返回时所处章节与关卡", talkingDataEventDic);
         //Log 
         Dictionary<string, string> logDic = new Dictionary<string, string>();
         logDic.Add(proName[logIndex - 1]["章节ID"], stageID);
@@ -500,9 +500,9 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
         Dictionary<string, string> eventDic = new Dictionary<string, string>();
         eventDic.Add("挑战等级", dailyLevel.ToString());
         Analytics.Event("每日挑战", eventDic);
-        Dictionary<string, object> eventDic1 = new Dictionary<string, object>();
-        eventDic1.Add("挑战等级", dailyLevel);
-        TalkingDataGA.OnEvent("每日挑战", eventDic1);
+        Dictionary<string, object> talkingDataEventDic = new Dictionary<string, object>();
+        talkingDataEventDic.Add("挑战等级", dailyLevel);
+        TalkingDataGA.OnEvent("每日挑战", talkingDataEventDic);
         //Log 
         Dictionary<string, string> logDic = new Dictionary<string, string>();
         logDic.Add(proName[logIndex - 1]["挑战等级"], dailyLevel.ToString());
@@ -622,9 +622,9 @@ public class Lorroren_GameDataStatisticalAnalysis : MonoBehaviour
         Dictionary<string, string> eventDic = new Dictionary<string, string>();
         eventDic.Add("页面名称", pageName);
         Analytics.Event("访问页面", eventDic);
-        Dictionary<string, object> eventDic1 = new Dictionary<string, object>();
-        eventDic1.Add("页面名称", pageName);
-        TalkingDataGA.OnEvent("访问页面", eventDic1);
+        Dictionary<string, object> talkingDataEventDic = new Dictionary<string, object>();
+        talkingDataEventDic.Add("页面名称", pageName);
+        TalkingDataGA.OnEvent("访问页面", talkingDataEventDic);
     }
 
     #endregion
