@@ -13,16 +13,13 @@ public abstract class BaseServerPacket
     /// <summary>
     /// Serializes the argument to a JSON string with LitJson.
     /// </summary>
-    public static string InvokeMethod<T>(T a_params)
+    public static string ToJson<T>(T a_params)
     {
-        JsonData wrapper = new JsonData();
-        string str = JsonMapper.ToJson(a_params);
-        return str; 
+        return JsonMapper.ToJson(a_params);
     }
     public static T CreateObject<T>(string str)
     {
-        T temp = JsonMapper.ToObject<T>(str);
-        return temp;
+        return JsonMapper.ToObject<T>(str);
     }
     /// <summary>
     /// The base opcode is 0. Subclasses return their own opcode.
@@ -33,8 +30,6 @@ public abstract class BaseServerPacket
     }
     public static BaseServerPacket CreateMe(LitJson.JsonData json)
     {
-        BaseServerPacket temp = null;
-        temp = JsonMapper.ToObject<BaseServerPacket>(json.ToJson());
-        return temp;
+        return JsonMapper.ToObject<BaseServerPacket>(json.ToJson());
     }
 }

@@ -20,7 +20,7 @@ public class LoadWaiting : MonoBehaviour
 	public RectTransform ballRect;
     public GameObject registerUI, loginUI;
     public string[] tishi = { "加载时不会耗费流量哦", "游戏虽好玩，也要注意休息哦", "恶搞提示：正在连接手机电池，准备爆炸。", "恶搞提示：控制端口连接中.......", "恶搞提示：思维界面加载中......", "恶搞提示：正在分享位置给羊教授......", "恶搞提示：正在加载老板告警系统....." };
-    private int r, r1;
+    private int plainTipIndex, jokeTipIndex;
 
     private void Awake()
     {
@@ -72,10 +72,10 @@ public class LoadWaiting : MonoBehaviour
         }
         loginButton.SetActive(true);
         loadbg.SetActive(false);
-        // Random.Range with ints excludes the maximum: r picks one of the first two plain tips, r1
-        // one of the five joke tips.
-        r = UnityEngine.Random.Range(0, 2);
-        r1 = UnityEngine.Random.Range(2, 7);
+        // Random.Range with ints excludes the maximum: plainTipIndex picks one of the first two plain
+        // tips, jokeTipIndex one of the five joke tips.
+        plainTipIndex = UnityEngine.Random.Range(0, 2);
+        jokeTipIndex = UnityEngine.Random.Range(2, 7);
     }
 
 
@@ -108,7 +108,7 @@ public class LoadWaiting : MonoBehaviour
     /// </summary>
     private void LoginFailed()
     {
-        GameObject obj = PLayerInfo.GetInstance().InitTips("请检查网络连接后重试！", PLayerInfo.GetInstance().Panel.transform);
+        PLayerInfo.GetInstance().InitTips("请检查网络连接后重试！", PLayerInfo.GetInstance().Panel.transform);
         loginButton.SetActive(true);
         qqloginButton.SetActive(true);
         wxloginButton.SetActive(true);
@@ -132,11 +132,11 @@ public class LoadWaiting : MonoBehaviour
             // The first half of the bar shows the plain tip, the rest the joke tip.
             if (i <= 45)
             {
-                loadingText1.text = tishi[r];
+                loadingText1.text = tishi[plainTipIndex];
             }
             else if (i <= 90)
             {
-                loadingText1.text = tishi[r1];
+                loadingText1.text = tishi[jokeTipIndex];
             }
             yield return new WaitForEndOfFrame();
         }
@@ -174,10 +174,9 @@ public class LoadWaiting : MonoBehaviour
         PLayerInfo.GetInstance().freshen();
         VisitorRequestPacket p = new VisitorRequestPacket();
         p.rid = PlayerData.GetInstance().player.ID;
-        BaseController.GetInstance().GetHttpConnection(2, p, (packet) =>
+        BaseController.GetInstance().GetHttpConnection((int)HttpMethodId.CLIENT_VISITOR, p, (packet) =>
         {
-            VisitorResponsePacket packet1 = (VisitorResponsePacket)packet;
-            StartCoroutine(VisitorResult(packet1));
+            StartCoroutine(VisitorResult((VisitorResponsePacket)packet));
         }, (errorid) =>
         {
             LoginFailed();
@@ -197,11 +196,10 @@ public class LoadWaiting : MonoBehaviour
         LoadPlayerDataRequestPacket p = new LoadPlayerDataRequestPacket();
         p.data = new LoadPlayerDataRequestPacket.Data(PlayerData.GetInstance().player.ID);
         PLayerInfo.GetInstance().ShowLoadingPanel();
-        BaseController.GetInstance().GetSocketConnection(10, p, true, (packet) =>
+        BaseController.GetInstance().GetSocketConnection(LoadPlayerDataRequestPacket.id, p, true, (packet) =>
         {
             PLayerInfo.GetInstance().CloseLoadingPanel();
-            EnterGameResponsePacket packet1 = packet as EnterGameResponsePacket;//得到返回的数据，跳转
-            EnterGame(packet1);
+            EnterGame(packet as EnterGameResponsePacket);//得到返回的数据，跳转
         }, (errorID) =>
         {
             PLayerInfo.GetInstance().CloseLoadingPanel();
@@ -215,10 +213,9 @@ public class LoadWaiting : MonoBehaviour
         {
             CreatePlayerRequestPacket p = new CreatePlayerRequestPacket();
             p.data = new CreatePlayerRequestPacket.Data(PlayerData.GetInstance().player.ID);
-            BaseController.GetInstance().GetSocketConnection(11, p, true, (packet) =>
+            BaseController.GetInstance().GetSocketConnection(CreatePlayerRequestPacket.id, p, true, (packet) =>
             {
                 PLayerInfo.GetInstance().CloseLoadingPanel();
-                CreatePlayerResponsePacket packet1 = packet as CreatePlayerResponsePacket;
                 CreatePlayer();
             }, (errorID) =>
             {
@@ -234,11 +231,10 @@ public class LoadWaiting : MonoBehaviour
         EnterGameRequestPacket p = new EnterGameRequestPacket();
         p.data = new EnterGameRequestPacket.Data();
         PLayerInfo.GetInstance().ShowLoadingPanel();
-        BaseController.GetInstance().GetSocketConnection(12, p, true, (packet) =>
+        BaseController.GetInstance().GetSocketConnection(EnterGameRequestPacket.id, p, true, (packet) =>
         {
             PLayerInfo.GetInstance().CloseLoadingPanel();
-            EnterGameResponsePacket packet1 = packet as EnterGameResponsePacket;
-            GetPlayData(packet1, true);
+            GetPlayData(packet as EnterGameResponsePacket, true);
             StartCoroutine(LocalLoading());
         }, (errorID) =>
         {
@@ -255,11 +251,10 @@ public class LoadWaiting : MonoBehaviour
         EnterGameRequestPacket p = new EnterGameRequestPacket();
         p.data = new EnterGameRequestPacket.Data();
         PLayerInfo.GetInstance().ShowLoadingPanel();
-        BaseController.GetInstance().GetSocketConnection(12, p, true, (packet) =>
+        BaseController.GetInstance().GetSocketConnection(EnterGameRequestPacket.id, p, true, (packet) =>
         {
             PLayerInfo.GetInstance().CloseLoadingPanel();
-            EnterGameResponsePacket packet1 = packet as EnterGameResponsePacket;
-            GetPlayData(packet1, false);
+            GetPlayData(packet as EnterGameResponsePacket, false);
             StartCoroutine(LocalLoading());
         }, (ErrorID) =>
         {
@@ -328,7 +323,7 @@ public class LoadWaiting : MonoBehaviour
         Lorroren_SignInController signInController = SignInGameObject.GetComponent<Lorroren_SignInController>();
 
         // Player data is saved to the local DB only when this sign-in request succeeds.
-        BaseController.GetInstance().GetSocketConnection(54, p, true, (packet) =>
+        BaseController.GetInstance().GetSocketConnection(SignInDataRequestPacket.id, p, true, (packet) =>
         {
             SignInDataResponsePacket spi = packet as SignInDataResponsePacket;
 
@@ -394,18 +389,18 @@ public class LoadWaiting : MonoBehaviour
     {
         long result = 0;
         DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1, 0, 0, 0, 0));
-        // Divides ticks by 10000, so curSeconds is in milliseconds since the epoch, on the same
+        // Divides ticks by 10000, so curMilliseconds is in milliseconds since the epoch, on the same
         // scale as t.
-        long curSeconds = (System.DateTime.Now.Ticks - startTime.Ticks) / 10000;
+        long curMilliseconds = (System.DateTime.Now.Ticks - startTime.Ticks) / 10000;
         // A server time of 0 means no energy restore is running and gives 0.
-        long dif = t == 0 ? 0 : Convert.ToInt64(curSeconds - t);
+        long dif = t == 0 ? 0 : curMilliseconds - t;
 
         if (dif != 0)
         {
             PLayerInfo.GetInstance().EnergyCountdown.gameObject.SetActive(true);
             // Ten minutes minus the elapsed time, cut down to whole 10-second steps: dif = 123456
             // gives 600000 - 123456 = 476544, then 470000.
-            result = Convert.ToInt64((10 * 60 * 1000 - dif) / 10000 * 10000);
+            result = (10 * 60 * 1000 - dif) / 10000 * 10000;
         }
         return result;
     }
@@ -413,12 +408,11 @@ public class LoadWaiting : MonoBehaviour
     /// <summary>
     /// The argument is in milliseconds, added to the epoch in local time.
     /// </summary>
-    public static DateTime GetDateTimeFrom1970Ticks(long curSeconds)// 根据1970年到现在经过的毫秒生成当前时间
+    public static DateTime GetDateTimeFrom1970Ticks(long milliseconds)// 根据1970年到现在经过的毫秒生成当前时间
     {
         DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
         //DateTime 隐藏后台存储就是从1.1对0:0:0:000开始的时间毫秒数
-        DateTime targetTime = startTime.AddMilliseconds(curSeconds);
-        return targetTime;
+        return startTime.AddMilliseconds(milliseconds);
     }
 
 }

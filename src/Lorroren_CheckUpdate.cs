@@ -30,7 +30,7 @@ public class Lorroren_CheckUpdate : MonoBehaviour
     IEnumerator CheckUpdateWhithVersion()
     {
         RequestProtocol rp = new RequestProtocol((Lorroren_GameDataStatisticalAnalysis.PlaceIndex+ 1).ToString(), Application.version, 1);
-        BaseController.GetInstance().GetHttpConnection(3, rp,
+        BaseController.GetInstance().GetHttpConnection((int)HttpMethodId.CLIENT_UPDATE, rp,
             delegate (BaseServerPacket packet)
             {
                 ProtocolResponsePacket returnPacket = packet as ProtocolResponsePacket;
@@ -110,7 +110,7 @@ public class Lorroren_CheckUpdate : MonoBehaviour
         FileInfo fi = new FileInfo(localPath + ".apk");
         if (fi.Exists)
         {
-            ProgressText.text = string.Format("下载进度:{0:D}%", (int)(100));
+            ProgressText.text = string.Format("下载进度:{0:D}%", 100);
             ProgressFG.fillAmount = 1;
             print("文件存在");
             if (Application.platform == RuntimePlatform.Android)
