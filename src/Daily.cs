@@ -36,7 +36,7 @@ public class Daily : MonoBehaviour {
         DailyRequestPacket dailyUpdateRequestPacket = new DailyRequestPacket();
         dailyUpdateRequestPacket.data = new DailyRequestPacket.Data(dTemp.ID.ToString());
         // The scene opens only after a reply, and nothing happens on error, since null is passed.
-        BaseController.GetInstance().GetSocketConnection(22, dailyUpdateRequestPacket, true,
+        BaseController.GetInstance().GetSocketConnection(DailyRequestPacket.id, dailyUpdateRequestPacket, true,
             (packet) =>
             {
                 ButtonActionController.Click.DailyScence(dTemp);
@@ -52,7 +52,7 @@ public class Daily : MonoBehaviour {
         DailyRequestPacket dailyUpdateRequestPacket = new DailyRequestPacket();
         dailyUpdateRequestPacket.data = new DailyRequestPacket.Data(dTemp.ID.ToString());
         PLayerInfo.GetInstance().ShowLoadingPanel();
-        BaseController.GetInstance().GetSocketConnection(22, dailyUpdateRequestPacket, true,
+        BaseController.GetInstance().GetSocketConnection(DailyRequestPacket.id, dailyUpdateRequestPacket, true,
             (packet) =>
             {
                 PLayerInfo.GetInstance().CloseLoadingPanel();
@@ -73,7 +73,7 @@ public class Daily : MonoBehaviour {
         DailyRequestPacket dailyUpdateRequestPacket = new DailyRequestPacket();
         dailyUpdateRequestPacket.data = new DailyRequestPacket.Data(dTemp.ID.ToString());
         PLayerInfo.GetInstance().ShowLoadingPanel();
-        BaseController.GetInstance().GetSocketConnection(22, dailyUpdateRequestPacket, true,
+        BaseController.GetInstance().GetSocketConnection(DailyRequestPacket.id, dailyUpdateRequestPacket, true,
             (packet) =>
             {
                 PLayerInfo.GetInstance().CloseLoadingPanel();
@@ -97,7 +97,7 @@ public class Daily : MonoBehaviour {
     public DailyTemplateData getTemplateByWeight(int rank, int weight)
     {
 
-        int num = 0; ;
+        int num = 0;
         for(int i=0;i<myDailyLevel[rank-1].Count;i++)
         {
             if (weight <= myDailyLevel[rank - 1][i].Weight)
