@@ -45,10 +45,10 @@ public class PlayerData
 
         // Items are the prompts whose ID / 1000000 is 13 (IDs 13000000 to 13999999); every other
         // prompt goes to dropitemList.
-        List<Prompt> mPromptList = DesignTableLoader.GetInstance().Select<Prompt>().Where(f => f.ID / 1000000 == 13).ToList();//道具
-        playerdata.promptList = mPromptList.ToDictionary(p1 => p1.ID.ToString());
+        List<Prompt> mPromptList = DesignTableLoader.GetInstance().Select<Prompt>().Where(f => f.ID / 1000000 == ItemConstant.HighPromptKeyword).ToList();//道具
+        playerdata.promptList = mPromptList.ToDictionary(p => p.ID.ToString());
 
-        List<Prompt> dropitemList = DesignTableLoader.GetInstance().Select<Prompt>().Where(f => f.ID / 1000000 != 13).ToList();//道具
+        List<Prompt> dropitemList = DesignTableLoader.GetInstance().Select<Prompt>().Where(f => f.ID / 1000000 != ItemConstant.HighPromptKeyword).ToList();//道具
         playerdata.dropitemList = dropitemList.ToDictionary(s => s.ID.ToString());
     }
 }
