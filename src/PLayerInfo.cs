@@ -153,8 +153,8 @@ public class PLayerInfo : MonoBehaviour
         //拆分字符串
         string[] sArray = pd.player.MaxStageID.Split(',');
         MaxStageID = Array.ConvertAll<string, int>(sArray, int.Parse);
-        string[] s1Array = pd.player.Stars.Split(',');
-        StageStarNum = Array.ConvertAll<string, int>(s1Array, int.Parse);
+        string[] starArray = pd.player.Stars.Split(',');
+        StageStarNum = Array.ConvertAll<string, int>(starArray, int.Parse);
         
         if (Goldstext != null)
         {
@@ -290,7 +290,7 @@ public class PLayerInfo : MonoBehaviour
         int sum = 0;
         for (int i = 0; i < StageStarNum.Length; i++)
         {
-            sum += Convert.ToInt32(StageStarNum[i]);
+            sum += StageStarNum[i];
         }
         return sum;
     }
