@@ -191,7 +191,7 @@ public class PLayerInfo : MonoBehaviour
             }
             else
             {
-                GameObject tipsobj = GetInstance().InitTips(TipsText, Panel.transform);
+                GetInstance().InitTips(TipsText, Panel.transform);
             }
         }
     }
@@ -226,7 +226,7 @@ public class PLayerInfo : MonoBehaviour
     /// </summary>
     public void ShowShop()
     {
-        GameObject tipsobj = GetInstance().InitDisappearTips("尽情期待",GetInstance().Panel.transform);
+        GetInstance().InitDisappearTips("尽情期待",GetInstance().Panel.transform);
     }
     /// <summary>
     /// 实例化面板
@@ -434,7 +434,7 @@ public class PLayerInfo : MonoBehaviour
                     PLayerInfo.GetInstance().CloseLoadingPanel();
 
                     RewardResponsePacket p = packet as RewardResponsePacket;
-                    string tt = string.Empty;
+                    string rewardText = string.Empty;
                     for (int i = 0; i < p.drop.Length; i++)
                     {
                         // The item category is the iid divided by 1,000,000. For example, 3000007
@@ -443,26 +443,26 @@ public class PLayerInfo : MonoBehaviour
                         {
                             case ItemConstant.ItemMoneny://金币
                                 PlayerData.GetInstance().player.Gold += p.drop[i].num;
-                                tt += "得到金币 * " + p.drop[i].num.ToString() + "\n";
+                                rewardText += "得到金币 * " + p.drop[i].num.ToString() + "\n";
                                 DBController.GetInstance().SavePlayerData(PlayerData.GetInstance().player);
                                 break;
                             case ItemConstant.HighPromptKeyword: //高级道具碎片
                                 // Indexing by iid throws if the id is not already in promptList.
                                 Prompt highPrompt = PlayerData.GetInstance().promptList[p.drop[i].iid];
                                 highPrompt.Num += p.drop[i].num;
-                                tt = tt + "得到元素碎片 * " + p.drop[i].num.ToString() + "\n";
+                                rewardText = rewardText + "得到元素碎片 * " + p.drop[i].num.ToString() + "\n";
                                 DBController.GetInstance().SavePromptData(highPrompt);
                                 break;
                             case ItemConstant.DropItemKeyword://游戏掉落道具
                                 // Indexing by iid throws if the id is not already in dropitemList.
                                 Prompt mdropprompt = PlayerData.GetInstance().dropitemList[p.drop[i].iid];
                                 mdropprompt.Num += p.drop[i].num;
-                                tt = tt + "游戏道具 * " + p.drop[i].num.ToString() + "\n";
+                                rewardText = rewardText + "游戏道具 * " + p.drop[i].num.ToString() + "\n";
                                 DBController.GetInstance().SavePromptData(mdropprompt);
                                 break;
                         }
                     }
-                    GameObject tipsobj = GetInstance().InitTips(tt,Panel.transform);
+                    GetInstance().InitTips(rewardText,Panel.transform);
                     GetInstance().rewardIcon.gameObject.SetActive(false);
                     // The server's resetTime in milliseconds restarts the reward countdown.
                     GetInstance().rewardTime = p.resetTime;
@@ -474,7 +474,7 @@ public class PLayerInfo : MonoBehaviour
             else
             {
                 rewardIcon.gameObject.SetActive(false);
-                GameObject tipsobj = GetInstance().InitDisappearTips("时间未到 无法领取", Panel.transform);
+                GetInstance().InitDisappearTips("时间未到 无法领取", Panel.transform);
             }
         }
     }
@@ -483,7 +483,7 @@ public class PLayerInfo : MonoBehaviour
     /// </summary>
     public void showShopping()
     {
-        GameObject tipsobj = GetInstance().InitDisappearTips("敬请期待", GetInstance().gameObject.transform);
+        GetInstance().InitDisappearTips("敬请期待", GetInstance().gameObject.transform);
     }
     /// <summary>
     /// Refreshes the bag badge, re-shows the daily button and reloads all labels from PlayerData.
