@@ -93,8 +93,7 @@ public class DesignTableLoader : MonoBehaviour
             Debug.LogError("First. open database.");
             return null;
         }
-        T tform = db.Table<T>().Where(predicate).FirstOrDefault();
-        return tform;
+        return db.Table<T>().Where(predicate).FirstOrDefault();
     }
     /// <summary>
     /// Unlike First, this logs but still queries, so a null db throws.
@@ -105,8 +104,7 @@ public class DesignTableLoader : MonoBehaviour
         {
             Debug.LogError("First. open database.");
         }
-        T tform = db.Table<T>().Where(predicate).FirstOrDefault();
-        return tform;
+        return db.Table<T>().Where(predicate).FirstOrDefault();
     }
     public List<T> Select<T>() where T : class, new()
     {
@@ -115,8 +113,7 @@ public class DesignTableLoader : MonoBehaviour
         {
             Debug.LogError("First. open database.");
         }
-        List<T> tList = db.Table<T>().ToList();
-        return tList;
+        return db.Table<T>().ToList();
     }
     public List<T> Select<T>(Expression<Func<T,bool>> predicate) where T : class, new()
     {
@@ -125,8 +122,7 @@ public class DesignTableLoader : MonoBehaviour
         {
             Debug.LogError("First. open database.");
         }
-        List<T> tList = db.Table<T>().Where(predicate).ToList();
-        return tList;
+        return db.Table<T>().Where(predicate).ToList();
     }
     #endregion
     public T GetById<T>(object id) where T : class, new()
@@ -136,22 +132,19 @@ public class DesignTableLoader : MonoBehaviour
             Debug.LogError("First. open database.");
             return null;
         }
-        T t = db.Get<T>(id);
-        return t;
+        return db.Get<T>(id);
     }
     public long Count<T>() where T : class, new()
     {
         if (db == null) return 0;
 
-        long count = db.Table<T>().Count();
-        return count;
+        return db.Table<T>().Count();
     }
     public long Count<T>(Expression<Func<T,bool>> predicate) where T :  class,new()
     {
         if (db == null)
             return 0;
-        long count = db.Table<T>().Count(predicate);
-        return count;
+        return db.Table<T>().Count(predicate);
     }
 
     #region Non Query
