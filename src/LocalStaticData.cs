@@ -364,15 +364,15 @@ public class LocalStaticData : MonoBehaviour
     /// 替换文件
     /// </summary>
     /// <param name="path">路径</param>
-    /// <param name="name1">名字1</param>
-    /// <param name="name2">名字2</param>
-    /// <param name="name3">名字3</param>
-    private static void ReplaceFile(string path, string name1, string name2, string name3)
+    /// <param name="sourceName">名字1</param>
+    /// <param name="destinationName">名字2</param>
+    /// <param name="backupName">名字3</param>
+    private static void ReplaceFile(string path, string sourceName, string destinationName, string backupName)
     {
-        // name1's content replaces name2, name2's previous content goes to name3, and then name3
-        // is deleted.
-        File.Replace(path + "//" + name1, path + "//" + name2, path + "//" + name3);
-        File.Delete(path + "//" + name3);
+        // sourceName's content replaces destinationName, destinationName's previous content goes to
+        // backupName, and then backupName is deleted.
+        File.Replace(path + "//" + sourceName, path + "//" + destinationName, path + "//" + backupName);
+        File.Delete(path + "//" + backupName);
     }
     /// <summary>
     /// 创建玩家数据的json文件，如果已经存在则不再重新创建
@@ -429,14 +429,14 @@ public class LocalStaticData : MonoBehaviour
     /// <summary>
     /// json数据序列化
     /// </summary>
-    /// <param name="str"></param>
+    /// <param name="bytes"></param>
     /// <param name="filePath"></param>
-    private static void SaveJsonFile(string filePath, byte[] str)
+    private static void SaveJsonFile(string filePath, byte[] bytes)
     {
         // FileMode.Create truncates the file, so seeking to the end leaves the position at 0.
         FileStream playerfs = new FileStream(filePath, FileMode.Create);
         playerfs.Seek(0, SeekOrigin.End);
-        playerfs.Write(str, 0, str.Length);
+        playerfs.Write(bytes, 0, bytes.Length);
         playerfs.Close();
 
     }
@@ -460,11 +460,11 @@ public class LocalStaticData : MonoBehaviour
     /// </summary>
     /// <param name="filePath"></param>
     /// <returns></returns>
-    public static string ReadJsonFile1(string filePath)
+    public static string ReadJsonFileToEnd(string filePath)
     {
         string jsonstr;
         StreamReader sr = new StreamReader(filePath, false);
-        jsonstr = sr.ReadToEnd().ToString();
+        jsonstr = sr.ReadToEnd();
         sr.Close();
         return jsonstr;
     }
