@@ -32,7 +32,7 @@ public class DBController : MonoBehaviour {
         else
         {
             InitLocalDesignTable(DatabaseFile); //初始化数据库 只初始化 数据表 不会初始化数据 
-            InitNewPlayerData();;//初始化玩家数据
+            InitNewPlayerData();//初始化玩家数据
         }
         // Runs last, so the template tables load from whichever file was chosen above.
         LoadStaticData();
