@@ -80,8 +80,7 @@ public class Level1
     /// </summary>
     public string ToSaveString()
     {
-        string s = islock + "," + stars + "," + highscore + "," + datapath + ",";
-        return s;
+        return islock + "," + stars + "," + highscore + "," + datapath + ",";
     }
 
 }

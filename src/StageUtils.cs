@@ -19,39 +19,39 @@ public class StageUtils
     }
     public List<Stage> easyLoad()
     {
-        List<Stage> lvList = new List<Stage>();
+        List<Stage> stageList = new List<Stage>();
         // Keys must be numeric strings that index StageTemplateDataArray, or the conversion or
         // lookup throws. The output follows dictionary enumeration order.
         foreach (KeyValuePair<string, Stage> item in PlayerData.GetInstance().stageList)
         {
             if (LocalStaticData.StageTemplateDataArray[System.Convert.ToInt32(item.Key)].Rank == 1)
-                lvList.Add(item.Value);
+                stageList.Add(item.Value);
 
         }
-        return lvList;
+        return stageList;
         
     }
     public List<Stage> normalLoad()
     {
-        List<Stage> lvList = new List<Stage>();
+        List<Stage> stageList = new List<Stage>();
         foreach (KeyValuePair<string, Stage> item in PlayerData.GetInstance().stageList)
         {
             if (LocalStaticData.StageTemplateDataArray[System.Convert.ToInt32(item.Key)].Rank == 2)
-                lvList.Add(item.Value);
+                stageList.Add(item.Value);
 
         }
-        return lvList;
+        return stageList;
     }
     public List<Stage> hardLoad()
     {
-        List<Stage> lvList = new List<Stage>();
+        List<Stage> stageList = new List<Stage>();
         foreach (KeyValuePair<string, Stage> item in PlayerData.GetInstance().stageList)
         {
             if (LocalStaticData.StageTemplateDataArray[System.Convert.ToInt32(item.Key)].Rank == 3)
-                lvList.Add(item.Value);
+                stageList.Add(item.Value);
 
         }
-        return lvList;
+        return stageList;
     }
 }
 [Serializable]
@@ -67,8 +67,7 @@ public class Stage1
     /// </summary>
     public string ToSaveString()
     {
-        string s = islock + "," + stars + "," + rank + ",";
-        return s;
+        return islock + "," + stars + "," + rank + ",";
     }
 
 }
