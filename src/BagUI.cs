@@ -28,7 +28,7 @@ public class BagUI : MonoBehaviour {
             StageRequestPacket packet = new StageRequestPacket();
             packet.data = new StageRequestPacket.Data(count.ToString());
             BaseController.GetInstance().GetSocketConnection(
-                30,
+                StageRequestPacket.id,
                 packet,
                 true,
                 delegate(BaseServerPacket serverPacket)

@@ -42,7 +42,7 @@ public class OpenTips : MonoBehaviour {
 
 		OpenStageRequestPacket pp = new OpenStageRequestPacket();
 		pp.data = new OpenStageRequestPacket.Data((PLayerInfo.GetInstance().currentStageID+1).ToString());
-		BaseController.GetInstance().GetSocketConnection(32, pp, true, delegate(BaseServerPacket packet) {
+		BaseController.GetInstance().GetSocketConnection(OpenStageRequestPacket.id, pp, true, delegate(BaseServerPacket packet) {
 			PLayerInfo.GetInstance().CloseLoadingPanel();
 			OpenStageResponsePacket re = packet as OpenStageResponsePacket;
 

@@ -67,7 +67,7 @@ public class PromptItemUI : MonoBehaviour
         orp.data = new OpenStageRequestPacket.Data(StageID.ToString());
         //发送请求
         PLayerInfo.GetInstance().ShowLoadingPanel();
-        BaseController.GetInstance().GetSocketConnection(32, orp, true,
+        BaseController.GetInstance().GetSocketConnection(OpenStageRequestPacket.id, orp, true,
             (BaseServerPacket packet) =>
             {
                 PLayerInfo.GetInstance().CloseLoadingPanel();
