@@ -71,7 +71,7 @@ public class BagUI : MonoBehaviour {
 
     public void ShowDrop()
     {
-        GameObject newtis=PLayerInfo.GetInstance().InitDisappearTips("敬请期待",PLayerInfo.GetInstance().Bag.transform,0);
+        PLayerInfo.GetInstance().InitDisappearTips("敬请期待",PLayerInfo.GetInstance().Bag.transform,0);
     }
     public void Close(){
         this.gameObject.SetActive(false);

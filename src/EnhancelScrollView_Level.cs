@@ -157,15 +157,13 @@ public class EnhancelScrollView_Level : MonoBehaviour
     }
     float GetScaleValue(float sliderValue, float added)
     {
-        float value = scaleCurve.Evaluate(sliderValue + added);
-        return value;
+        return scaleCurve.Evaluate(sliderValue + added);
     }
 
     float GetXPosValue(float sliderValue, float added)
     {
-        float xPosValue = positionCurve.
+        return positionCurve.
             Evaluate(sliderValue + added) * posCurveFactor;
-        return xPosValue;
     }
 
     public void SortDepth()

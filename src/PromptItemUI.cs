@@ -101,7 +101,7 @@ public class PromptItemUI : MonoBehaviour
             PlayerData.GetInstance().player.MaxStageID = PLayerInfo.GetInstance().saveMaxStageID();  
             //消耗提示物
             Lorroren_GameDataStatisticalAnalysis._Instince.Use(pro.ID.ToString(),Convert.ToInt32(stagepro[1]), 0);
-            GameObject go = PLayerInfo.GetInstance().InitTips(stageTemp.StageName + "已解锁", PLayerInfo.GetInstance().Bag.transform, 2);
+            PLayerInfo.GetInstance().InitTips(stageTemp.StageName + "已解锁", PLayerInfo.GetInstance().Bag.transform, 2);
             DBController.GetInstance().SavePlayerData(PlayerData.GetInstance().player);
        
         }, (int errorID) =>
@@ -110,7 +110,7 @@ public class PromptItemUI : MonoBehaviour
             //当解锁关卡失败时。
             if (errorID == 16)
             {
-                GameObject go = PLayerInfo.GetInstance().InitDisappearTips("解锁条件不满足", PLayerInfo.GetInstance().Bag.transform, 2);
+                PLayerInfo.GetInstance().InitDisappearTips("解锁条件不满足", PLayerInfo.GetInstance().Bag.transform, 2);
             }
         });
         
@@ -122,7 +122,7 @@ public class PromptItemUI : MonoBehaviour
         // that hint and the reward icon instead of the level list.
         if (StageID % 1000 == 5)
         {
-            GameObject go1 = PLayerInfo.GetInstance().InitDisappearTips("此类碎片通过右上角在线奖励获得", PLayerInfo.GetInstance().Bag.transform, 2);
+            PLayerInfo.GetInstance().InitDisappearTips("此类碎片通过右上角在线奖励获得", PLayerInfo.GetInstance().Bag.transform, 2);
             PLayerInfo.GetInstance().rewardIcon.gameObject.SetActive(true);
             return;
         }
