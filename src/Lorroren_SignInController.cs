@@ -74,21 +74,21 @@ public class Lorroren_SignInController : MonoBehaviour
                             LogStr += "得到金币 * " + tempPacket.rew[i].num + "\n";
                             DBController.GetInstance().SavePlayerData(PlayerData.GetInstance().player);
                             break;
-                        // Element shards are found by their full item id in promptList; the cast
-                        // yields null if the id is missing, and the next line then throws.
+                        // Element shards are found by their full item id in promptList; the lookup
+                        // throws if the id is missing.
                         case 13://emlent
-                            Prompt mm = PlayerData.GetInstance().promptList[tempPacket.rew[i].iid] as Prompt;
-                            mm.Num += int.Parse(tempPacket.rew[i].num);
+                            Prompt shard = PlayerData.GetInstance().promptList[tempPacket.rew[i].iid];
+                            shard.Num += int.Parse(tempPacket.rew[i].num);
                             LogStr += "得到元素碎片 * " + tempPacket.rew[i].num + "\n";
-                            DBController.GetInstance().SavePromptData(mm);
+                            DBController.GetInstance().SavePromptData(shard);
                             break;
                         // Drop items are looked up by full item id in dropitemList, the same way
                         // as element shards.
                         case 14://dropitem
-                            Prompt mm1 = PlayerData.GetInstance().dropitemList[tempPacket.rew[i].iid] as Prompt;
-                            mm1.Num += int.Parse(tempPacket.rew[i].num);
+                            Prompt dropItem = PlayerData.GetInstance().dropitemList[tempPacket.rew[i].iid];
+                            dropItem.Num += int.Parse(tempPacket.rew[i].num);
                             LogStr += "游戏道具 * " + tempPacket.rew[i].num + "\n";
-                            DBController.GetInstance().SavePromptData(mm1);
+                            DBController.GetInstance().SavePromptData(dropItem);
                             break;
                     }
                 }
