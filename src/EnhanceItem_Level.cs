@@ -57,14 +57,14 @@ public class EnhanceItem_Level : MonoBehaviour
         this.posx = xValue;
     }
 
-    public void SetStageData(int stageid)
+    public void SetStageData(int index)
     {
-        // stageid is used as a slot index into the rank's six stages. Values outside 0..5 hide the
+        // index is used as a slot index into the rank's six stages. Values outside 0..5 hide the
         // object.
-        if (stageid >= 0 && stageid < 6)
+        if (index >= 0 && index < 6)
         {
             this.gameObject.SetActive(true);
-            sObj.Init(ButtonActionController.Click.myStageData[PLayerInfo.GetInstance().CurrentGameRank - 1][stageid]);
+            sObj.Init(ButtonActionController.Click.myStageData[PLayerInfo.GetInstance().CurrentGameRank - 1][index]);
         }
         else
         {

@@ -8,7 +8,7 @@ public class Lorroren_AutoShowLevelList : MonoBehaviour
 
     void OnEnable()
     {
-        HorizontalLayoutGroup VideoType = gameObject.GetComponent<HorizontalLayoutGroup>();
+        HorizontalLayoutGroup layoutGroup = gameObject.GetComponent<HorizontalLayoutGroup>();
     }
     IEnumerator Start()
     {
@@ -35,14 +35,14 @@ public class Lorroren_AutoShowLevelList : MonoBehaviour
         if (showId == 0)
         {
             showId = PLayerInfo.GetInstance().currentLevelID;
-            int currentPre10 = showId % 10;
-            if (currentPre10 == 0)
+            int levelInStage = showId % 10;
+            if (levelInStage == 0)
             {
                 showId = 10;
             }
             else
             {
-                return currentPre10;
+                return levelInStage;
             }
         }
         return showId;

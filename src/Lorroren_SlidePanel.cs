@@ -51,11 +51,11 @@ public class Lorroren_SlidePanel : MonoBehaviour, IBeginDragHandler, IEndDragHan
         // a drag past 1 still snaps to index 8.
         for (int i = 1; i < pageArray.Length; i++)
         {
-            float temp = Mathf.Abs(pageArray[i] - posX);
-            if (temp < offset)
+            float distance = Mathf.Abs(pageArray[i] - posX);
+            if (distance < offset)
             {
                 index = i;
-                offset = temp;
+                offset = distance;
             }
         }
         targetHorizontalPosition = pageArray[index];
