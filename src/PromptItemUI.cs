@@ -73,11 +73,11 @@ public class PromptItemUI : MonoBehaviour
                 PLayerInfo.GetInstance().CloseLoadingPanel();
             OpenStageResponsePacket os = packet as OpenStageResponsePacket;
             //对拥有的空间的处理
-            foreach (var levelid in os.level)
+            foreach (var stageAndLevel in os.level)
             {
-                sta =PlayerData.GetInstance().stageList[levelid.Key];
+                sta =PlayerData.GetInstance().stageList[stageAndLevel.Key];
                 sta.Open = 1;
-                lev = PlayerData.GetInstance().levelList[levelid.Value];
+                lev = PlayerData.GetInstance().levelList[stageAndLevel.Value];
                 lev.Open = 1;
                 pro.Num -= Convert.ToInt32(stagepro[1]);
             }

@@ -9,7 +9,7 @@ public class PromptUI : MonoBehaviour
     public Transform proParnt;//proPrefab的父物体
 
     public GameObject gototips;
-    private GameObject tmp;
+    private GameObject promptItem;
     public int proIndex = 0;//已解锁空间数
 
     /// <summary>
@@ -39,10 +39,10 @@ public class PromptUI : MonoBehaviour
             // An item is made only for a locked stage whose IsOpen has exactly two parts.
             if (kvp.Value.Open == 0 && s.Length==2)
             {
-                    tmp = Instantiate(promptPrefab);
-                    tmp.transform.position = Vector3.zero;
-                    tmp.transform.SetParent(proParnt, false);
-                    PromptItemUI pt = tmp.GetComponent<PromptItemUI>();
+                    promptItem = Instantiate(promptPrefab);
+                    promptItem.transform.position = Vector3.zero;
+                    promptItem.transform.SetParent(proParnt, false);
+                    PromptItemUI pt = promptItem.GetComponent<PromptItemUI>();
                     // StageID and promptID must be set before Init, because Init reads both.
                     pt.StageID = kvp.Value.ID;
                     pt.promptID = (Convert.ToInt32(s[0]));
