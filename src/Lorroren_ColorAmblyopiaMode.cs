@@ -28,11 +28,11 @@ public class Lorroren_ColorAmblyopiaMode : MonoBehaviour {
 
         PLayerInfo.isColorAmblyopiaMode = isColorAmblyopia.isOn;
 		// A missing key also reads as 0, so red is selected by default.
-		int child_value = PlayerPrefs.GetInt("ColorAmblyopiaMode");
+		int savedMode = PlayerPrefs.GetInt("ColorAmblyopiaMode");
 		// Exactly one toggle ends up on when the saved index is 0 to 2; any other value turns all
 		// of them off.
 		for (int i = 0; i < ColorAmblyopiaToggles.Length; i++) {
-			if (i == child_value) {
+			if (i == savedMode) {
 				ColorAmblyopiaToggles[i].isOn = true;
 			}
 			else
