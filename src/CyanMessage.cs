@@ -9,12 +9,12 @@ public class CyanMessage {
     /// Event raised with a single int argument.
     /// </summary>
     [System.Serializable]
-    public class CyanIntRvent : UnityEngine.Events.UnityEvent<int>{}
+    public class CyanIntEvent : UnityEngine.Events.UnityEvent<int>{}
     /// <summary>
     /// Event raised with two int arguments, invoked in declared order.
     /// </summary>
     [System.Serializable]
-    public class CyanIntIntRvent : UnityEngine.Events.UnityEvent<int, int>{}
+    public class CyanIntIntEvent : UnityEngine.Events.UnityEvent<int, int>{}
 	
 	
 	[Space(2)]
@@ -31,10 +31,10 @@ public class CyanMessage {
 	public CyanTransformEvent OnSelectionChange;
 	[Space(2)]
 	[Tooltip("This message will be called once the showing pool is changed. The new showing pool's index will be passed as the param.")]
-	public CyanIntRvent OnPoolSwitch;
+	public CyanIntEvent OnPoolSwitch;
 	[Space(2)]
 	[Tooltip("This message will be called once the showing prefab is changed. The \"new showing pool's index\" and \"new showing prefab's index\" will be passed as the params.")]
-	public CyanIntIntRvent OnPrefabSwitch;
+	public CyanIntIntEvent OnPrefabSwitch;
 	
 	
 }
