@@ -77,6 +77,8 @@ namespace UnityEngine
         internal static string pendingScene;
         internal static bool inFrame;
         internal static GameObject mouseTarget;
+        /// <summary>The components of type T under the active root objects (an inactive root's children are skipped).</summary>
+        internal static IEnumerable<T> Active<T>() => roots.ToArray().Where(r => r.activeSelf).SelectMany(r => r.GetComponentsInChildren<T>());
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 
         internal static MethodInfo FindMethod(Type type, string name, int args)

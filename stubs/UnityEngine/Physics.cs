@@ -16,7 +16,7 @@ namespace UnityEngine
         {
             get
             {
-                var all = World.roots.ToArray().Where(r => r.activeSelf).SelectMany(r => r.GetComponentsInChildren<Camera>()).Where(c => c.isEnabled).ToList();
+                var all = World.Active<Camera>().Where(c => c.isEnabled).ToList();
                 return all.FirstOrDefault(c => c.tag == "MainCamera") ?? all.FirstOrDefault();
             }
         }
@@ -119,7 +119,7 @@ namespace UnityEngine
         internal static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
         static IEnumerable<BoxCollider> Active() =>
-            World.roots.ToArray().Where(r => r.activeSelf).SelectMany(r => r.GetComponentsInChildren<BoxCollider>()).Where(c => c.isEnabled);
+            World.Active<BoxCollider>().Where(c => c.isEnabled);
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity,
             int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
@@ -172,7 +172,7 @@ namespace UnityEngine
         // a trigger (one of the two carries a Rigidbody, as Unity requires).
         internal static void Step(float dt)
         {
-            foreach (var rb in World.roots.ToArray().Where(r => r.activeSelf).SelectMany(r => r.GetComponentsInChildren<Rigidbody>())) rb.Step(dt);
+            foreach (var rb in World.Active<Rigidbody>()) rb.Step(dt);
             var boxes = Active().ToList();
             var now = new HashSet<(Collider, Collider)>();
             foreach (var a in boxes.Where(b => b.isTrigger))
