@@ -186,8 +186,9 @@ public class LoadWaiting : MonoBehaviour
     IEnumerator VisitorResult(VisitorResponsePacket vrsp)
     {
         // TickController is added once, before the socket is opened; a retried login keeps it.
-        if (GameObject.Find("NetController").GetComponent<TickController>() == null)
-            GameObject.Find("NetController").AddComponent<TickController>();
+        GameObject netController = GameObject.Find("NetController");
+        if (netController.GetComponent<TickController>() == null)
+            netController.AddComponent<TickController>();
         yield return StartCoroutine(BaseController.GetInstance().SetWebSocketConnecction(vrsp.hostname, vrsp.port));
         LoadNetPlayerData(PlayerData.GetInstance().player.ID);
     }
