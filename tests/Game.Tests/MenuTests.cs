@@ -36,19 +36,11 @@ public class MenuTests
         GameHost.Run(0.5f);
     }
 
-    static void Send(TestGame game, int id, BaseRequestPacket packet)
-    {
-        bool answered = false;
-        TestGame.WhenIdle();   // a busy connection drops requests
-        BaseController.GetInstance().GetSocketConnection(id, packet, true, p => answered = true, e => answered = true);
-        game.RunUntil(() => answered, "reply to " + id);
-    }
-
     /// <summary>The server records a win of each level: it opens the next and drops fragments on the 3rd, 6th, 9th.</summary>
     static void Win(TestGame game, params int[] levels)
     {
         foreach (int id in levels)
-            Send(game, 21, new WinGameRequestPacket { data = new WinGameRequestPacket.Data(id.ToString(), 1, 2, 100, 500) });
+            game.Send(WinGameRequestPacket.id, new WinGameRequestPacket { data = new WinGameRequestPacket.Data(id.ToString(), 1, 2, 100, 500) });
     }
 
     static T Saved<T>(TestGame game, object id) where T : new()
@@ -300,7 +292,7 @@ public class MenuTests
     {
         using var game = new TestGame();
         Home(game);
-        Send(game, 23, new WinDailyRequestPacket { data = new WinDailyRequestPacket.Data("15100001", 1, 1, 30, 100) });
+        game.Send(WinDailyRequestPacket.id, new WinDailyRequestPacket { data = new WinDailyRequestPacket.Data("15100001", 1, 1, 30, 100) });
         Restart(game);
         Home(game);
         Assert.True(PLayerInfo.GetInstance().dailyTime > 0);

@@ -462,10 +462,7 @@ public class PlayTests
         using var game = new TestGame();
         Daily(game);
         // The server has today's daily win already (another device): this one gets error 2.
-        bool answered = false;
-        TestGame.WhenIdle();
-        BaseController.GetInstance().GetSocketConnection(23, new WinDailyRequestPacket { data = new WinDailyRequestPacket.Data("15100001", 1, 1, 30, 100) }, true, p => answered = true, e => answered = true);
-        game.RunUntil(() => answered, "the other win");
+        game.Send(WinDailyRequestPacket.id, new WinDailyRequestPacket { data = new WinDailyRequestPacket.Data("15100001", 1, 1, 30, 100) });
         Wait(3.5f);
         PlayUntil(game, "DailyWinPanel");
         Wait(1);

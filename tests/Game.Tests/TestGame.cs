@@ -39,6 +39,16 @@ public sealed class TestGame : IDisposable
         }
     }
 
+    /// <summary>Sends a socket request once the connection is idle (a busy one drops requests) and
+    /// runs until its reply or error comes.</summary>
+    public void Send(int id, BaseRequestPacket packet)
+    {
+        bool answered = false;
+        WhenIdle();
+        BaseController.GetInstance().GetSocketConnection(id, packet, true, p => answered = true, e => answered = true);
+        RunUntil(() => answered, "reply to " + id);
+    }
+
     /// <summary>Clicks once no request waits for its reply: the game drops a request sent while
     /// another (a heartbeat) waits.</summary>
     public static void Click(string name)
